@@ -1,0 +1,6 @@
+namespace DrawToolLib.DrawingUtility
+{
+    public class ImageHandler
+    {
+    }
+}
