@@ -354,7 +354,7 @@ namespace DrawToolLib
 
                         }
                     }
-                    imageW = encodeImage.Width;
+                    imageW = encodeImage?.Width ?? imageW;
                     break;
                 case TYPE.JAN13:
                     JAN13 c = new JAN13();
@@ -369,7 +369,7 @@ namespace DrawToolLib
                     encodeImage = c.GetCodeImage(data);
                     if (encodeImage != null)
                         this.encodeImage = encodeImage;
-                    imageW = encodeImage.Width;
+                    imageW = encodeImage?.Width ?? imageW;
                     break;
                 case TYPE.ISBN:
                     ISBN d = new ISBN();
@@ -384,7 +384,7 @@ namespace DrawToolLib
                     encodeImage = d.GetCodeImage(data);
                     if (encodeImage != null)
                         this.encodeImage = encodeImage;
-                    imageW = encodeImage.Width;
+                    imageW = encodeImage?.Width ?? imageW;
                     break;
                 case TYPE.DATAMATRIX:
                     BarcodeWriter barcodeWriter = new BarcodeWriter

@@ -17,7 +17,6 @@ using System.Windows.Forms;
 using System.Data;
 using System.Data.SqlClient;
 using System.IO;
-using DrawToolLib.Properties;
 using MultiLingual;
 using DrawToolLib.Hepler;
 using DataSourceManager.Models;

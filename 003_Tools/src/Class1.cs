@@ -1,5 +1,6 @@
 using Newtonsoft.Json;
 using Qiniu.Storage;
+using MultiLingual;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -49,7 +50,7 @@ namespace Tools
         [DllImport(HELPERDLL, EntryPoint = "UploadLogs", CharSet = charSet, CallingConvention = CallingConvention.Cdecl)]
         private static extern int UploadLogs(string strFilePath, string strUrl, byte[] strResponse, int buffSize);
         #endregion
-        private static string url = "http://eventtracking.example/api/collecteFileLogEncryption";
+        private static string url = Default.LogUrl != "" ? Default.LogUrl : "http://eventtracking.example/api/collecteFileLogEncryption";
         public static Root MyStruct = new Root();
         private static System.Windows.Forms.Timer tmrLoopSend = new System.Windows.Forms.Timer();
         private static bool isInit = false;
@@ -511,6 +512,9 @@ namespace Tools
             {
                 // Version is read on every access, so changing it switches the endpoint for the
                 // next upload. Values without a case fall back to the official Chinese endpoint.
+                // A TokenUrl in the settings file takes the place of all of them.
+                if (Default.TokenUrl != "")
+                    return Default.TokenUrl;
                 switch (Version)
                 {
                     case Versionenumeration.OfficialVersionzh:
@@ -584,6 +588,10 @@ namespace Tools
             }
         }
     }
+}
+
+namespace MultiLingual
+{
     public enum Versionenumeration
     {
         /// <summary>
@@ -615,6 +623,10 @@ namespace Tools
         /// </summary>
         LabelDesignerVersion = 6
     }
+}
+
+namespace Tools
+{
     public class Attributes
     {
         /// <summary>

@@ -518,7 +518,7 @@ namespace NorviTra
                 string _fileName = labelDoc.FileName;
                 string _path = labelDoc.OpentFilePath;
 
-                bool rest = this.docManager.SaveDocumen(SaveType.SaveNew, ref _fileName, "", "模板文件(*.Mudb)|*.Mudb");
+                bool rest = this.docManager.SaveDocument(SaveType.SaveNew, ref _fileName, "", "模板文件(*.Mudb)|*.Mudb");
                 if (rest)
                 {
                     labelDoc.UpdateFileName(_fileName);
@@ -566,7 +566,7 @@ namespace NorviTra
                 string _fileName = labelDoc.FileName;
                 string _path = labelDoc.OpentFilePath;
 
-                bool rest = this.docManager.SaveDocumen(SaveType.SaveNew, ref _fileName, "", "tspl文件(*.txt)|*.txt");
+                bool rest = this.docManager.SaveDocument(SaveType.SaveNew, ref _fileName, "", "tspl文件(*.txt)|*.txt");
                 if (rest)
                 {
                     if (!ConvertTOTSPL.TXT(_fileName, this.currentDrawArea.PictureArea.rotion))

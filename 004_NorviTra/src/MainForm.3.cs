@@ -6,20 +6,15 @@ using System.Drawing;
 using System.Drawing.Text;
 using System.IO;
 using System.Windows.Forms;
-using HKRTDBHelper;
 using NorviTra.Properties;
 using WeifenLuo.WinFormsUI.Docking;
 using System.Reflection;
 using System.Text;
-using Yaowi.Common.XmlSerializer;
 using DockForms;
 using System.Collections.Generic;
-using DrawToolLib.DrawTools;
 using PublicTool.Forms;
 using PublicTool.HeplerClass;
-using DTM_Client;
 using System.Net;
-using DrawToolLib.Controls;
 using Tools;
 using System.Xml;
 using System.Collections.Specialized;
@@ -27,7 +22,6 @@ using System.Linq;
 using ExpandMethod;
 using MultiLingual;
 
-using WarnLog;
 using Newtonsoft.Json;
 using System.Threading.Tasks;
 
@@ -79,7 +73,7 @@ namespace NorviTra
             {
                 if (doc1.Dirty)
                 {
-                    string str = docManager.CloseDocument1(doc1, doc1.IsNewDoc ? SaveType.SaveNew : SaveType.SaveOld, doc1.FileName);
+                    string str = docManager.CloseDocument(doc1, doc1.IsNewDoc ? SaveType.SaveNew : SaveType.SaveOld, doc1.FileName);
                     if (str == "Exit")
                     {
                         e.Cancel = true;
@@ -449,7 +443,7 @@ MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 
                 LabelDoc doc1 = (LabelDoc)dockPanel.ActiveDocument;
                 string str1 = doc1.FileName;
-                bool flag1 = docManager.SaveDocumen(SaveType.SaveNew, ref str1, doc1.OpentFilePath, "旧-发送CPCL打印机.bw");
+                bool flag1 = docManager.SaveDocument(SaveType.SaveNew, ref str1, doc1.OpentFilePath, "旧-发送CPCL打印机.bw");
                 if (flag1)
                 {
                     NorviTra.Hepler.ConvertTOCPCL.TOTxt(str1);
@@ -498,7 +492,7 @@ MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                         }
                     }
 
-                    if (MultiLingual.Default.Version == Versionenumeration.OfficialVersionen)
+                    if (MultiLingual.Default.Version == MultiLingual.Versionenumeration.OfficialVersionen)
                     {
                         Task task = new Task(() =>
                         {

@@ -9,42 +9,21 @@ using System.Runtime.CompilerServices;
 using System.Security.Principal;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using AdministratePermissions;
-using CommonFormControls.LabelInfo;
-using CommonFormControls.LabelInfo.LIConverter;
-using CommonFormControls.PrintView;
-using ConnetSQL;
 using CustomControls;
-using DataSource.DataModel;
 using DrawToolLib;
-using DrawToolLib.Tool;
-using DrawToolLib.Tool.Normal;
-using DrawToolLib.Tool.Shape;
-using DrawToolLib.Tool.Web;
 using DockForms;
 using NorviTra.AidForm;
 using NorviTra.Hepler;
-using NorviTra.Printing;
-using iDPRTFormBase;
-using iDPRTFormBase.Form;
-using iDPRTFormBase.NFCBrush;
-using iDPRTFormBase.Template;
-using iDPRTFormBase.Widget;
 using Microsoft.Win32;
 using MultiLingual;
 using NPOI.HSSF.Util;
 using PrinterManager;
 using PublicTool.Forms;
 using PublicTool.HeplerClass;
-using PublicTool.HeplerClass.API;
 using SimpleGuide;
 using Tools;
 using Tools.Bean;
 using Tools.Forms;
-using Tools.FormTemplate;
-using Tools.FormTemplate.Initializes;
-using Tools.FormTemplate.interfaces;
-using Tools.FormTemplate.Json;
 using WeifenLuo.WinFormsUI.Docking;
 using AuthUser = Tools.Bean.AuthUser;
 using MessageBox = System.Windows.Forms.MessageBox;
@@ -99,7 +78,7 @@ namespace NorviTra
         {
             try
             {
-                Action<string> action = UploadtemplateClasss;
+                Action<string> action = PreviewPointBarcode;
                 // Invoke throws when the form has no window handle, e.g. while it is closing, so
                 // the upload is skipped then.
                 if (IsHandleCreated)
@@ -358,7 +337,7 @@ namespace NorviTra
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void AutomaticDetection()
         {
-            var temp = new Task(AutomaticDetectionThread);
+            var temp = new Task(ProgramUpdata);
             temp.Start();
         }
 

@@ -1,4 +1,4 @@
-using iDP_RtfFormBase;
+using DrawToolLib.Hepler;
 using MultiLingual;
 using Newtonsoft.Json;
 using PublicTool;
@@ -18,6 +18,7 @@ using System.Windows.Forms;
 using SignInHelper;
 using Tools;
 using WeifenLuo.WinFormsUI.Docking;
+using DrawToolLib.Hepler;
 
 namespace NorviTra
 {

@@ -16,19 +16,18 @@ using PublicTool.HeplerClass;
 using NorviTra.Properties;
 using Newtonsoft.Json;
 using Tools;
-using iDPRTFormBase;
 using System.IO.Compression;
-using PublicTool.Scripts;
 using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using ExpandMethod;
 using System.Drawing;
 using CustomControls;
 using System.Threading;
-using Yaowi.Common.XmlSerializer;
 using System.Xml;
 using System.IO;
+using DrawToolLib.Hepler;
 using System.Globalization;
+using DrawToolLib.Hepler;
 
 namespace NorviTra
 {
@@ -610,7 +609,7 @@ namespace NorviTra
             {
                 string filename = labelDoc.FileName;
                 bool bOK = docManager.SaveDocument(
-                    labelDoc.IsNewDoc ? SaveType.New : SaveType.Overwrite, ref filename);
+                    labelDoc.IsNewDoc ? SaveType.SaveNew : SaveType.SaveOld, ref filename);
                 if (bOK)
                 {
                     labelDoc.UpdateFileName(filename);

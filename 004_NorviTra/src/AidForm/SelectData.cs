@@ -68,7 +68,7 @@ namespace NorviTra.AidForm
             {
                 conn = DataSourceManager.XML.ConnectionHistory.GetInstance().GetConnection(DSConnItem);
                 conn.Connection(DSConnItem);
-                var columns = conn.GetColumns();
+                var columns = conn.GetColumns(DSConnItem.TableName);
                 if (columns != null)
                 {
                     CboColName.Items.Add("请选择重复拷贝列名称");
@@ -264,7 +264,7 @@ namespace NorviTra.AidForm
                 }
                 else
                 {
-                    string Query = conn.GetQueryParam(columnName);
+                    string Query = conn.GetQuerySql(columnName);
                     SqlConnection Conn = new SqlConnection(connStr);
                     Conn.Open();
                     SqlCommand cmd = new SqlCommand(Query, Conn);

@@ -6,6 +6,7 @@ using static vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il;
 using System.Runtime.CompilerServices;
 using System.Drawing;
 using System.Text;
+using DrawToolLib.Hepler;
 
 namespace NorviTra.Hepler
 {

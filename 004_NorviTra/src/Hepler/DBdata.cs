@@ -17,6 +17,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Security.Policy;
 using System.Text;
+using DrawToolLib.Hepler;
 
 namespace NorviTra.Hepler
 {

@@ -23,10 +23,9 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 using ICSharpCode.SharpZipLib.Zip;
 using System.Diagnostics.Eventing.Reader;
-using NorviTra.ComponentsData;
 using System.Security.AccessControl;
 using System.Drawing.Imaging;
 using Tools;
@@ -61,7 +60,7 @@ namespace NorviTra.Hepler
                 filename = filename.Replace(System.AppDomain.CurrentDomain.BaseDirectory + ConstDefine.RunningTmpDir + @"\", System.AppDomain.CurrentDomain.BaseDirectory + ConstDefine.TmpDir);
             }
             _filename = filename;
-            bool b = docManager.SaveDocumen(SaveType.SaveNew, ref filename, opentfilepath, "");
+            bool b = docManager.SaveDocument(SaveType.SaveNew, ref filename, opentfilepath, "");
             if (b)
             {
                 try
@@ -273,7 +272,7 @@ namespace NorviTra.Hepler
                     DrawToolLib.Hepler.AllData a = new DrawToolLib.Hepler.AllData();
                     List<List<string>> d = new List<List<string>>();
                     List<string> c = new List<string>();
-                    if (graphicsList[i].KeyName == "DrawTable")
+                    if (graphicsList[i].KeyName == "Table")
                     {
                         Dictionary<List<Point>, DrawToolLib.Hepler.TableInfo> d1 = ((DrawToolLib.DrawTable)graphicsList[i]).dicTabInfo;
                         foreach (KeyValuePair<List<Point>, DrawToolLib.Hepler.TableInfo> dp in d1)

@@ -330,6 +330,37 @@ namespace NorviTra.SignIn
                 return 3;
             }
         }
+
+        /// <summary>
+        /// 每日第一次打开：当天首次启动时上报设备的每日活跃
+        /// </summary>
+        public static void EveryDayFirstSign()
+        {
+            try
+            {
+                string path = AppDomain.CurrentDomain.BaseDirectory + @"Config\Login.ini";
+                string today = DateTime.Now.ToString("yyyy-MM-dd");
+                if (SignInHelper.LanguageAdmin.Read(path, "LastSignDay", "") == today)
+                {
+                    return;
+                }
+                SignInHelper.Struct.DailyActivityReceiver parer = new SignInHelper.Struct.DailyActivityReceiver();
+                parer.device_id = LogHelper.sn;
+                parer.genre = "yd";
+                NameValueCollection nvp = new NameValueCollection();
+                foreach (FieldInfo fieldInfo in parer.GetType().GetFields())
+                {
+                    nvp.Add(fieldInfo.Name, fieldInfo.GetValue(parer).ToString());
+                }
+                WebClient wc = new WebClient();
+                wc.UploadValues(PublicTool.HeplerClass.Post.urlDailyActivityReceiver, "POST", nvp);
+                SignInHelper.LanguageAdmin.Write(path, "LastSignDay", today);
+            }
+            catch (Exception ex)
+            {
+                LogHelper.eventErrorLogUpdata("SignIn/LogIn.cs -> EveryDayFirstSign()", ex.Message);
+            }
+        }
     }
 
 
