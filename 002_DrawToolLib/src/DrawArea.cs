@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Globalization;
 using System.Windows.Forms;
+using BarcodeLib;
 using PrinterManager;
 using DrawToolLib.DrawObjects.DrawTable;
 using DrawToolLib.Hepler;
@@ -78,7 +79,7 @@ namespace DrawToolLib
             tools[DrawToolType.HorizontalLine] = new ToolObject(p => Place(new DrawHorizontalLine(), p), true);
             tools[DrawToolType.WinText] = new ToolObject(p => Place(new DrawWinText(), p), false);
             tools[DrawToolType.TimeText] = new ToolObject(p => Place(new DrawTimeText(), p), false);
-            tools[DrawToolType.GeneralBarcode] = new ToolObject(p => Place(new DrawLibrary(), p), false);
+            tools[DrawToolType.GeneralBarcode] = new ToolObject(p => Place(NewBarcode(), p), false);
             tools[DrawToolType.QRCode] = new ToolObject(p => Place(new DrawQRCode(), p), false);
             tools[DrawToolType.Image] = new ToolObject(p => Place(new DrawImage(), p), false);
             tools[DrawToolType.Table] = new ToolObject(p => Place(new DrawTable(), p), false);
@@ -266,6 +267,25 @@ namespace DrawToolLib
                 CurrentTool.OnCancel(this);
                 ClearSelection();
             }
+        }
+
+        /// <summary>
+        /// 新的条码：没有数据时给一个固定值的 CODE128 条码
+        /// </summary>
+        private static DrawLibrary NewBarcode()
+        {
+            DrawLibrary barcode = new DrawLibrary();
+            if (barcode.DataSourceList.Count == 0)
+            {
+                barcode.DataSourceList.Add(DataSourceDictionary.Fixed("123456789"));
+                barcode.Type = TYPE.CODE128;
+                barcode.Zoom = 3;
+                barcode.Chkgenerate = true;
+                barcode.DisplaPosition = 2;
+                barcode.Height = 80;
+                barcode.GenerateImage();
+            }
+            return barcode;
         }
 
         /// <summary>

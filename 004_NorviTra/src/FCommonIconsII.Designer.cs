@@ -29,7 +29,7 @@ namespace NorviTra
             this.btnImageFile.Name = "btnImageFile";
             this.btnImageFile.Size = new System.Drawing.Size(204, 30);
             this.btnImageFile.TabIndex = 0;
-            this.btnImageFile.Text = "Image file...";
+            this.btnImageFile.Text = "Image file";
             this.btnImageFile.Click += new System.EventHandler(this.btnImageFile_Click);
             // 
             // lblIcons

@@ -10,7 +10,8 @@ using Tools;
 namespace NorviTra
 {
     /// <summary>
-    /// 图片元素的选择弹窗：选一个图片文件或一个常用图标，关闭时通过 CloseEvent 交出图片工具的标签（工具名|图片路径）
+    /// 图片元素的选择弹窗：选图片文件或一个常用图标，关闭时通过 CloseEvent 交出图片工具的标签：
+    /// 图片文件为 "Image"（图片元素双击选择文件），常用图标为 "Image|图标文件路径"
     /// </summary>
     public partial class FCommonIconsII : Form
     {
@@ -26,7 +27,6 @@ namespace NorviTra
 
         private string currentLanguage = "EN";
         private string result = string.Empty;
-        private bool dialogOpen;
 
         /// <summary>
         /// 当前语言（两个字母）
@@ -38,7 +38,7 @@ namespace NorviTra
             {
                 currentLanguage = value ?? "EN";
                 bool zh = currentLanguage.ToUpper().StartsWith("ZH");
-                btnImageFile.Text = zh ? "选择图片文件..." : "Image file...";
+                btnImageFile.Text = zh ? "图片文件" : "Image file";
                 lblIcons.Text = zh ? "常用图标" : "Common icons";
             }
         }
@@ -66,27 +66,20 @@ namespace NorviTra
         }
 
         /// <summary>
-        /// 工具标签：工具名|图片路径
+        /// 常用图标的工具标签：工具名|图片路径
         /// </summary>
-        public static string ToolTag(string imagePath)
+        private static string ToolTag(string imagePath)
         {
             return ImageTool + "|" + imagePath;
         }
 
+        /// <summary>
+        /// 图片文件：交出图片工具，画出图片元素后双击它选择文件
+        /// </summary>
         private void btnImageFile_Click(object sender, EventArgs e)
         {
-            using (OpenFileDialog dialog = new OpenFileDialog())
-            {
-                dialog.Filter = "Image (*.png;*.jpg;*.jpeg;*.bmp;*.gif)|*.png;*.jpg;*.jpeg;*.bmp;*.gif|*.*|*.*";
-                dialogOpen = true;
-                DialogResult chosen = dialog.ShowDialog(this);
-                dialogOpen = false;
-                if (chosen == DialogResult.OK)
-                {
-                    result = ToolTag(dialog.FileName);
-                    Close();
-                }
-            }
+            result = ImageTool;
+            Close();
         }
 
         private void Icon_Click(object sender, EventArgs e)
@@ -94,7 +87,7 @@ namespace NorviTra
             try
             {
                 string name = (string)((Control)sender).Tag;
-                string directory = AppDomain.CurrentDomain.BaseDirectory + "Icons";
+                string directory = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Icons");
                 Directory.CreateDirectory(directory);
                 string path = Path.Combine(directory, name + ".png");
                 using (Bitmap bitmap = Icons()[name]())
@@ -112,8 +105,7 @@ namespace NorviTra
 
         private void FCommonIconsII_Deactivate(object sender, EventArgs e)
         {
-            if (!dialogOpen)
-                Close();
+            Close();
         }
 
         private void FCommonIconsII_FormClosed(object sender, FormClosedEventArgs e)

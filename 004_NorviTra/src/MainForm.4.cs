@@ -22,10 +22,8 @@ using PublicTool.Forms;
 using PublicTool.HeplerClass;
 using SimpleGuide;
 using Tools;
-using Tools.Bean;
 using Tools.Forms;
 using WeifenLuo.WinFormsUI.Docking;
-using AuthUser = Tools.Bean.AuthUser;
 using MessageBox = System.Windows.Forms.MessageBox;
 
 namespace NorviTra

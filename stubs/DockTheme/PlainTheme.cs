@@ -170,6 +170,27 @@ namespace WeifenLuo.WinFormsUI.Docking
     {
         public PlainAutoHideStrip(DockPanel panel) : base(panel) { }
 
+        private bool HasTabs
+        {
+            get { return PanesTop.Count + PanesBottom.Count + PanesLeft.Count + PanesRight.Count > 0; }
+        }
+
+        /// <summary>
+        /// The strip covers the whole dock panel and is cut to its tabs by a region, which Mono does not apply
+        /// to child controls: with nothing auto-hidden it is hidden so the windows under it show.
+        /// </summary>
+        protected override void OnRefreshChanges()
+        {
+            base.OnRefreshChanges();
+            Visible = HasTabs;
+        }
+
+        protected override void OnLayout(LayoutEventArgs levent)
+        {
+            base.OnLayout(levent);
+            Visible = HasTabs;
+        }
+
         protected override int MeasureHeight()
         {
             return SystemInformation.MenuFont.Height + 6;
@@ -198,8 +219,12 @@ namespace WeifenLuo.WinFormsUI.Docking
 
     internal class PlainWindowSplitter : SplitterBase
     {
-        private readonly ISplitterHost host;
-        public PlainWindowSplitter(ISplitterHost host) { this.host = host; }
+        public PlainWindowSplitter(ISplitterHost host) { }
+
+        protected override int SplitterSize
+        {
+            get { return 4; }
+        }
     }
 
     internal class PlainDockWindow : DockWindow

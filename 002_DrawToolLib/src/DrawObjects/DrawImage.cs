@@ -1,9 +1,12 @@
 using System;
 using System.Drawing;
+using System.Globalization;
+using System.Text;
 using System.Runtime.Serialization;
 using System.Windows.Forms;
 using System.Xml;
 using DrawToolLib.Hepler;
+using PrinterManager.ZPL;
 using Tools;
 
 namespace DrawToolLib
@@ -55,6 +58,29 @@ namespace DrawToolLib
                 return;
             }
             DrawRotated(g, r, AngleRound, (graphics, inner) => graphics.DrawImage(image, inner));
+        }
+
+        /// <summary>
+        /// 按图元大小转为 ^GFA 点阵图
+        /// </summary>
+        public override string Translate2ZPL(int dpi)
+        {
+            Rectangle r = GetBoundingBox();
+            if (image == null || r.Width <= 0 || r.Height <= 0)
+                return string.Empty;
+            using (Bitmap bitmap = new Bitmap(r.Width, r.Height))
+            {
+                using (Graphics g = Graphics.FromImage(bitmap))
+                {
+                    g.Clear(Color.White);
+                    Draw(g, 1);
+                }
+                int totalBytes;
+                int rowBytes;
+                byte[] hex = ZebraUnity.BitmapToHex(bitmap, out totalBytes, out rowBytes);
+                return string.Format(CultureInfo.InvariantCulture, "^FO{0},{1}^GFA,{2},{2},{3},{4}^FS",
+                    r.X, r.Y, totalBytes, rowBytes, Encoding.ASCII.GetString(hex));
+            }
         }
 
         /// <summary>

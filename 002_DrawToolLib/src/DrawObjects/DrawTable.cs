@@ -153,7 +153,7 @@ namespace DrawToolLib
                 if (!string.IsNullOrEmpty(info.Text))
                 {
                     zpl.AppendFormat(CultureInfo.InvariantCulture, "^FO{0},{1}^A0N,{2},{2}^FD{3}^FS",
-                        (int)(r.X + info.Rec.X) + 2, (int)(r.Y + info.Rec.Y) + 2, (int)Math.Round(info.Font.GetHeight(dpi)), info.Text);
+                        (int)(r.X + info.Rec.X) + 2, (int)(r.Y + info.Rec.Y) + 2, (int)Math.Round(info.Font.GetHeight(96f)), info.Text);
                 }
             }
             return zpl.ToString();

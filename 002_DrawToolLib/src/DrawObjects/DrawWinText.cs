@@ -136,7 +136,8 @@ namespace DrawToolLib
         {
             Rectangle r = GetBoundingBox();
             string orientation = AngleRound == 90 ? "R" : AngleRound == 180 ? "I" : AngleRound == 270 ? "B" : "N";
-            int height = (int)Math.Round(font.GetHeight(dpi));
+            // 画布 1 像素 = 1 打印点（XmlDocumentHelper.Dpi），字高取画布上的像素高
+            int height = (int)Math.Round(font.GetHeight(96f));
             return string.Format(CultureInfo.InvariantCulture, "^FO{0},{1}^A0{2},{3},{3}^FD{4}^FS", r.X, r.Y, orientation, height, Data);
         }
 

@@ -76,7 +76,7 @@ namespace NorviTra.AidForm
         private void PrintPreview_Resize(object sender, EventArgs e)
         {
             if (fit)
-                ShowPage(pageNumber);
+                LayoutPage();
         }
 
         /// <summary>
@@ -188,7 +188,7 @@ namespace NorviTra.AidForm
 
         private string PrinterName()
         {
-            string name = drawArea.CurrentPrinter == null ? null : drawArea.CurrentPrinter.PrinterName;
+            string name = drawArea.CurrentPrinter == null ? null : drawArea.CurrentPrinter.Name;
             return string.IsNullOrEmpty(name) ? new PrinterSettings().PrinterName : name;
         }
 
@@ -208,9 +208,11 @@ namespace NorviTra.AidForm
             document.BeginPrint += (s, e) => page = 1;
             document.PrintPage += (s, e) =>
             {
-                Size area = drawArea.PictureArea.AreaSize;
-                e.Graphics.ScaleTransform(label.Width / Math.Max(area.Width, 1), label.Height / Math.Max(area.Height, 1));
-                drawArea.GraphicsList.Draw1(e.Graphics, PageCount, DBdata.dicprt, page, CurrentDatas, new Point(0, 0));
+                // 画布 1 像素 = 1 打印点：按点画成图，再铺满标签大小的页面
+                using (Bitmap bitmap = RenderPage(page))
+                {
+                    e.Graphics.DrawImage(bitmap, new RectangleF(0, 0, label.Width, label.Height));
+                }
                 page++;
                 e.HasMorePages = page <= PageCount;
             };

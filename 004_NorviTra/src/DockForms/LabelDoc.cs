@@ -18,6 +18,7 @@ namespace DockForms
         private EventManager eventManager;
         private FormClosingEventHandler closingHandler;
         private string fileName = "";
+        private string pendingImage;
         private bool dirty;
 
         public LabelDoc()
@@ -115,13 +116,41 @@ namespace DockForms
         }
 
         /// <summary>
-        /// 选择画图工具；tool 为按钮或菜单的 Tag（DrawToolType 的名字）
+        /// 选择画图工具；tool 为按钮或菜单的 Tag（DrawToolType 的名字），
+        /// 图片选择窗口给出 "Image|图片文件"，arg 也可以是图片文件：下一个放下的图片元素显示这个文件
         /// </summary>
         public void SetActiveTool(string tool, string arg = "")
         {
-            DrawToolType toolType = (DrawToolType)Enum.Parse(typeof(DrawToolType), tool, true);
+            string[] parts = tool.Split(new[] { '|' }, 2);
+            if (parts.Length == 2)
+                arg = parts[1];
+            DrawToolType toolType = (DrawToolType)Enum.Parse(typeof(DrawToolType), parts[0], true);
+            pendingImage = toolType == DrawToolType.Image && !string.IsNullOrEmpty(arg) ? arg : null;
             drawArea.ActiveTool = toolType;
             drawArea.Focus();
+        }
+
+        /// <summary>
+        /// 把待放的图片文件给刚放下的图片元素
+        /// </summary>
+        private void ApplyPendingImage()
+        {
+            if (pendingImage == null)
+                return;
+            for (int i = 0; i < drawArea.GraphicsList.Count; i++)
+            {
+                DrawImage image = drawArea.GraphicsList[i] as DrawImage;
+                if (image != null && image.Image == null)
+                {
+                    using (Image file = Image.FromFile(pendingImage))
+                    {
+                        image.Image = new Bitmap(file);
+                    }
+                    pendingImage = null;
+                    drawArea.Invalidate();
+                    return;
+                }
+            }
         }
 
         /// <summary>
@@ -157,6 +186,7 @@ namespace DockForms
 
         private void DrawArea_ContentChanged(object sender, EventArgs e)
         {
+            ApplyPendingImage();
             if (!dirty)
             {
                 dirty = true;

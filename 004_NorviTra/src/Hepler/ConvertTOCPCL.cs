@@ -9,8 +9,7 @@ using Tools;
 namespace NorviTra.Hepler
 {
     /// <summary>
-    /// 导出 CPCL：把标签文件（DrawArea.Save2XML 写的 XML，或其加密文件）转成 CPCL 指令文本，
-    /// 写到程序目录 TXT\ 下、与标签同名的 .txt。画布 1 像素 = 1 打印点（203 dpi）。
+    /// 导出 CPCL：把标签（DrawArea.Save2XML 写的 XML，或其加密文件）转成 CPCL 指令文本。画布 1 像素 = 1 打印点（203 dpi）。
     /// 导出文字、时间文字、条码、二维码、直线和矩形框；其他图元 CPCL 没有对应指令，不导出。
     /// </summary>
     public class ConvertTOCPCL
@@ -19,25 +18,46 @@ namespace NorviTra.Hepler
         private const int FontNumber = 7;
         private const int FontHeight = 24;
 
+        /// <summary>
+        /// fileName 为保存对话框选中的文件：读取 DocManager 保存的暂存标签（SnapShot\同名 + Suffix，
+        /// 没有时读 fileName 本身），指令写到 TXT\同名.txt，再复制到 fileName
+        /// </summary>
         public static void TOTxt(string fileName)
         {
+            string source = AppDomain.CurrentDomain.BaseDirectory + DocManager.SnapShotDir + Path.GetFileNameWithoutExtension(fileName) + MultiLingual.Default.Suffix;
+            bool record = File.Exists(source);
+            if (!record)
+            {
+                source = fileName;
+            }
             XmlDocument xd = new XmlDocument();
             xd.XmlResolver = null;
-            string source = fileName;
             try
             {
-                xd.Load(source);
+                Load(xd, source);
             }
             catch (XmlException)
             {
                 // passMark 格式：先解密再读取
                 EncryptionAssistant.GetDecryptFile(ref source);
-                xd.Load(source);
+                Load(xd, source);
             }
-            string directory = AppDomain.CurrentDomain.BaseDirectory + "TXT";
+            string directory = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TXT");
             Directory.CreateDirectory(directory);
             string target = Path.Combine(directory, Path.GetFileNameWithoutExtension(fileName) + ".txt");
             File.WriteAllText(target, Convert(xd.DocumentElement), new UTF8Encoding(false));
+            if (record)
+            {
+                File.Copy(target, fileName, true);
+            }
+        }
+
+        private static void Load(XmlDocument xd, string path)
+        {
+            using (FileStream stream = new FileStream(path, FileMode.Open, FileAccess.Read))
+            {
+                xd.Load(stream);
+            }
         }
 
         /// <summary>

@@ -37,7 +37,7 @@ namespace NorviTra.Tests.Features
         private static string[] Cpcl(string label)
         {
             ConvertTOCPCL.TOTxt(label);
-            string txt = Path.Combine(AppDomain.CurrentDomain.BaseDirectory + "TXT", Path.GetFileNameWithoutExtension(label) + ".txt");
+            string txt = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TXT", Path.GetFileNameWithoutExtension(label) + ".txt");
             return File.ReadAllLines(txt);
         }
 
@@ -54,12 +54,20 @@ namespace NorviTra.Tests.Features
             return area;
         }
 
-        // J12: the label saved as Save2XML writes it becomes one CPCL command per element at its coordinates (dots).
+        // J12: ExportCPCL saves the label as DocManager does (SnapShot\<chosen name> + Suffix); the chosen .bw file gets
+        // one CPCL command per element at its coordinates (dots).
         [Fact]
         public void ExportCpclWritesCommandsAtElementCoordinates()
         {
-            string label = SaveLabel(CpclLabel(), "cpcl");
-            string[] lines = Cpcl(label);
+            string chosen = Path.Combine(Path.GetTempPath(), "cpcl_" + Guid.NewGuid().ToString("N") + ".bw");
+            string record = AppDomain.CurrentDomain.BaseDirectory + DocManager.SnapShotDir + Path.GetFileNameWithoutExtension(chosen) + MultiLingual.Default.Suffix;
+            Directory.CreateDirectory(Path.GetDirectoryName(record));
+            using (FileStream stream = File.Create(record))
+            {
+                CpclLabel().Save2XML(stream);
+            }
+            ConvertTOCPCL.TOTxt(chosen);
+            string[] lines = File.ReadAllLines(chosen);
 
             Assert.Equal("! 0 200 200 320 1", lines[0]);
             Assert.Equal("PAGE-WIDTH 480", lines[1]);
@@ -70,13 +78,13 @@ namespace NorviTra.Tests.Features
             Assert.Equal(new[] { "FORM", "PRINT" }, lines.Skip(lines.Length - 2).ToArray());
         }
 
-        // A saved (encrypted) template is decrypted first and gives the same commands.
+        // Without a SnapShot record the file itself is read; a saved (encrypted) template is decrypted first.
         [Fact]
         public void ExportCpclReadsEncryptedTemplate()
         {
             string plain = SaveLabel(CpclLabel(), "plain");
             string encrypted = Path.Combine(Path.GetTempPath(), "enc_" + Guid.NewGuid().ToString("N") + ".nvt");
-            Assert.True(EncryptionAssistant.GetEncryptFile(plain, encrypted, true));
+            Assert.True(EncryptionAssistant.GetEncryptFile(plain, encrypted, false));
 
             string[] expected = Cpcl(plain);
             Assert.Equal(expected, Cpcl(encrypted));
