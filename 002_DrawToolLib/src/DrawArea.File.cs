@@ -13,7 +13,7 @@ namespace DrawToolLib
     public partial class DrawArea
     {
         // XML 节点名
-        private const string entryRoot = "Label";
+        private const string entryRoot = "MaterialLabel";
         private const string entryPictureArea = "PictureArea";
         private const string entryAreaSize = "AreaSize";
         private const string entryRotion = "Rotion";
@@ -26,7 +26,7 @@ namespace DrawToolLib
         private const string entryVersionNumber = "VersionNumber";
 
         /// <summary>
-        /// 把整个标签（页面设置和图元）写成 XML
+        /// 把整个标签（页面设置和图元）写成 XML；根元素 MaterialLabel 下另有预览用的 PrintLabel 记录（PrintLabelRecord）
         /// </summary>
         public void Save2XML(Stream stream)
         {
@@ -50,6 +50,7 @@ namespace DrawToolLib
             AddValue(page, entryVersionNumber, fileInfo.VersionNumber);
 
             graphicsList.SaveToXML(root, pictureArea.AreaSize);
+            PrintLabelRecord.Save(root, graphicsList);
             doc.Save(stream);
         }
 

@@ -310,15 +310,6 @@ namespace DrawToolLib
         }
 
         /// <summary>
-        /// 页面坐标转控件坐标
-        /// </summary>
-        public Point ForwardTrack(Point point)
-        {
-            Point origin = PageOrigin;
-            return new Point(origin.X + (int)Math.Round(point.X * zoom), origin.Y + (int)Math.Round(point.Y * zoom));
-        }
-
-        /// <summary>
         /// 页面坐标处最上层的图元
         /// </summary>
         public DrawObject ObjectAt(Point point)

@@ -75,7 +75,7 @@ namespace NorviTra
             catch (Exception)
             {
             }
-            if (Key.Equals("ToolName"))
+            if (Key.Equals("Name"))
             {
                 this.m_labelExplorer.RefreshExplorer(this.currentDoc.Name, this.currentDrawArea);
             }
@@ -124,6 +124,7 @@ namespace NorviTra
                 this.currentDrawArea = labelDoc.GetDrawArea();
                 var isgridsVisible = this.gridsVisible == true ? this.gridsWidth : (int?)null;
                 this.currentDrawArea.GridsVisible = isgridsVisible;
+                this.currentDrawArea.RulerVisible = this.rulerVisible;
                 this.SetCaption(labelDoc);
             }
             else
@@ -178,6 +179,8 @@ namespace NorviTra
         private void toolStripDDBtnRule_Click(object sender, EventArgs e)
         {
             this.SetDDBtnRule(this.rulerVisible = !this.rulerVisible);
+            if (this.currentDrawArea != null)
+                this.currentDrawArea.RulerVisible = this.rulerVisible;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -266,7 +266,7 @@ namespace NorviTra
                 case "Cancellation":
                     url = string.Format("https://{0}/login/about", host);
                     if (MultiLingual.Default.Logo == 0)
-                        url = "http://sso.labelcloud.example/ch/login/about";
+                        url = MultiLingual.Default.SsoURL + "/login/about";
                     task = new Task(() =>
                     {
                         System.Diagnostics.Process.Start(url);
@@ -476,7 +476,7 @@ MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                     }
                     else
                     {
-                        string fileName = AppDomain.CurrentDomain.BaseDirectory + "\\PicTemp\\CloudImage.png";
+                        string fileName = AppDomain.CurrentDomain.BaseDirectory + "/PicTemp/CloudImage.png";
                         if (System.IO.File.Exists(fileName))
                         {
                             System.IO.File.Delete(fileName);
@@ -497,13 +497,13 @@ MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                         Task task = new Task(() =>
                         {
                             if (MultiLingual.Default.Logo == 0)
-                                myHTTP.GetpageInterval("http://sso.labelcloud.example/ch/design/design/singinpermission", "POST"
+                                myHTTP.GetpageInterval(MultiLingual.Default.SsoURL + "/design/design/singinpermission", "POST"
                                              , "user_id=" + PublicTool.HeplerClass.Post.CloudUserid
                                              + "&customer_name=示例软件"
                                              + "&token=" + SignInHelper.Public.token
                                              + "&appid=" + PublicTool.HeplerClass.Post.appID);
                             else
-                                myHTTP.GetpageInterval("https://open.labelcloud.example/design/design/singinpermission", "POST"
+                                myHTTP.GetpageInterval(MultiLingual.Default.OpenURL + "/design/design/singinpermission", "POST"
                                 , "user_id=" + PublicTool.HeplerClass.Post.CloudUserid
                                 + "&customer_name=示例软件"
                                 + "&token=" + SignInHelper.Public.token

@@ -287,7 +287,7 @@ namespace NorviTra
             // keeps the UI from waiting on it.
             var temp = new Task(() =>
             {
-                Process.Start("https://www.label-vendor.example/");
+                Process.Start(ToolWebsite.Tag != null ? ToolWebsite.Tag.ToString() : "https://www.label-vendor.example/");
             });
             temp.Start();
         }

@@ -224,7 +224,7 @@ namespace NorviTra
                 currentDrawArea.GraphicsList.CardsDraw(g);
                 string path = AppDomain.CurrentDomain.BaseDirectory + ProductProfile.RecordPath + Path.GetFileNameWithoutExtension(currentDoc.FileName);
 
-                preview.Save(path + MultiLingual.Default.Identification);
+                preview.Save(Path.GetFullPath(path + MultiLingual.Default.Identification));
                 path = path + Path.GetExtension(currentDoc.FileName);
                 Size PictureSize = new Size(Convert.ToInt32((decimal)((currentDrawArea.pictureArea.AreaSize.Width) * 8) / currentDrawArea.pictureArea.PageSetting.Note / XmlDocumentHelper.Dpi),
             Convert.ToInt32((decimal)((currentDrawArea.pictureArea.AreaSize.Height) * 8) / currentDrawArea.pictureArea.PageSetting.Note / XmlDocumentHelper.Dpi));

@@ -13,7 +13,7 @@ receives is stored there:
   latest_version.json  {"version","url","content"}
   files/<key>          stored uploads; keys hm/<userid>/<func>/<yyyy-MM-dd>/<name>
   shared/<name>        shared templates
-  visitors.json, synced.json, daily_activity.jsonl, logs/, requests.log
+  visitors.json, synced.json, daily_activity.jsonl, analysis_log.jsonl, logs/, requests.log
 Missing data files are copied from seed/ next to this script on start.
 
 Usage: python3 cloud_server.py [--port 18080] [--data DIR]
@@ -346,6 +346,12 @@ class Handler(BaseHTTPRequestHandler):
             out.write(json.dumps(dict(f, time=int(time.time())), ensure_ascii=False) + "\n")
         self.send(200, {"code": 200, "message": ""})
 
+    # page-view analytics (MainForm.AnalysisLog: JSON client_id, user_id, events)
+    def analysis_log(self, f, files, body):
+        with LOCK, open(path_of("analysis_log.jsonl"), "a", encoding="utf-8") as out:
+            out.write(json.dumps(dict(f, time=int(time.time())), ensure_ascii=False) + "\n")
+        self.send(200, {"code": 200, "message": ""})
+
     # log collection (Struct's native uploader) and the sign-in permission notice: stored as received
     def store_post(self, f, files, body):
         folder = path_of("logs")
@@ -369,6 +375,7 @@ ROUTES = {
     "/api/toolwebsite": Handler.tool_website,
     "/api/tem.app_public/getLatestVersion": Handler.latest_version,
     "/api/tem.app_public/dailyActivityReceiver": Handler.daily_activity,
+    "/api/tem.app_public/analysisLog": Handler.analysis_log,
     "/api/tem.app_public/fileToPdf": Handler.to_pdf,
     "/api/tem.app_shared/getToken": Handler.get_token,
     "/api/tem.app_shared/getTemplateList": Handler.shared_list,

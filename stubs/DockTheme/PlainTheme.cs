@@ -16,6 +16,7 @@ namespace WeifenLuo.WinFormsUI.Docking
             PlainFactory factory = new PlainFactory();
             Extender.DockPaneCaptionFactory = factory;
             Extender.DockPaneStripFactory = factory;
+            Extender.DockPaneFactory = factory;
             Extender.AutoHideStripFactory = factory;
             Extender.AutoHideWindowFactory = factory;
             Extender.DockPaneSplitterControlFactory = factory;
@@ -31,6 +32,7 @@ namespace WeifenLuo.WinFormsUI.Docking
     internal class PlainFactory :
         DockPanelExtender.IDockPaneCaptionFactory,
         DockPanelExtender.IDockPaneStripFactory,
+        DockPanelExtender.IDockPaneFactory,
         DockPanelExtender.IAutoHideStripFactory,
         DockPanelExtender.IAutoHideWindowFactory,
         DockPanelExtender.IDockPaneSplitterControlFactory,
@@ -43,6 +45,10 @@ namespace WeifenLuo.WinFormsUI.Docking
     {
         public DockPaneCaptionBase CreateDockPaneCaption(DockPane pane) { return new PlainCaption(pane); }
         public DockPaneStripBase CreateDockPaneStrip(DockPane pane) { return new PlainStrip(pane); }
+        public DockPane CreateDockPane(IDockContent content, DockState visibleState, bool show) { return new PlainPane(content, visibleState, show); }
+        public DockPane CreateDockPane(IDockContent content, FloatWindow floatWindow, bool show) { return new PlainPane(content, floatWindow, show); }
+        public DockPane CreateDockPane(IDockContent content, DockPane previousPane, DockAlignment alignment, double proportion, bool show) { return new PlainPane(content, previousPane, alignment, proportion, show); }
+        public DockPane CreateDockPane(IDockContent content, Rectangle floatWindowBounds, bool show) { return new PlainPane(content, floatWindowBounds, show); }
         public AutoHideStripBase CreateAutoHideStrip(DockPanel panel) { return new PlainAutoHideStrip(panel); }
         public DockPanel.AutoHideWindowControl CreateAutoHideWindow(DockPanel panel) { return new PlainAutoHideWindow(panel); }
         public DockPane.SplitterControlBase CreateSplitterControl(DockPane pane) { return new PlainPaneSplitter(pane); }
@@ -52,6 +58,37 @@ namespace WeifenLuo.WinFormsUI.Docking
         public DockPanel.IPanelIndicator CreatePanelIndicator(DockStyle style, ThemeBase theme) { return new PlainPanelIndicator(style); }
         public DockOutlineBase CreateDockOutline() { return new PlainOutline(); }
         public DockPanel.DockDragHandler.DockIndicator CreateDockIndicator(DockPanel.DockDragHandler dockDragHandler) { return new DockPanel.DockDragHandler.DockIndicator(dockDragHandler); }
+    }
+
+    /// <summary>
+    /// Pane that keeps DockPanel.ActiveDocument/ActiveContent in step with the content it shows. On Windows the dock
+    /// panel follows the focus by a Win32 hook; on Mono that hook is off and the active document is only worked out again
+    /// when a layout is resumed, so a document shown (or a tab clicked) afterwards would not become the active document.
+    /// </summary>
+    internal class PlainPane : DockPane
+    {
+        private static readonly bool OnMono = Type.GetType("Mono.Runtime") != null;
+
+        public PlainPane(IDockContent content, DockState visibleState, bool show) : base(content, visibleState, show) { }
+        public PlainPane(IDockContent content, FloatWindow floatWindow, bool show) : base(content, floatWindow, show) { }
+        public PlainPane(IDockContent content, DockPane previousPane, DockAlignment alignment, double proportion, bool show) : base(content, previousPane, alignment, proportion, show) { }
+        public PlainPane(IDockContent content, Rectangle floatWindowBounds, bool show) : base(content, floatWindowBounds, show) { }
+
+        public override IDockContent ActiveContent
+        {
+            get { return base.ActiveContent; }
+            set
+            {
+                bool changed = base.ActiveContent != value;
+                base.ActiveContent = value;
+                if (changed && OnMono && DockPanel != null)
+                {
+                    // resuming the outermost layout suspension makes the dock panel refresh its active window
+                    DockPanel.SuspendLayout(true);
+                    DockPanel.ResumeLayout(true, true);
+                }
+            }
+        }
     }
 
     /// <summary>Caption of a tool window pane: its text on a plain bar.</summary>
@@ -84,7 +121,7 @@ namespace WeifenLuo.WinFormsUI.Docking
         }
     }
 
-    /// <summary>Tab strip: one tab a content, left to right; the active tab is drawn raised.</summary>
+    /// <summary>Tab strip: one tab a content, left to right; the active tab is drawn raised; documents get a close button (×) at the right.</summary>
     internal class PlainStrip : DockPaneStripBase
     {
         public PlainStrip(DockPane pane) : base(pane)
@@ -150,10 +187,31 @@ namespace WeifenLuo.WinFormsUI.Docking
             Invalidate();
         }
 
+        private Rectangle CloseButtonRectangle
+        {
+            get
+            {
+                if (Appearance != DockPane.AppearanceStyle.Document || Tabs.Count == 0)
+                    return Rectangle.Empty;
+                return new Rectangle(Width - Height, 0, Height, Height);
+            }
+        }
+
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
+            base.OnMouseUp(e);
+            if (e.Button == MouseButtons.Left && CloseButtonRectangle.Contains(e.Location) && DockPane.ActiveContent != null)
+                DockPane.ActiveContent.DockHandler.Close();
+        }
+
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
             e.Graphics.FillRectangle(SystemBrushes.ControlDark, ClientRectangle);
+            Rectangle close = CloseButtonRectangle;
+            if (!close.IsEmpty)
+                TextRenderer.DrawText(e.Graphics, "×", TabFont, close, SystemColors.ControlLightLight,
+                    TextFormatFlags.VerticalCenter | TextFormatFlags.HorizontalCenter);
             for (int i = 0; i < Tabs.Count; i++)
             {
                 Rectangle rect = TabRectangle(i);

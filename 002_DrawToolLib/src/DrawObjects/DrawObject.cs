@@ -455,6 +455,22 @@ namespace DrawToolLib
         public virtual void OnDoubleClick(DrawArea drawArea, MouseEventArgs e)
         {
         }
+
+        /// <summary>
+        /// 在条码对话框的数据源部分编辑本图元的数据源（文本、二维码双击时）
+        /// </summary>
+        protected void EditDataSource(DrawArea drawArea)
+        {
+            using (CustomWindow.LibraryDialog dlg = new CustomWindow.LibraryDialog(drawArea.GraphicsList, Clone()))
+            {
+                if (dlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
+                {
+                    DataSourceList = dlg.Element.DataSourceList;
+                    GenerateImage();
+                    drawArea.Refresh();
+                }
+            }
+        }
         #endregion
 
         #region 保存 / 加载

@@ -130,6 +130,14 @@ namespace DrawToolLib
             encodeImage = CreateImage(Data, Math.Max(r.Width, r.Height));
         }
 
+        /// <summary>
+        /// 双击：在条码对话框的数据源部分设置数据源（固定文字、序列号、Excel 列、数据库列）
+        /// </summary>
+        public override void OnDoubleClick(DrawArea drawArea, System.Windows.Forms.MouseEventArgs e)
+        {
+            EditDataSource(drawArea);
+        }
+
         public override void Draw(Graphics g, int point)
         {
             Rectangle r = GetDrawRectangle(point);

@@ -123,6 +123,7 @@ namespace DrawToolLib
                 {
                     format.Alignment = alignment;
                     format.LineAlignment = StringAlignment.Near;
+                    format.FormatFlags = StringFormatFlags.NoWrap;
                     using (SolidBrush brush = new SolidBrush(foreColor))
                     {
                         graphics.TextRenderingHint = TextRenderingHint.AntiAlias;
@@ -130,6 +131,14 @@ namespace DrawToolLib
                     }
                 }
             });
+        }
+
+        /// <summary>
+        /// 双击：在条码对话框的数据源部分设置数据源（固定文字、序列号、Excel 列、数据库列）
+        /// </summary>
+        public override void OnDoubleClick(DrawArea drawArea, System.Windows.Forms.MouseEventArgs e)
+        {
+            EditDataSource(drawArea);
         }
 
         public override string Translate2ZPL(int dpi)
@@ -223,6 +232,13 @@ namespace DrawToolLib
         {
             Data = GetText();
             base.Draw(g, point);
+        }
+
+        /// <summary>
+        /// 时间文本显示当前时间，没有数据源
+        /// </summary>
+        public override void OnDoubleClick(DrawArea drawArea, System.Windows.Forms.MouseEventArgs e)
+        {
         }
 
         public override void SaveToStream(SerializationInfo info, int orderNumber)

@@ -41,6 +41,14 @@ namespace MultiLingual
         /// Log collection service that Tools.Struct uploads the errorLogs folders to.
         /// </summary>
         public static string LogUrl { get { return ReadNode("LogUrl", ""); } }
+        /// <summary>
+        /// Host of the sign-in permission notice and the about page when Logo is 0 (MainForm.3).
+        /// </summary>
+        public static string SsoURL { get { return ReadNode("SsoURL", ""); } }
+        /// <summary>
+        /// Host of the sign-in permission notice for the other logo (MainForm.3).
+        /// </summary>
+        public static string OpenURL { get { return ReadNode("OpenURL", ""); } }
         public static string _DefaultLanguage { get { return ReadDefaultLanguage(); } }
         public static int Logo { get { return ReadInt("Logo", 0); } }
         public static double Scale { get; set; } = 1;

@@ -104,6 +104,7 @@ namespace DockForms
         private void UpdateCaption()
         {
             string name = IsNewDoc ? DocName : Path.GetFileName(FileName);
+            Name = DocName ?? "";
             Text = name;
             TabText = dirty ? name + "*" : name;
             ToolTipText = FileName;

@@ -39,6 +39,18 @@ namespace NorviTra.Tests.Canvas
             OnMouseDoubleClick(new MouseEventArgs(MouseButtons.Left, 2, client.X, client.Y, 0));
         }
 
+        /// <summary>The client point the canvas maps to a page point (searched through its own mouse mapping).</summary>
+        public Point ForwardTrack(Point page)
+        {
+            Point zero = BackTrackMouse(Point.Empty);
+            Point client = new Point((int)((page.X - zero.X) * Zoom), (int)((page.Y - zero.Y) * Zoom));
+            while (BackTrackMouse(client).X < page.X) client.X++;
+            while (BackTrackMouse(client).X > page.X) client.X--;
+            while (BackTrackMouse(client).Y < page.Y) client.Y++;
+            while (BackTrackMouse(client).Y > page.Y) client.Y--;
+            return client;
+        }
+
         /// <summary>Press at one page point, move, release at another.</summary>
         public void Drag(Point pageFrom, Point pageTo)
         {

@@ -4,6 +4,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Runtime.CompilerServices;
+using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
 
@@ -40,7 +41,7 @@ namespace NorviTra.Tests.Cloud
         public void Start()
         {
             Port = FreePort();
-            File.WriteAllText(settingsPath, settingsText.Replace("127.0.0.1:18080", "127.0.0.1:" + Port));
+            File.WriteAllText(settingsPath, Regex.Replace(settingsText, @"127\.0\.0\.1:\d+", "127.0.0.1:" + Port));
             ProcessStartInfo psi = new ProcessStartInfo("python3",
                 "\"" + ScriptPath() + "\" --port " + Port + " --data \"" + DataDir + "\"")
             { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
@@ -85,7 +86,7 @@ namespace NorviTra.Tests.Cloud
         public void Dispose()
         {
             Stop();
-            File.WriteAllText(settingsPath, settingsText);
+            File.WriteAllText(settingsPath, Regex.Replace(settingsText, @"127\.0\.0\.1:\d+", "127.0.0.1:18080"));
             try { Directory.Delete(DataDir, true); } catch (IOException) { }
         }
 

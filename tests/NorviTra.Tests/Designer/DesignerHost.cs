@@ -1,35 +1,82 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using DockForms;
 using DrawToolLib;
 using WeifenLuo.WinFormsUI.Docking;
+using Xunit;
 
 namespace NorviTra.Tests.Designer
 {
-    /// <summary>
-    /// The designer's main window as Program.Main starts it, shown, with access to its controls by field name.
-    /// First-run guides and the start-up page dialog are switched off in the settings first.
-    /// </summary>
+    // The designer's windows are driven from one thread: no other collection may show forms meanwhile.
+    [CollectionDefinition("Designer", DisableParallelization = true)]
+    public class DesignerCollection
+    {
+    }
+
+    // The designer's main window as Program.Main starts it (first-run guides off), its controls by field name.
+    // A watchdog closes any window the test leaves unanswered for 5 s and fails the test.
     public sealed class DesignerHost : IDisposable
     {
         public readonly MainForm Form;
+        private readonly System.Windows.Forms.Timer watchdog;
+        private readonly Dictionary<Form, Stopwatch> seen = new Dictionary<Form, Stopwatch>();
+        private readonly List<string> strays = new List<string>();
 
         static DesignerHost()
         {
             MultiLingual.Default.WriteNodeValue("CreateNavigation", false);
             MultiLingual.Default.WriteNodeValue("AddElement", false);
             MultiLingual.Default.WriteNodeValue("Guide", false);
+            // Each MainForm keeps a pool thread for good (data-source refresh loop): many in one process would starve
+            // Mono's pool (as many threads as CPUs) and stall every web request.
+            ThreadPool.SetMinThreads(64, 64);
         }
 
         public DesignerHost(string path = "")
         {
             Form = new MainForm(path);
+            Stopwatch started = Stopwatch.StartNew();
             Form.Show();
-            Pump(300);
+            // 3 s after start the update check shows its dialog from a worker thread (it closes itself when there is no
+            // newer version); under Mono a modal window disables every other window: wait until it has gone.
+            bool shown = false;
+            while (started.ElapsedMilliseconds < 10000)
+            {
+                Pump(20);
+                bool open = Application.OpenForms.OfType<PublicTool.Forms.UpdateDialog>().Any();
+                shown |= open;
+                if (!open && (shown || started.ElapsedMilliseconds > 6000))
+                    break;
+            }
+            watchdog = new System.Windows.Forms.Timer { Interval = 250 };
+            watchdog.Tick += (s, e) => CloseStrays(5000);
+            watchdog.Start();
+        }
+
+        private void CloseStrays(int limit)
+        {
+            foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
+            {
+                if (form == Form || form is DockContent || !form.Visible)
+                    continue;
+                Stopwatch open;
+                if (!seen.TryGetValue(form, out open))
+                    seen[form] = open = Stopwatch.StartNew();
+                if (open.ElapsedMilliseconds < limit)
+                    continue;
+                strays.Add(form.GetType().FullName + " \"" + form.Text + "\"");
+                seen.Remove(form);
+                if (form.InvokeRequired)
+                    form.BeginInvoke(new Action(form.Close));
+                else
+                    form.Close();
+            }
         }
 
         public T Get<T>(string field)
@@ -42,22 +89,12 @@ namespace NorviTra.Tests.Designer
             return typeof(MainForm).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).Invoke(Form, args);
         }
 
-        public DockPanel DockPanel
-        {
-            get { return Get<DockPanel>("dockPanel"); }
-        }
+        public DockPanel DockPanel { get { return Get<DockPanel>("dockPanel"); } }
 
-        public LabelDoc Doc
-        {
-            get { return (LabelDoc)DockPanel.ActiveDocument; }
-        }
+        public LabelDoc Doc { get { return (LabelDoc)DockPanel.ActiveDocument; } }
 
-        public DrawArea Area
-        {
-            get { return Doc.GetDrawArea(); }
-        }
+        public DrawArea Area { get { return Doc.GetDrawArea(); } }
 
-        /// <summary>Runs the idle handler (button states), then clicks the tool strip button.</summary>
         public void Click(string toolStripButton)
         {
             Call("Application_OnIdle", Form, EventArgs.Empty);
@@ -65,34 +102,65 @@ namespace NorviTra.Tests.Designer
             Pump(50);
         }
 
-        /// <summary>Runs the idle handler (button states), then clicks the element button.</summary>
         public void Press(string button)
         {
             Call("Application_OnIdle", Form, EventArgs.Empty);
-            Get<Button>(button).PerformClick();
+            Button control = Get<Button>(button);
+            Assert.True(control.Enabled);
+            Raise(control, "OnClick", EventArgs.Empty);
             Pump(50);
         }
 
-        /// <summary>Presses the left mouse button on a control (the element buttons react on MouseDown).</summary>
+        public void Add(string button, Point page)
+        {
+            Press(button);
+            ClickCanvas(page);
+        }
+
+        // Raises a control's event as its window message would (OnClick, OnMouseDown, ...).
+        public static void Raise(Control control, string onEvent, EventArgs e)
+        {
+            control.GetType().GetMethod(onEvent, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
+        }
+
         public static void MouseDown(Control control)
         {
-            typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
-                .Invoke(control, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0) });
+            Raise(control, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
         }
 
-        /// <summary>Click-and-release on the canvas at a page point (the active tool places its element there).</summary>
-        public void ClickCanvas(Point page)
+        // The canvas client point over a page point, found through the canvas's own mouse mapping.
+        public static Point ClientPoint(DrawArea area, Point page)
         {
-            DrawArea area = Area;
-            Point client = area.ForwardTrack(page);
-            MethodInfo down = typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance);
-            MethodInfo up = typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance);
-            down.Invoke(area, new object[] { new MouseEventArgs(MouseButtons.Left, 1, client.X, client.Y, 0) });
-            up.Invoke(area, new object[] { new MouseEventArgs(MouseButtons.Left, 1, client.X, client.Y, 0) });
+            Point zero = area.BackTrackMouse(Point.Empty);
+            Point client = new Point((int)((page.X - zero.X) * area.Zoom), (int)((page.Y - zero.Y) * area.Zoom));
+            while (area.BackTrackMouse(client).X < page.X) client.X++;
+            while (area.BackTrackMouse(client).X > page.X) client.X--;
+            while (area.BackTrackMouse(client).Y < page.Y) client.Y++;
+            while (area.BackTrackMouse(client).Y > page.Y) client.Y--;
+            return client;
+        }
+
+        public void ClickCanvas(Point page, int clicks = 1)
+        {
+            Point c = ClientPoint(Area, page);
+            MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, clicks, c.X, c.Y, 0);
+            Raise(Area, "OnMouseDown", e);
+            Raise(Area, "OnMouseUp", e);
+            if (clicks == 2)
+                Raise(Area, "OnMouseDoubleClick", e);
             Pump(50);
         }
 
-        /// <summary>New button → page dialog filled in and confirmed.</summary>
+        // A key on the canvas as the message loop hands it on: ProcessCmdKey, then (KeyPreview) the form's KeyDown.
+        public void Key(Keys keyData)
+        {
+            Area.Focus();
+            Message m = Message.Create(Area.Handle, 0x100, (IntPtr)(keyData & Keys.KeyCode), IntPtr.Zero);
+            if (!(bool)typeof(MainForm).GetMethod("ProcessCmdKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Form, new object[] { m, keyData }))
+                Raise(Form, "OnKeyDown", new KeyEventArgs(keyData));
+            Pump(20);
+        }
+
         public void NewLabel(decimal width, decimal height, string name = null)
         {
             WhenDialog<NorviTraPageDialog>(d =>
@@ -107,7 +175,7 @@ namespace NorviTra.Tests.Designer
             Click("toolBarButtonNew");
         }
 
-        /// <summary>When a form of type T opens (modal dialogs included), runs act on it once.</summary>
+        // When a form of type T opens (modal dialogs included), runs act on it once.
         public static void WhenDialog<T>(Action<T> act) where T : Form
         {
             WhenDialog(f => f is T, f => act((T)f));
@@ -116,7 +184,8 @@ namespace NorviTra.Tests.Designer
         public static void WhenDialog(Func<Form, bool> match, Action<Form> act)
         {
             Form[] before = Application.OpenForms.Cast<Form>().ToArray();
-            Timer timer = new Timer { Interval = 100 };
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
+            Pending.Add(timer);
             Stopwatch watch = Stopwatch.StartNew();
             timer.Tick += (s, e) =>
             {
@@ -125,20 +194,28 @@ namespace NorviTra.Tests.Designer
                     return;
                 timer.Stop();
                 timer.Dispose();
+                Pending.Remove(timer);
                 if (form != null)
                     act(form);
             };
             timer.Start();
         }
 
-        /// <summary>Answers the next message box (MessageBoxEx / MessageBox) with the given result.</summary>
+        // Answers the next message box; its text (kept by Mono's message box in a field) goes to Answered.
+        public static string Answered;
+
         public static void Answer(DialogResult result)
         {
+            Answered = null;
             WhenDialog(f => f.GetType().FullName.Contains("MessageBox"), f =>
             {
+                Answered = string.Join(" ", f.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Where(x => x.FieldType == typeof(string)).Select(x => x.GetValue(f)));
                 f.DialogResult = result;
             });
         }
+
+        private static readonly List<System.Windows.Forms.Timer> Pending = new List<System.Windows.Forms.Timer>();
 
         public static void Pump(int milliseconds)
         {
@@ -146,47 +223,48 @@ namespace NorviTra.Tests.Designer
             do
             {
                 Application.DoEvents();
-                System.Threading.Thread.Sleep(10);
+                Thread.Sleep(10);
             }
             while (watch.ElapsedMilliseconds < milliseconds);
         }
 
         public void Dispose()
         {
+            foreach (System.Windows.Forms.Timer timer in Pending.ToArray())
+            {
+                timer.Stop();
+                timer.Dispose();
+            }
+            Pending.Clear();
+            watchdog.Stop();
+            watchdog.Dispose();
+            CloseStrays(0);
             foreach (IDockContent doc in DockPanel.Documents.ToArray())
             {
                 ((LabelDoc)doc).Dirty = false;
             }
             Form.Dispose();
             Pump(50);
+            if (strays.Count > 0)
+                Assert.Fail("windows nobody answered: " + string.Join(", ", strays));
         }
     }
-}
 
-namespace NorviTra.Tests.Designer
-{
     public static class FileDialogs
     {
-        /// <summary>When Mono's open/save file dialog opens, types the path into its file name box and confirms.</summary>
+        // When Mono's open/save file dialog opens, types the path into its file name box and confirms.
         public static void Choose(string path)
         {
-            DesignerHost.WhenDialog(f => Controls(f).OfType<ComboBox>().Any(c => c.DropDownStyle == ComboBoxStyle.DropDown), f =>
+            DesignerHost.WhenDialog(f => All(f).OfType<ComboBox>().Any(c => c.DropDownStyle == ComboBoxStyle.DropDown), f =>
             {
-                ComboBox name = Controls(f).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown);
-                name.Text = path;
-                Button ok = Controls(f).OfType<Button>().First(b => b.Text.Replace("&", "") == "Save" || b.Text.Replace("&", "") == "Open");
-                ok.PerformClick();
+                All(f).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                All(f).OfType<Button>().First(b => b.Text.Replace("&", "") == "Save" || b.Text.Replace("&", "") == "Open").PerformClick();
             });
         }
 
-        private static System.Collections.Generic.IEnumerable<Control> Controls(Control parent)
+        private static IEnumerable<Control> All(Control parent)
         {
-            foreach (Control c in parent.Controls)
-            {
-                yield return c;
-                foreach (Control child in Controls(c))
-                    yield return child;
-            }
+            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(All(c)));
         }
     }
 }

@@ -13,6 +13,7 @@ using Xunit;
 
 namespace NorviTra.Tests.Features
 {
+    [Collection("Designer")]
     public class ExportAndPreviewTests
     {
         private static DrawArea NewArea()
@@ -54,19 +55,22 @@ namespace NorviTra.Tests.Features
             return area;
         }
 
-        // J12: ExportCPCL saves the label as DocManager does (SnapShot\<chosen name> + Suffix); the chosen .bw file gets
-        // one CPCL command per element at its coordinates (dots).
+        // J12: Export CPCL from the export menu of the started program: the label is saved as DocManager does (SnapShot\<chosen
+        // name> + Suffix); the chosen .bw file gets one CPCL command per element at its coordinates (dots).
         [Fact]
         public void ExportCpclWritesCommandsAtElementCoordinates()
         {
             string chosen = Path.Combine(Path.GetTempPath(), "cpcl_" + Guid.NewGuid().ToString("N") + ".bw");
-            string record = AppDomain.CurrentDomain.BaseDirectory + DocManager.SnapShotDir + Path.GetFileNameWithoutExtension(chosen) + MultiLingual.Default.Suffix;
-            Directory.CreateDirectory(Path.GetDirectoryName(record));
-            using (FileStream stream = File.Create(record))
+            using (NorviTra.Tests.Designer.DesignerHost host = new NorviTra.Tests.Designer.DesignerHost())
             {
-                CpclLabel().Save2XML(stream);
+                host.NewLabel(60, 40);
+                foreach (DrawObject obj in CpclLabel().GraphicsList.ToList().AsEnumerable().Reverse().ToList())
+                    host.Area.GraphicsList.Add(obj);
+                NorviTra.Tests.Designer.FileDialogs.Choose(chosen);
+                NorviTra.Tests.Designer.DesignerHost.Answer(DialogResult.OK);
+                host.Get<ToolStripMenuItem>("ExportCPCL").PerformClick();
+                NorviTra.Tests.Designer.DesignerHost.Pump(100);
             }
-            ConvertTOCPCL.TOTxt(chosen);
             string[] lines = File.ReadAllLines(chosen);
 
             Assert.Equal("! 0 200 200 320 1", lines[0]);

@@ -127,7 +127,7 @@ namespace NorviTra.Tests.Pdf
         /// </summary>
         public static int ClosingMessageBoxes(Action action)
         {
-            int shown = 0;
+            var shown = new HashSet<Form>();
             using (var timer = new Timer { Interval = 100 })
             {
                 timer.Tick += (sender, e) =>
@@ -136,7 +136,7 @@ namespace NorviTra.Tests.Pdf
                     {
                         if (form.GetType().Name.Contains("MessageBox"))
                         {
-                            shown++;
+                            shown.Add(form);
                             form.Close();
                         }
                     }
@@ -144,7 +144,7 @@ namespace NorviTra.Tests.Pdf
                 timer.Start();
                 action();
             }
-            return shown;
+            return shown.Count;
         }
 
         /// <summary>

@@ -252,15 +252,12 @@ namespace PrinterManager.Helper
         {
             Rectangle box = Box(record, point);
             int angle = Int(record, "AngleRound", 0);
-            Size content = Content(box, angle);
             Font font = ReadFont(record);
             GraphicsState state = Rotate(g, box, angle);
             using (SolidBrush brush = new SolidBrush(ReadColor(record)))
             {
-                if (content.Width > 0 && content.Height > 0)
-                    g.DrawString(text, font, brush, new RectangleF(0, 0, content.Width, content.Height));
-                else
-                    g.DrawString(text, font, brush, 0, 0);
+                // 外框是设计时文字的大小，每页的数据可能更长：从外框左上角画，不裁剪
+                g.DrawString(text, font, brush, 0, 0);
             }
             g.Restore(state);
         }
