@@ -225,7 +225,7 @@ namespace NorviTra
                 string path = AppDomain.CurrentDomain.BaseDirectory + ProductProfile.RecordPath + Path.GetFileNameWithoutExtension(currentDoc.FileName);
 
                 preview.Save(Path.GetFullPath(path + MultiLingual.Default.Identification));
-                path = path + Path.GetExtension(currentDoc.FileName);
+                path = path + MultiLingual.Default.Suffix;
                 Size PictureSize = new Size(Convert.ToInt32((decimal)((currentDrawArea.pictureArea.AreaSize.Width) * 8) / currentDrawArea.pictureArea.PageSetting.Note / XmlDocumentHelper.Dpi),
             Convert.ToInt32((decimal)((currentDrawArea.pictureArea.AreaSize.Height) * 8) / currentDrawArea.pictureArea.PageSetting.Note / XmlDocumentHelper.Dpi));
                 if (NorviTra.Hepler.UploadTemplate.Upload(this, CurrentLanguage, PublicTool.HeplerClass.Post.CloudUserid, currentDoc.FileName, PictureSize, path))

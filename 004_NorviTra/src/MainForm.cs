@@ -206,7 +206,7 @@ namespace NorviTra
         void HideMain()
         {
             Thread.Sleep(100);
-            this.Visible = false;
+            this.BeginInvoke(new Action(() => this.Visible = false));
         }
         #endregion
         #region 当前元素
