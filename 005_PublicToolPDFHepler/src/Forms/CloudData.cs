@@ -99,30 +99,7 @@ namespace PublicTool.Forms
 
         private void RefreshList()
         {
-            lstFiles.Items.Clear();
-            try
-            {
-                Post.FileListRoot root = Post.GetFileList(Post.urlDataList, userId, Currentlang);
-                if (root == null || root.code != 200)
-                {
-                    lblStatus.Text = (IsZh ? "获取列表失败：" : "Could not get the list: ") + (root == null ? "" : root.message);
-                    return;
-                }
-                foreach (Post.FileItem item in root.data ?? new System.Collections.Generic.List<Post.FileItem>())
-                {
-                    lstFiles.Items.Add(item);
-                }
-                lblStatus.Text = lstFiles.Items.Count == 0 ? (IsZh ? "没有数据文件" : "No data files") : string.Empty;
-                if (lstFiles.Items.Count > 0)
-                {
-                    lstFiles.SelectedIndex = 0;
-                }
-            }
-            catch (Exception ex)
-            {
-                LogHelper.eventErrorLogUpdata("异常捕获", ex.Message);
-                lblStatus.Text = (IsZh ? "无法连接云端：" : "Cannot reach the cloud: ") + ex.Message;
-            }
+            TemplateListForm.FillList(lstFiles, lblStatus, Post.urlDataList, userId, Currentlang, IsZh, IsZh ? "没有数据文件" : "No data files");
         }
 
         private void btnBrowse_Click(object sender, EventArgs e)

@@ -84,29 +84,37 @@ namespace PublicTool.Forms
         /// </summary>
         protected void RefreshList()
         {
-            lstTemplates.Items.Clear();
+            FillList(lstTemplates, lblStatus, ListUrl, UserId, Currentlang, IsZh, IsZh ? "没有模板" : "No templates");
+        }
+
+        /// <summary>
+        /// 从云端取文件列表填入 list（模板和数据文件共用），失败或为空时在 status 里说明
+        /// </summary>
+        internal static void FillList(ListBox list, Label status, string url, string userId, string lang, bool zh, string emptyText)
+        {
+            list.Items.Clear();
             try
             {
-                Post.FileListRoot root = Post.GetFileList(ListUrl, UserId, Currentlang);
+                Post.FileListRoot root = Post.GetFileList(url, userId, lang);
                 if (root == null || root.code != 200)
                 {
-                    lblStatus.Text = (IsZh ? "获取列表失败：" : "Could not get the list: ") + (root == null ? "" : root.message);
+                    status.Text = (zh ? "获取列表失败：" : "Could not get the list: ") + (root == null ? "" : root.message);
                     return;
                 }
                 foreach (Post.FileItem item in root.data ?? new System.Collections.Generic.List<Post.FileItem>())
                 {
-                    lstTemplates.Items.Add(item);
+                    list.Items.Add(item);
                 }
-                lblStatus.Text = lstTemplates.Items.Count == 0 ? (IsZh ? "没有模板" : "No templates") : string.Empty;
-                if (lstTemplates.Items.Count > 0)
+                status.Text = list.Items.Count == 0 ? emptyText : string.Empty;
+                if (list.Items.Count > 0)
                 {
-                    lstTemplates.SelectedIndex = 0;
+                    list.SelectedIndex = 0;
                 }
             }
             catch (Exception ex)
             {
                 Tools.LogHelper.eventErrorLogUpdata("异常捕获", ex.Message);
-                lblStatus.Text = (IsZh ? "无法连接云端：" : "Cannot reach the cloud: ") + ex.Message;
+                status.Text = (zh ? "无法连接云端：" : "Cannot reach the cloud: ") + ex.Message;
             }
         }
 
