@@ -116,6 +116,7 @@ namespace NorviTra
             this.Administration = new ToolStripButton();
             this.toolDocumentsPrinting = new ToolStripButton();
             this.ToolNorviTraJumpTo = new ToolStripButton();
+            this.menuItemLanguage = new ToolStripButton();
             this.txtiDPRTHMark = new ToolStripButton();
             this.SuspendLayout();
 
@@ -173,12 +174,17 @@ namespace NorviTra
             this.ToolNorviTraJumpTo.ForeColor = Color.White;
             this.ToolNorviTraJumpTo.DisplayStyle = ToolStripItemDisplayStyle.Text;
             this.ToolNorviTraJumpTo.Click += new EventHandler(this.ToolNorviTraJumpTo_Click);
+            this.menuItemLanguage.Name = "menuItemLanguage";
+            this.menuItemLanguage.Text = "Language";
+            this.menuItemLanguage.ForeColor = Color.White;
+            this.menuItemLanguage.DisplayStyle = ToolStripItemDisplayStyle.Text;
+            this.menuItemLanguage.Click += new EventHandler(this.menuItemLanguage_Click);
             this.txtiDPRTHMark.Name = "txtiDPRTHMark";
             this.txtiDPRTHMark.Text = "";
             this.txtiDPRTHMark.ForeColor = Color.White;
             this.txtiDPRTHMark.DisplayStyle = ToolStripItemDisplayStyle.Text;
             this.txtiDPRTHMark.Alignment = ToolStripItemAlignment.Right;
-            this.toolStrip1.Items.AddRange(new ToolStripItem[] { this.ToolWebsite, this.Administration, this.toolDocumentsPrinting, this.ToolNorviTraJumpTo, this.txtiDPRTHMark });
+            this.toolStrip1.Items.AddRange(new ToolStripItem[] { this.ToolWebsite, this.Administration, this.toolDocumentsPrinting, this.ToolNorviTraJumpTo, this.menuItemLanguage, this.txtiDPRTHMark });
             this.panel5.Name = "panel5";
             this.panel5.Dock = DockStyle.Fill;
             this.panel5.Margin = new Padding(0);

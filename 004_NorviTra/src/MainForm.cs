@@ -170,6 +170,7 @@ namespace NorviTra
         private ToolStripButton Administration;
         private ToolStripButton toolDocumentsPrinting;
         private ToolStripButton ToolNorviTraJumpTo;
+        private ToolStripButton menuItemLanguage;
         #endregion
         #region 窗口拖拽
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -51,12 +51,12 @@ namespace NorviTra
             this.lblUserName = new System.Windows.Forms.LinkLabel();
             this.lblMember = new System.Windows.Forms.Label();
             this.flpLanguage = new System.Windows.Forms.FlowLayoutPanel();
-            this.btnRenew = CreateItem("btnRenew", "renew", 104);
-            this.btnDataMaintenance = CreateItem("btnDataMaintenance", "datamaintenance", 134);
-            this.btnFeedback = CreateItem("btnFeedback", "Feedback", 164);
-            this.btnUpdate = CreateItem("btnUpdate", "Update", 194);
-            this.btnAbout = CreateItem("btnAbout", "Cancellation", 224);
-            this.btnSignOut = CreateItem("btnSignOut", "Quit", 254);
+            this.btnRenew = CreateItem("btnRenew", "renew", 154);
+            this.btnDataMaintenance = CreateItem("btnDataMaintenance", "datamaintenance", 184);
+            this.btnFeedback = CreateItem("btnFeedback", "Feedback", 214);
+            this.btnUpdate = CreateItem("btnUpdate", "Update", 244);
+            this.btnAbout = CreateItem("btnAbout", "Cancellation", 274);
+            this.btnSignOut = CreateItem("btnSignOut", "Quit", 304);
             ((System.ComponentModel.ISupportInitialize)(this.picHead)).BeginInit();
             this.flpLanguage.SuspendLayout();
             this.SuspendLayout();
@@ -95,13 +95,13 @@ namespace NorviTra
             this.flpLanguage.Controls.Add(CreateLanguage("한국어", "KO"));
             this.flpLanguage.Location = new System.Drawing.Point(4, 56);
             this.flpLanguage.Name = "flpLanguage";
-            this.flpLanguage.Size = new System.Drawing.Size(206, 46);
+            this.flpLanguage.Size = new System.Drawing.Size(206, 96);
             // 
             // frmMenbro
             // 
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
             this.BackColor = System.Drawing.Color.White;
-            this.ClientSize = new System.Drawing.Size(214, 286);
+            this.ClientSize = new System.Drawing.Size(214, 336);
             this.Controls.Add(this.picHead);
             this.Controls.Add(this.lblUserName);
             this.Controls.Add(this.lblMember);

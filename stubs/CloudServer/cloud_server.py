@@ -125,7 +125,7 @@ class Handler(BaseHTTPRequestHandler):
         self.wfile.write(body)
 
     def read_form(self):
-        """Returns (fields, files): fields name->str, files name->(filename, bytes)."""
+        """Returns (fields, files, body): fields name->str, files name->[(filename, bytes), ...] in sent order."""
         length = int(self.headers.get("Content-Length") or 0)
         body = self.rfile.read(length) if length else b""
         ctype = self.headers.get("Content-Type", "")
@@ -138,7 +138,7 @@ class Handler(BaseHTTPRequestHandler):
                 data = part.get_payload(decode=True) or b""
                 filename = part.get_filename()
                 if filename is not None:
-                    files[name] = (filename, data)
+                    files.setdefault(name, []).append((filename, data))
                 else:
                     fields[name] = data.decode("utf-8").strip()
         elif body:
@@ -270,7 +270,7 @@ class Handler(BaseHTTPRequestHandler):
             return self.send(401, {"error": "bad token"})
         if "file" not in files:
             return self.send(400, {"error": "file is missing"})
-        data = files["file"][1]
+        data = files["file"][0][1]
         if not key:
             key = qiniu_etag(data)
         full = safe_join(path_of("files"), key)
@@ -320,7 +320,7 @@ class Handler(BaseHTTPRequestHandler):
             return self.send(200, {"code": 401, "message": "signature error"})
         if "file" not in files:
             return self.send(200, {"code": 400, "message": "file is missing"})
-        name, data = files["file"]
+        name, data = files["file"][0]
         name = os.path.basename(name.replace("\\", "/")) or "file"
         folder = "pdf/" + secrets.token_hex(8)
         out_dir = safe_join(path_of("files"), folder)
@@ -358,9 +358,10 @@ class Handler(BaseHTTPRequestHandler):
         os.makedirs(folder, exist_ok=True)
         stamp = time.strftime("%Y%m%d%H%M%S") + "_" + secrets.token_hex(3)
         if files:
-            for name, (filename, data) in files.items():
-                with open(os.path.join(folder, stamp + "_" + os.path.basename(filename or name)), "wb") as out:
-                    out.write(data)
+            for name, parts in files.items():
+                for filename, data in parts:
+                    with open(os.path.join(folder, stamp + "_" + os.path.basename(filename or name)), "wb") as out:
+                        out.write(data)
         else:
             with open(os.path.join(folder, stamp + ".txt"), "wb") as out:
                 out.write(body)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Globalization;
 using System.IO;
@@ -135,7 +136,9 @@ namespace NorviTra.Hepler
                 case "BarCode":
                 case "GeneralBarcode":
                     {
-                        string data = Read(node, "Data") ?? string.Empty;
+                        // 条码画的是数据源的 FirstValue（DrawLibrary.GenerateImage），没有数据源时为 Data
+                        List<Dictionary<string, string>> sources = DrawToolLib.Hepler.XmlDocumentHelper.ReadDataSourceList2Xml(node, "DataSourceList");
+                        string data = sources.Count > 0 ? DrawToolLib.Hepler.UtilsHelper.GetFirstValue(sources) : Read(node, "Data") ?? string.Empty;
                         string type = BarcodeType(Read(node, "BarcodeType"));
                         bool hasLabel = string.Equals(Read(node, "HasLabel"), "true", StringComparison.OrdinalIgnoreCase);
                         bool vertical = angle == 90 || angle == 270;

@@ -54,6 +54,9 @@ namespace PublicTool.Forms
             TableLayoutPanel bottom = new TableLayoutPanel { Dock = DockStyle.Bottom, Height = 100, ColumnCount = 2, RowCount = 3 };
             bottom.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100));
             bottom.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 180));
+            bottom.RowStyles.Add(new RowStyle(SizeType.Absolute, 33));
+            bottom.RowStyles.Add(new RowStyle(SizeType.Absolute, 33));
+            bottom.RowStyles.Add(new RowStyle(SizeType.Percent, 100));
             txtFile = new TextBox { Name = "txtFile", Dock = DockStyle.Fill };
             txtFolder = new TextBox { Name = "txtFolder", Dock = DockStyle.Fill, Text = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CloudData") };
             btnBrowse = new Button { Name = "btnBrowse", Width = 80 };

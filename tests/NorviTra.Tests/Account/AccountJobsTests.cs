@@ -275,7 +275,8 @@ namespace NorviTra.Tests.Account
             }
         }
 
-        // J15: a language from the member menu is written, the restart is offered (No), and the next start shows it; the language dialog sets it back.
+        // J15: a language from the member menu is written, the restart is offered (No), and the next start shows it, the page
+        // dialog too; the language dialog from the title bar sets it back.
         [Fact]
         public void LanguageIsWrittenAndShownAfterRestart()
         {
@@ -289,6 +290,10 @@ namespace NorviTra.Tests.Account
             {
                 Assert.Equal("新建", host.Get<ToolStripButton>("toolBarButtonNew").Text);
                 Assert.Equal("跳转", host.Get<ToolStripButton>("ToolNorviTraJumpTo").Text);
+                string page = null;
+                DesignerHost.WhenDialog<NorviTraPageDialog>(d => { page = d.Text + " " + Find<Label>(d, "labelWidth").Text + " " + ((Button)d.AcceptButton).Text; d.Close(); });
+                host.Click("toolBarButtonNew");
+                Assert.Equal("标签尺寸 宽度： 确定", page);
                 DesignerHost.WhenDialog<PublicTool.LanguageDialog>(d =>
                 {
                     ComboBox combo = Find<ComboBox>(d, "cmbLanguage");
@@ -296,7 +301,7 @@ namespace NorviTra.Tests.Account
                     DesignerHost.Answer(DialogResult.No);
                     Find<Button>(d, "btnOK").PerformClick();
                 });
-                host.Call("menuItemLanguage_Click", null, EventArgs.Empty);
+                host.Click("menuItemLanguage");
                 Assert.Equal("EN", MultiLingual.Default.ReadDefaultLanguage());
             }
         }

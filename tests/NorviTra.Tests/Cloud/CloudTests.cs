@@ -130,7 +130,7 @@ namespace NorviTra.Tests.Cloud
             }
         }
 
-        // Cloud data: an upload through the dialog appears in its list, and the listed file downloads.
+        // Cloud data: every control shows; an upload through the dialog appears in its list, and the listed file downloads.
         [Fact]
         public void CloudData_UploadAppearsInListAndDownloads()
         {
@@ -139,6 +139,8 @@ namespace NorviTra.Tests.Cloud
             using (CloudData form = new CloudData("u5") { Currentlang = "en", FileType = 0 })
             {
                 Open(form);
+                foreach (string name in new[] { "lstFiles", "txtFile", "btnBrowse", "btnUpload", "txtFolder", "btnDownload", "btnClose", "lblStatus" })
+                    Assert.True(NorviTra.Tests.Designer.DesignerHost.Shown(Find<Control>(form, name)), name);
                 ListBox list = Find<ListBox>(form, "lstFiles");
                 Assert.Empty(Names(list));
                 Assert.Equal("No data files", Find<Label>(form, "lblStatus").Text);

@@ -27,12 +27,10 @@ namespace NorviTra.Tests.Designer
         private readonly System.Windows.Forms.Timer watchdog;
         private readonly Dictionary<Form, Stopwatch> seen = new Dictionary<Form, Stopwatch>();
         private readonly List<string> strays = new List<string>();
+        private readonly bool[] flags;
 
         static DesignerHost()
         {
-            MultiLingual.Default.WriteNodeValue("CreateNavigation", false);
-            MultiLingual.Default.WriteNodeValue("AddElement", false);
-            MultiLingual.Default.WriteNodeValue("Guide", false);
             // Each MainForm keeps a pool thread for good (data-source refresh loop): many in one process would starve
             // Mono's pool (as many threads as CPUs) and stall every web request.
             ThreadPool.SetMinThreads(64, 64);
@@ -40,6 +38,15 @@ namespace NorviTra.Tests.Designer
 
         public DesignerHost(string path = "")
         {
+            // Set for each window (another collection's fixture may have written back a Settings.xml with the flags on),
+            // and written back as found on dispose.
+            flags = new[] { MultiLingual.Default.Create, MultiLingual.Default.AddElement, MultiLingual.Default.Guide };
+            MultiLingual.Default.WriteNodeValue("CreateNavigation", false);
+            MultiLingual.Default.WriteNodeValue("AddElement", false);
+            MultiLingual.Default.WriteNodeValue("Guide", false);
+            watchdog = new System.Windows.Forms.Timer { Interval = 250 };
+            watchdog.Tick += (s, e) => CloseStrays(5000);
+            watchdog.Start();
             Form = new MainForm(path);
             Stopwatch started = Stopwatch.StartNew();
             Form.Show();
@@ -54,9 +61,6 @@ namespace NorviTra.Tests.Designer
                 if (!open && (shown || started.ElapsedMilliseconds > 6000))
                     break;
             }
-            watchdog = new System.Windows.Forms.Timer { Interval = 250 };
-            watchdog.Tick += (s, e) => CloseStrays(5000);
-            watchdog.Start();
         }
 
         private void CloseStrays(int limit)
@@ -121,6 +125,17 @@ namespace NorviTra.Tests.Designer
         public static void Raise(Control control, string onEvent, EventArgs e)
         {
             control.GetType().GetMethod(onEvent, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { e });
+        }
+
+        // A control lies wholly inside each of its parents, so it shows and takes the mouse.
+        public static bool Shown(Control control)
+        {
+            for (; control.Parent != null; control = control.Parent)
+            {
+                if (!control.Parent.ClientRectangle.Contains(control.Bounds))
+                    return false;
+            }
+            return true;
         }
 
         public static void MouseDown(Control control)
@@ -245,6 +260,9 @@ namespace NorviTra.Tests.Designer
             }
             Form.Dispose();
             Pump(50);
+            MultiLingual.Default.WriteNodeValue("CreateNavigation", flags[0]);
+            MultiLingual.Default.WriteNodeValue("AddElement", flags[1]);
+            MultiLingual.Default.WriteNodeValue("Guide", flags[2]);
             if (strays.Count > 0)
                 Assert.Fail("windows nobody answered: " + string.Join(", ", strays));
         }

@@ -178,5 +178,17 @@ namespace NorviTra.Tests.Features
             Assert.Equal("Not a member", MemberText(false));
             Assert.Equal("Member until 2030-01-02", MemberText(true));
         }
+
+        // Signed in, every language (five) and every entry of the member menu shows.
+        [Fact]
+        public void MemberMenuShowsEveryLanguageAndEntry()
+        {
+            using (frmMenbro menu = Menu(true))
+            {
+                Control[] languages = menu.Controls.Find("flpLanguage", true).Single().Controls.Cast<Control>().ToArray();
+                Assert.Equal(5, languages.Length);
+                Assert.All(languages.Concat(menu.Controls.Cast<Control>()), c => Assert.True(NorviTra.Tests.Designer.DesignerHost.Shown(c), c.Name));
+            }
+        }
     }
 }

@@ -46,7 +46,8 @@ namespace NorviTra.Tests.Features
         {
             DrawArea area = NewArea();
             DrawWinText text = new DrawWinText(16, 24) { Data = "Hello" };
-            DrawLibrary barcode = new DrawLibrary(40, 80) { Data = "12345678", Type = TYPE.CODE128 };
+            DrawLibrary barcode = new DrawLibrary(40, 80) { Type = TYPE.CODE128 };
+            barcode.DataSourceList.Add(DataSourceDictionary.Serial("0001", 1, 3));
             barcode.Rectangle = new Rectangle(40, 80, 240, 96);
             area.GraphicsList.Add(text);
             area.GraphicsList.Add(barcode);
@@ -56,7 +57,8 @@ namespace NorviTra.Tests.Features
         }
 
         // J12: Export CPCL from the export menu of the started program: the label is saved as DocManager does (SnapShot\<chosen
-        // name> + Suffix); the chosen .bw file gets one CPCL command per element at its coordinates (dots).
+        // name> + Suffix); the chosen .bw file gets one CPCL command per element at its coordinates (dots), a barcode with the
+        // value it draws (its data source's first value).
         [Fact]
         public void ExportCpclWritesCommandsAtElementCoordinates()
         {
@@ -76,7 +78,7 @@ namespace NorviTra.Tests.Features
             Assert.Equal("! 0 200 200 320 1", lines[0]);
             Assert.Equal("PAGE-WIDTH 480", lines[1]);
             Assert.Contains("TEXT 7 0 16 24 Hello", lines);
-            Assert.Contains(lines, l => l.StartsWith("BARCODE 128 ") && l.EndsWith(" 40 80 12345678"));
+            Assert.Contains(lines, l => l.StartsWith("BARCODE 128 ") && l.EndsWith(" 40 80 0001"));
             Assert.Contains("LINE 10 200 310 200 1", lines);
             Assert.Contains("BOX 5 6 405 256 1", lines);
             Assert.Equal(new[] { "FORM", "PRINT" }, lines.Skip(lines.Length - 2).ToArray());
