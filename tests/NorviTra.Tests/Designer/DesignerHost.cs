@@ -273,6 +273,9 @@ namespace NorviTra.Tests.Designer
         // When Mono's open/save file dialog opens, types the path into its file name box and confirms.
         public static void Choose(string path)
         {
+            // Where the folder it remembers (~/.mono/mwf_config) is gone, Mono's dialog starts on the Desktop and refuses
+            // to save while that folder does not exist.
+            System.IO.Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.DesktopDirectory));
             DesignerHost.WhenDialog(f => All(f).OfType<ComboBox>().Any(c => c.DropDownStyle == ComboBoxStyle.DropDown), f =>
             {
                 All(f).OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
