@@ -23,9 +23,6 @@ namespace NorviTra.Tests.Account
         public AccountJobsTests(CloudServerFixture cloud)
         {
             this.cloud = cloud;
-            MultiLingual.Default.WriteNodeValue("CreateNavigation", false);
-            MultiLingual.Default.WriteNodeValue("AddElement", false);
-            MultiLingual.Default.WriteNodeValue("Guide", false);
             Dispose();
         }
 
