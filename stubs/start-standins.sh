@@ -1,7 +1,7 @@
 #!/usr/bin/env bash
 # Starts the stand-ins the program and the tests talk to, each on this machine only:
 # MariaDB (stands in for the MySQL data source), CUPS with a PDF printer (stands in for the label printer),
-# and the cloud stand-in server (stubs/CloudServer). Safe to run twice.
+# the cloud stand-in server (stubs/CloudServer) and the SQL Server stand-in (stubs/SqlServer). Safe to run twice.
 set -u
 cd "$(dirname "$0")/.."
 # MariaDB on 127.0.0.1:3306, database norvitra, user norvitra/norvitra
@@ -28,5 +28,10 @@ lpadmin -d PDF
 if ! curl -s -o /dev/null http://127.0.0.1:18080/ 2>/dev/null; then
   (nohup python3 stubs/CloudServer/cloud_server.py --port 18080 --data stubs/CloudServer/data >/dev/null 2>&1 &)
   for i in $(seq 1 20); do curl -s -o /dev/null http://127.0.0.1:18080/ && break; sleep 0.5; done
+fi
+# The SQL Server stand-in on 127.0.0.1:14330, running each query on the MariaDB above (Debian's python3-pymysql)
+if ! (exec 3<>/dev/tcp/127.0.0.1/14330) 2>/dev/null; then
+  (nohup /usr/bin/python3 stubs/SqlServer/sql_server.py --port 14330 >/dev/null 2>&1 &)
+  for i in $(seq 1 20); do (exec 3<>/dev/tcp/127.0.0.1/14330) 2>/dev/null && break; sleep 0.5; done
 fi
 exit 0

@@ -223,6 +223,61 @@ namespace NorviTra.Tests.PreviewJobs
             Assert.Null(NorviTra.Hepler.Preview.GetPrintData(Area(text).GraphicsList, ref volume));
         }
 
+        // Database source (SQL Server, here the stand-in over MariaDB) set in the dialog: the canvas shows the first record,
+        // Preview one page per row, and the record picker lists the table's columns and takes the copies from qty.
+        [Fact]
+        public void DatabaseSourcePreviewsRowsAndTakesCopiesFromAColumn()
+        {
+            using (MySqlConnection conn = new MySqlConnection("Server=127.0.0.1;Database=norvitra;Uid=norvitra;Pwd=norvitra;SslMode=None"))
+            {
+                conn.Open();
+                new MySqlCommand("CREATE TABLE IF NOT EXISTS preview_db_goods (name VARCHAR(20), qty INT); DELETE FROM preview_db_goods; " +
+                    "INSERT INTO preview_db_goods VALUES ('Apple', 1), ('Bread', 2), ('Cheese', 1);", conn).ExecuteNonQuery();
+            }
+            try
+            {
+                using (DesignerHost host = new DesignerHost())
+                {
+                    host.NewLabel(60, 40);
+                    DrawObject text = Place(host, "WinText", new Point(10, 10), d =>
+                    {
+                        Field<RadioButton>(d, "rdoDataBase").Checked = true;
+                        Field<TextBox>(d, "txtConnection").Text = "Server=127.0.0.1,14330;Database=norvitra;User Id=norvitra;Password=norvitra";
+                        Field<TextBox>(d, "txtDbTable").Text = "preview_db_goods";
+                        Field<TextBox>(d, "txtDbColumn").Text = "name";
+                    });
+                    Assert.Equal("Apple", text.GetData());
+
+                    string pages = null;
+                    List<string> cells = null;
+                    object[] copies = null;
+                    DesignerHost.WhenDialog<PrintPreview>(p =>
+                    {
+                        pages = Field<ToolStripItem>(p, "tslPage").Text;
+                        cells = p.tmpallDatas.Single(a => a.Id == text.ID).Datalist[0];
+                        DesignerHost.WhenDialog<SelectData>(s =>
+                        {
+                            Field<ComboBox>(s, "CboColName").SelectedItem = "qty";
+                            copies = Field<DataGridView>(s, "DgvTableContain").Rows.Cast<DataGridViewRow>().Select(r => r.Cells["重复拷贝"].Value).ToArray();
+                            s.Close();
+                        });
+                        Field<ToolStripItem>(p, "tsbSelectData").PerformClick();
+                        p.Close();
+                    });
+                    host.Form.GetType().GetMethod("FileMenuItem_PrintView_Click", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(host.Form, new object[] { host.Form, EventArgs.Empty });
+
+                    Assert.Equal("1/3", pages);
+                    Assert.Equal(new[] { "Apple", "Bread", "Cheese" }, cells);
+                    Assert.Equal(new[] { "1", "2", "1" }, copies.Select(Convert.ToString));
+                }
+            }
+            finally
+            {
+                File.Delete(DataSourceManager.XML.ConnectionHistory.GetInstance().FilePath);
+            }
+        }
+
         // A missing Excel file: the code's own message names the file and the element gets no data (one page).
         [Fact]
         public void MissingExcelFileIsReportedAndGivesNoData()
