@@ -31,7 +31,7 @@ namespace NorviTra.SignIn
         
         public static bool Signin(string languge, Color Back, out string accountNumber, out string userId, out string head_pic, out string phone, out string email, out string token, out string userName)
 		{
-            languge = languge == "简体中文" ? "zh_CN" : languge == "English" ? "en_US" : languge == "日本語" ? "ja_JP" : languge == "한국어" ? "ko_KR" : languge == "Deutsch" ? "de_DE" : languge;
+            languge = languge == "简体中文" || languge == "ZH-CN" ? "zh_CN" : languge == "English" ? "en_US" : languge == "日本語" ? "ja_JP" : languge == "한국어" ? "ko_KR" : languge == "Deutsch" ? "de_DE" : languge;
             languge = languge == "zh_CN" ? languge : "en_US";
 
             accountNumber = string.Empty;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -231,6 +232,30 @@ namespace NorviTra.Tests.Account
                 DesignerHost.WhenDialog<FormLogIn>(f => Find<Button>(f, "btnCancel").PerformClick());
                 MenuClick(host, "btnRenew");
                 Assert.Equal("", host.Get<string>("url"));
+            }
+        }
+
+        // In Chinese (the settings' code ZH-CN) the sign-in dialog and its messages are Chinese.
+        [Fact]
+        public void SignInDialogIsChineseWhenTheProgramIs()
+        {
+            MultiLingual.Default.WriteDefaultLanguage("ZH-CN");
+            using (DesignerHost host = new DesignerHost())
+            {
+                List<string> seen = new List<string>();
+                DesignerHost.WhenDialog<FormLogIn>(f =>
+                {
+                    Find<Button>(f, "btnSignIn").PerformClick();
+                    seen.Add(f.Text);
+                    seen.Add(Find<Label>(f, "lblMessage").Text);
+                    Find<TextBox>(f, "txtAccount").Text = "demo@";
+                    Find<TextBox>(f, "txtPassword").Text = "demo123";
+                    Find<Button>(f, "btnSignIn").PerformClick();
+                    seen.Add(Find<Label>(f, "lblMessage").Text);
+                    Find<Button>(f, "btnCancel").PerformClick();
+                });
+                host.Click("toolBarButtonCloudTemplate");
+                Assert.Equal(new[] { "登录", "请输入账号", "请输入正确的手机号或邮箱" }, seen);
             }
         }
 
