@@ -62,8 +62,7 @@ namespace Tools
         /// <returns></returns>
         public static int SaveLog(string logs)
         {
-            // ret is never reassigned, so callers always get -2. The native result is kept in
-            // result.
+            // ret is the native result (0 on success); -2 when the log could not be handed on.
             int ret = -2;
             try
             {
@@ -77,7 +76,7 @@ namespace Tools
                 // The log is passed as UTF-8 bytes with an explicit byte length rather than as a
                 // string, so the Ansi marshalling does not convert its text. The length counts
                 // bytes, not characters: "日志" gives 6.
-                int result = LogCreateProcess(logsbytes, logsbytes.Length, logFilePath);
+                ret = LogCreateProcess(logsbytes, logsbytes.Length, logFilePath);
                 if (!isInit)
                 {
                     isInit = true;
@@ -374,7 +373,7 @@ namespace Tools
                 try
                 {
                     String time_stamp = GettimeStamp(DateTime.Now);
-                    WebClient webClient = new WebClient();
+                    using WebClient webClient = new WebClient();
 
                     System.Collections.Specialized.NameValueCollection postVars = new System.Collections.Specialized.NameValueCollection();
                     postVars["bucket"] = VersionSwitching.Bucket;

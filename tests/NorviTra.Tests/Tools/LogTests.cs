@@ -37,6 +37,8 @@ namespace NorviTra.Tests.Tools
             string record = File.ReadAllLines(file).Last(l => l.Contains(message));
             Assert.Contains("\"app_version\":\"9.8.7\"", record);
             Assert.Contains("\"sn\":\"" + LogHelper.sn + "\"", record);
+            // SaveLog hands back the native helper's result: 0 once the record is written.
+            Assert.Equal(0, Struct.SaveLog("{\"code\":0}"));
         }
     }
 }
