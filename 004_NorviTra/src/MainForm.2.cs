@@ -289,7 +289,8 @@ namespace NorviTra
                                 }
                                 this.currentDrawArea.DeleteSelection();
                             }
-                            this.currentDrawArea.DeleteSelection();
+                            else
+                                this.currentDrawArea.DeleteSelection();
                         }
                         catch (Exception)
                         {
@@ -476,6 +477,7 @@ namespace NorviTra
                         {
                             labelDoc.Close();
                             MessageBoxEx.Show(this, ex.Message);
+                            return;
                         }
                         SetAdjustZoom(labelDoc);
                     }
@@ -534,6 +536,7 @@ namespace NorviTra
                     {
                         SimpleLog.Log("AESencrypt", "文件加密失败!");
                         MessageBoxEx.Show(this, PublicLanguage._SaveFailed);
+                        return;
                     }
 
 

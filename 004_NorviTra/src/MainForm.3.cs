@@ -58,7 +58,7 @@ namespace NorviTra
                     int n = dockPanel.DocumentsCount;
                     for (int i = 0; i < n; i++)
                     {
-                        LabelDoc sender11 = (LabelDoc)dockPanel.ActiveDocument;
+                        LabelDoc sender11 = (LabelDoc)dockPanel.DocumentsToArray()[0];
                         sender11.Close();
                     }
                 }
@@ -198,7 +198,7 @@ namespace NorviTra
                     if (!string.IsNullOrEmpty(Post.CloudUserid))
                     {
                         page = "buy";
-                        url = string.Format("https://{0}/{1}?cloud_token={2}&user_id={3}&phone={4}&email={5}&nickname={6}", host, page, SignInHelper.Public.token, PublicTool.HeplerClass.Post.CloudUserid, phone, email, userName);
+                        url = string.Format("https://{0}/{1}?cloud_token={2}&user_id={3}&phone={4}&email={5}&nickname={6}", host, page, SignInHelper.Public.token, PublicTool.HeplerClass.Post.CloudUserid, WebUtility.UrlEncode(phone), WebUtility.UrlEncode(email), WebUtility.UrlEncode(userName));
                         task = new Task(() =>
                         {
                             System.Diagnostics.Process.Start(url);
@@ -223,7 +223,7 @@ namespace NorviTra
                     if (!string.IsNullOrEmpty(Post.CloudUserid))
                     {
                         page = "design/design/profile";
-                        url = string.Format("https://{0}/{1}?cloud_token={2}&user_id={3}&phone={4}&email={5}&nickname={6}", host, page, SignInHelper.Public.token, PublicTool.HeplerClass.Post.CloudUserid, phone, email, userName);
+                        url = string.Format("https://{0}/{1}?cloud_token={2}&user_id={3}&phone={4}&email={5}&nickname={6}", host, page, SignInHelper.Public.token, PublicTool.HeplerClass.Post.CloudUserid, WebUtility.UrlEncode(phone), WebUtility.UrlEncode(email), WebUtility.UrlEncode(userName));
                         task = new Task(() =>
                         {
                             System.Diagnostics.Process.Start(url);
@@ -240,7 +240,7 @@ namespace NorviTra
                 //意见反馈
                 case "Feedback":
                     page = "design/design/feedback";
-                    url = string.Format("https://{0}/{1}?cloud_token={2}&user_id={3}&phone={4}&email={5}&nickname={6}", host, page, SignInHelper.Public.token, PublicTool.HeplerClass.Post.CloudUserid, phone, email, userName);
+                    url = string.Format("https://{0}/{1}?cloud_token={2}&user_id={3}&phone={4}&email={5}&nickname={6}", host, page, SignInHelper.Public.token, PublicTool.HeplerClass.Post.CloudUserid, WebUtility.UrlEncode(phone), WebUtility.UrlEncode(email), WebUtility.UrlEncode(userName));
                     task = new Task(() =>
                     {
                         System.Diagnostics.Process.Start(url);
@@ -252,7 +252,7 @@ namespace NorviTra
                     if (!string.IsNullOrEmpty(Post.CloudUserid))
                     {
                         page = "design/design/feedback";
-                        url = string.Format("https://{0}/{1}?cloud_token={2}&user_id={3}&phone={4}&email={5}&nickname={6}", host, page, SignInHelper.Public.token, PublicTool.HeplerClass.Post.CloudUserid, phone, email, userName);
+                        url = string.Format("https://{0}/{1}?cloud_token={2}&user_id={3}&phone={4}&email={5}&nickname={6}", host, page, SignInHelper.Public.token, PublicTool.HeplerClass.Post.CloudUserid, WebUtility.UrlEncode(phone), WebUtility.UrlEncode(email), WebUtility.UrlEncode(userName));
                         task = new Task(() =>
                         {
                             System.Diagnostics.Process.Start(url);
@@ -278,7 +278,7 @@ namespace NorviTra
                     if (!string.IsNullOrEmpty(Post.CloudUserid))
                     {
                         page = "../login/logout";
-                        url = string.Format("https://{0}/{1}?cloud_token={2}&user_id={3}&phone={4}&email={5}&nickname={6}", host, page, SignInHelper.Public.token, PublicTool.HeplerClass.Post.CloudUserid, phone, email, userName);
+                        url = string.Format("https://{0}/{1}?cloud_token={2}&user_id={3}&phone={4}&email={5}&nickname={6}", host, page, SignInHelper.Public.token, PublicTool.HeplerClass.Post.CloudUserid, WebUtility.UrlEncode(phone), WebUtility.UrlEncode(email), WebUtility.UrlEncode(userName));
                         task = new Task(() =>
                         {
                             System.Diagnostics.Process.Start(url);

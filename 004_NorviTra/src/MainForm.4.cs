@@ -302,13 +302,13 @@ namespace NorviTra
             try
             {
                 // The "runas" verb, which takes effect only with UseShellExecute, asks Windows to
-                // elevate through a UAC prompt. The path comes from the current directory, not
-                // from the executable's folder.
+                // elevate through a UAC prompt. The path comes from the executable's folder, so a
+                // different working directory does not matter.
                 var info = new ProcessStartInfo
                 {
                     UseShellExecute = true,
-                    WorkingDirectory = Environment.CurrentDirectory + "\\app",
-                    FileName = Environment.CurrentDirectory + "\\app\\BarcodeActivePlatform.exe",
+                    WorkingDirectory = AppDomain.CurrentDomain.BaseDirectory + "app",
+                    FileName = AppDomain.CurrentDomain.BaseDirectory + "app\\BarcodeActivePlatform.exe",
                     Verb = "runas"
                 };
 

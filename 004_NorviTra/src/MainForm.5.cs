@@ -84,8 +84,8 @@ namespace NorviTra
             switch (m.Msg)
             {
                 case 0x84:
-                    Point vPoint = new Point((int)m.LParam & 0xFFFF,
-                        (int)m.LParam >> 16 & 0xFFFF);
+                    Point vPoint = new Point((short)((long)m.LParam & 0xFFFF),
+                        (short)((long)m.LParam >> 16 & 0xFFFF));
                     vPoint = PointToClient(vPoint);
                     if (vPoint.X <= 5)
                         if (vPoint.Y <= 5)
@@ -217,10 +217,10 @@ namespace NorviTra
             if (NorviTra.Hepler.Preview.Save(docManager, currentDoc.FileName, currentDoc.OpentFilePath, currentDoc))
             {
                 #region 上传到小票模板
-                Bitmap preview = new Bitmap(currentDrawArea.pictureArea.AreaSize.Width,
+                using Bitmap preview = new Bitmap(currentDrawArea.pictureArea.AreaSize.Width,
                          currentDrawArea.pictureArea.AreaSize.Height);
-                Graphics g = Graphics.FromImage(preview);
-                g.FillRectangle(new SolidBrush(Color.White), new RectangleF(0.0f, 0.0f, preview.Width, preview.Height));
+                using Graphics g = Graphics.FromImage(preview);
+                g.FillRectangle(Brushes.White, new RectangleF(0.0f, 0.0f, preview.Width, preview.Height));
                 currentDrawArea.GraphicsList.CardsDraw(g);
                 string path = AppDomain.CurrentDomain.BaseDirectory + ProductProfile.RecordPath + Path.GetFileNameWithoutExtension(currentDoc.FileName);
 
@@ -355,8 +355,16 @@ namespace NorviTra
                 PublicTool.HeplerClass.Post.ToolWebsite Post = JsonConvert.DeserializeObject<PublicTool.HeplerClass.Post.ToolWebsite>(responseInString);
                 if (Post != null && Post.data != null && Post.data.Count > 0)
                 {
-                    ToolWebsite.Text = Post.data[0].translate_name;
-                    ToolWebsite.Tag = Post.data[0].address;
+                    //在后台任务中运行：工具栏按钮交给界面线程设置
+                    Action action = delegate
+                    {
+                        ToolWebsite.Text = Post.data[0].translate_name;
+                        ToolWebsite.Tag = Post.data[0].address;
+                    };
+                    if (this.IsHandleCreated)
+                        this.BeginInvoke(action);
+                    else
+                        action();
                 }
             }
             catch (Exception ex)
@@ -389,7 +397,7 @@ namespace NorviTra
                     return;
                 if (string.IsNullOrEmpty(SignInHelper.Public.head_pic))
                 {
-                    BtnUserSetting.BackgroundImage = Properties.Resources.NorviTra_Login;
+                    SetUserImage(Properties.Resources.NorviTra_Login);
                 }
                 else
                 {
@@ -407,7 +415,7 @@ namespace NorviTra
                     {
                         System.Drawing.Image imgInput = System.Drawing.Image.FromFile(path);
                         Bitmap imgTemp = new Bitmap(imgInput);
-                        BtnUserSetting.BackgroundImage = imgTemp;
+                        SetUserImage(imgTemp);
                         imgInput.Dispose();
                     }
                 }
@@ -424,6 +432,18 @@ namespace NorviTra
                     FirstTime.Start();
                 }
             }
+        }
+        //自动登录在后台任务中运行：头像交给界面线程设置
+        void SetUserImage(System.Drawing.Image image)
+        {
+            Action action = delegate
+            {
+                BtnUserSetting.BackgroundImage = image;
+            };
+            if (this.IsHandleCreated)
+                this.BeginInvoke(action);
+            else
+                action();
         }
         void BuryingPoint()
         {
@@ -572,14 +592,15 @@ namespace NorviTra
         {
 
             string korek = "0.0.000000";
-            using (Microsoft.Win32.RegistryKey rk = Microsoft.Win32.RegistryKey.OpenRemoteBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, "").OpenSubKey(@"SOFTWARE\Microsoft\NET Framework Setup\NDP"))
+            using (Microsoft.Win32.RegistryKey baseKey = Microsoft.Win32.RegistryKey.OpenRemoteBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, ""))
+            using (Microsoft.Win32.RegistryKey rk = baseKey.OpenSubKey(@"SOFTWARE\Microsoft\NET Framework Setup\NDP"))
             {
                 foreach (string skName in rk.GetSubKeyNames())
                 {
                     if (skName.StartsWith("v"))
                     {
                         //轉出這個version來
-                        Microsoft.Win32.RegistryKey skey = rk.OpenSubKey(skName);
+                        using Microsoft.Win32.RegistryKey skey = rk.OpenSubKey(skName);
                         string b = (string)skey.GetValue("Version", "");
                         if (string.Compare(b, korek) > 0)
                         {
@@ -593,7 +614,7 @@ namespace NorviTra
                         foreach (string sskName in skey.GetSubKeyNames())
                         {
                             // 再從下面讀取
-                            Microsoft.Win32.RegistryKey ssKey = skey.OpenSubKey(sskName);
+                            using Microsoft.Win32.RegistryKey ssKey = skey.OpenSubKey(sskName);
 
                             b = (string)ssKey.GetValue("Version", "");
                             if (string.Compare(b, korek) > 0)
@@ -604,7 +625,7 @@ namespace NorviTra
                     }
                 }
             }
-            return string.Compare(korek, version) > 0 ? true : false;
+            return string.Compare(korek, version) >= 0 ? true : false;
         }
 
     }

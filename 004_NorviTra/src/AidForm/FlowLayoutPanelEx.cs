@@ -13,7 +13,7 @@ namespace NorviTra.AidForm
          flp.MouseWheel += new MouseEventHandler((sender, e) =>
          {
             // 滚动滚轮时触发的事件
-            if (e.Delta < 0) //移动条下滚
+            if (e.Delta < 0 && flp.DisplayRectangle.Bottom <= flp.ClientSize.Height) //移动条下滚到底
             {
                if (onScrollToEnd != null) onScrollToEnd(flp, null);
             }

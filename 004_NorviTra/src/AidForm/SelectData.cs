@@ -172,7 +172,7 @@ namespace NorviTra.AidForm
                     {
                         for (int j = 0; j < this.AllDatas[k].Datalist.Count; j++)
                         {
-                            int copy = int.Parse(dt.Rows[i]["重复拷贝"].ToString());
+                            int copy = dt.Columns.Contains("重复拷贝") ? int.Parse(dt.Rows[i]["重复拷贝"].ToString()) : 1;
                             if (this.AllDatas[k].Datalist[j].Count > 1)
                             {
                                 for (int m = 0; m < copy; m++)
@@ -265,10 +265,10 @@ namespace NorviTra.AidForm
                 else
                 {
                     string Query = conn.GetQuerySql(columnName);
-                    SqlConnection Conn = new SqlConnection(connStr);
+                    using SqlConnection Conn = new SqlConnection(connStr);
                     Conn.Open();
-                    SqlCommand cmd = new SqlCommand(Query, Conn);
-                    SqlDataReader dr = cmd.ExecuteReader();
+                    using SqlCommand cmd = new SqlCommand(Query, Conn);
+                    using SqlDataReader dr = cmd.ExecuteReader();
                     while (dr.Read())
                     {
                         result.Add(dr.GetValue(0).ToString());

@@ -32,8 +32,8 @@ namespace NorviTra.Hepler
                         {
                             File.Delete(path);
                         }
-                        FileStream stream = new FileStream(path, FileMode.Create, FileAccess.Write);
-                        StreamWriter sw = new StreamWriter(stream, System.Text.Encoding.GetEncoding(KX0HrYNeb(17524)));
+                        using FileStream stream = new FileStream(path, FileMode.Create, FileAccess.Write);
+                        using StreamWriter sw = new StreamWriter(stream, System.Text.Encoding.GetEncoding(KX0HrYNeb(17524)));
                         XmlDocument xd = new XmlDocument();
                         xd.XmlResolver = null;
                         xd.Load(inputStream);
@@ -221,7 +221,7 @@ namespace NorviTra.Hepler
                                     else
                                         sw.WriteLine(KX0HrYNeb(17922), new object[]
                                     {
-                                       sp.X + height, sp.Y, tiao, _textgap, 0, Align, ccc, ccc, data
+                                       sp.X + height, sp.Y, tiao, height, 0, Align, ccc, ccc, data
                                     });
                                     break;
                                 case 180:

@@ -195,17 +195,17 @@ namespace NorviTra.Hepler
         {
             string ZPL;
             ZPL = "^XA ^MMT ^PW{0} ^LL{1} ^LS{2} ^XZ";
-            ZPL = string.Format(ZPL, 2, "1", "1", "1", PW, "1","0","0","1");
+            ZPL = string.Format(ZPL, PW, "1", "1", "1", PW, "1","0","0","1");
             return Encoding.ASCII.GetBytes(ZPL);
         }
         public   byte[] ZPLCommand3(Bitmap bitmap)
         {
             int Width;
             int Height;
-            Bitmap bm = new Bitmap(886, 532);
+            using Bitmap bm = new Bitmap(886, 532);
             bm.SetResolution(300, 300);
             byte[] byts;
-            Graphics g = Graphics.FromImage(bm);
+            using Graphics g = Graphics.FromImage(bm);
             g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.SingleBitPerPixelGridFit;
             g.Clear(Color.White);
             g.DrawImage(bitmap, 0, 0, bitmap.Width, bitmap.Height);
@@ -283,7 +283,7 @@ namespace NorviTra.Hepler
             string returnStr = string.Empty;
             for (int i = 0; i < bytes.Length; i++)
             {
-                returnStr += Convert.ToString(bytes[i], 16);
+                returnStr += bytes[i].ToString("x2");
             }
             return returnStr;
         }

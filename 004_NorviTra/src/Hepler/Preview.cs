@@ -194,7 +194,7 @@ namespace NorviTra.Hepler
                     }
 
                     //读取文件流
-                    FileStream fs = File.OpenRead(file);
+                    using FileStream fs = File.OpenRead(file);
                     byte[] data = new byte[fs.Length];
                     fs.Read(data, 0, data.Length);
 
@@ -381,13 +381,12 @@ namespace NorviTra.Hepler
                                 break;
                             }
                         }
-                        else if (ConnectionString.Contains(@"[Server=]"))//MySql数据库
+                        else if (ConnectionString.IndexOf("Port=", StringComparison.OrdinalIgnoreCase) >= 0)//MySql数据库（Port 是 MySQL 的键，SqlClient 没有）
                         {
-                            string sql = @"SELECT r.field FROM t.tablename as tablename where r.`" + ColumnName.Replace("`", "``") + @"` = class and id = @id;";
+                            string sql = "SELECT `" + ColumnName.Replace("`", "``") + "` FROM `" + TableName.Replace("`", "``") + "`;";
                             using (MySqlConnection connection = new MySqlConnection(ConnectionString))
                             {
                                 MySqlCommand cmd1 = new MySqlCommand(sql, connection);
-                                cmd1.Parameters.AddWithValue("@id", TableName);
                                 connection.Open();
                                 using (MySqlDataReader dr1 = cmd1.ExecuteReader())
                                 {
@@ -402,10 +401,10 @@ namespace NorviTra.Hepler
                         else//sqlserver数据库
                         {
                             string sql = DataSource["3"];
-                            SqlConnection conn = new SqlConnection(ConnectionString);
+                            using SqlConnection conn = new SqlConnection(ConnectionString);
                             conn.Open();
-                            SqlCommand cmd = new SqlCommand(sql, conn);
-                            SqlDataReader dr = cmd.ExecuteReader();
+                            using SqlCommand cmd = new SqlCommand(sql, conn);
+                            using SqlDataReader dr = cmd.ExecuteReader();
                             while (dr.Read())
                             {
                                 singleQuantity.Add(dr.GetValue(0).ToString());
@@ -445,7 +444,7 @@ namespace NorviTra.Hepler
                             {
                                 for (int j = 0; j < graphicsList[i].DataSourceList.Count; j++)
                                 {
-                                    ParseDataSourceList(graphicsList[i].DataSourceList[j], ref singleQuantity, out columnName, ref printPagination);
+                                    ParseDataSourceList(graphicsList[i].DataSourceList[j], ref singleQuantity, out columnName, ref printPagination, graphicsList);
                                 }
                             }
                         }
@@ -604,7 +603,7 @@ namespace NorviTra.Hepler
             DataTable data = new DataTable();
             using (OleDbConnection conn = new OleDbConnection(strCom))
             {
-                string strCom1 = " SELECT * FROM [" + sheetname;
+                string strCom1 = " SELECT * FROM [" + sheetname + "]";
                 OleDbDataAdapter da = new OleDbDataAdapter(strCom1, conn);
                 da.Fill(data);
             }

@@ -130,7 +130,7 @@ namespace NorviTra.SignIn
                     {
                         nvc.Add(fieldInfo.Name, fieldInfo.GetValue(tempStruct).ToString());
                     }
-                    WebClient wc = new WebClient();
+                    using WebClient wc = new WebClient();
                     wc.Headers.Add("language", SignInHelper.LanguageAdmin.LanguageMappingTable(SignInHelper.LanguageAdmin._DefaultLanguage));
                     byte[] rb = wc.UploadValues(MultiLingual.Default.RegisterURL, "POST", nvc);
                     tempTb = Encoding.UTF8.GetString(rb);
@@ -188,7 +188,7 @@ namespace NorviTra.SignIn
                     {
                         nvc.Add(fieldInfo.Name, fieldInfo.GetValue(tempStruct).ToString());
                     }
-                    WebClient wc = new WebClient();
+                    using WebClient wc = new WebClient();
                     System.Net.ServicePointManager.Expect100Continue = true;
                     System.Net.ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
                     wc.Headers.Add("language", SignInHelper.LanguageAdmin.LanguageMappingTable(SignInHelper.LanguageAdmin._DefaultLanguage));//不需要语言，需要语言类型
@@ -251,7 +251,7 @@ namespace NorviTra.SignIn
                 {
                     nvc.Add(fieldInfo.Name, fieldInfo.GetValue(tempStruct).ToString());
                 }
-                WebClient wc = new WebClient();
+                using WebClient wc = new WebClient();
                 byte[] rb = wc.UploadValues(LoginUrl, "POST", nvc);
                 string tempTb = Encoding.UTF8.GetString(rb);
                 SignInHelper.Json.RegistrationReturn1 ret = JsonConvert.DeserializeObject<SignInHelper.Json.RegistrationReturn1>(tempTb);
@@ -275,7 +275,7 @@ namespace NorviTra.SignIn
         {
             try
             {
-                WebClient wc = new WebClient();
+                using WebClient wc = new WebClient();
                 wc.Headers.Add("language", "en_US");
                 wc.Headers.Add("content-type", "application/x-www-form-urlencoded");
                 wc.Headers.Add("Authorization", token);
@@ -305,7 +305,7 @@ namespace NorviTra.SignIn
         {
             try
             {
-                WebClient wc = new WebClient();
+                using WebClient wc = new WebClient();
                 wc.Headers.Add("language", "en_US");
                 wc.Headers.Add("content-type", "application/x-www-form-urlencoded");
                 wc.Headers.Add("Authorization", token);
@@ -352,7 +352,7 @@ namespace NorviTra.SignIn
                 {
                     nvp.Add(fieldInfo.Name, fieldInfo.GetValue(parer).ToString());
                 }
-                WebClient wc = new WebClient();
+                using WebClient wc = new WebClient();
                 wc.UploadValues(PublicTool.HeplerClass.Post.urlDailyActivityReceiver, "POST", nvp);
                 SignInHelper.LanguageAdmin.Write(path, "LastSignDay", today);
             }

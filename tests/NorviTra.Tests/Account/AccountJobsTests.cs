@@ -143,7 +143,7 @@ namespace NorviTra.Tests.Account
             {
                 SignIn(host);
                 string web = "https://127.0.0.1:" + cloud.Port + "/";
-                string query = "?cloud_token=" + SignInHelper.Public.token + "&user_id=10001&phone=&email=demo@example.com&nickname=Demo";
+                string query = "?cloud_token=" + SignInHelper.Public.token + "&user_id=10001&phone=&email=demo%40example.com&nickname=Demo";
                 MenuClick(host, "btnRenew");
                 Assert.Equal(web + "buy" + query, host.Get<string>("url"));
                 MenuClick(host, "btnDataMaintenance");
@@ -346,6 +346,25 @@ namespace NorviTra.Tests.Account
                 DesignerHost.WhenDialog<FormJumpTo>(d => { shown = Find<Label>(d, "lblMessage").Text; d.Close(); });
                 host.Click("ToolNorviTraJumpTo");
                 Assert.EndsWith("http://127.0.0.1:" + cloud.Port, shown);
+
+                // Run as administrator starts app\BarcodeActivePlatform.exe beside the program, whatever the working folder.
+                string app = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "app"), ran = Path.GetTempFileName(), folder = Environment.CurrentDirectory;
+                Directory.CreateDirectory(app);
+                File.Delete(ran);
+                File.WriteAllText(Path.Combine(app, "BarcodeActivePlatform.exe"), "#!/bin/sh\ntouch " + ran + "\n");
+                System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(app, "BarcodeActivePlatform.exe")).WaitForExit();
+                try
+                {
+                    Environment.CurrentDirectory = Path.GetTempPath();
+                    host.Click("Administration");
+                    WaitFor(() => File.Exists(ran));
+                }
+                finally
+                {
+                    Environment.CurrentDirectory = folder;
+                    Directory.Delete(app, true);
+                    File.Delete(ran);
+                }
             }
         }
     }

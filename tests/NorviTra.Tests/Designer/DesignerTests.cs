@@ -148,6 +148,16 @@ namespace NorviTra.Tests.Designer
                 DesignerHost.Raise(host.Form, "OnDragDrop", new DragEventArgs(drop, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
                 Assert.Contains(MultiLingual.PublicLanguage._FileOpened, DesignerHost.Answered);
                 Assert.Equal(1, host.DockPanel.DocumentsCount);
+
+                // A file that fails to load is closed again and leaves the open label the current canvas.
+                string broken = Path.Combine(Path.GetTempPath(), "broken_" + Guid.NewGuid().ToString("N") + ".xml");
+                File.WriteAllText(broken, "<root/>");
+                FileDialogs.Choose(broken);
+                DesignerHost.Answer(DialogResult.OK);
+                host.Click("toolBarButtonOpen");
+                Assert.NotNull(DesignerHost.Answered);
+                Assert.Equal(1, host.DockPanel.DocumentsCount);
+                Assert.Same(host.Area, host.Get<DrawArea>("currentDrawArea"));
             }
             using (DesignerHost host = new DesignerHost(file))
             {
@@ -258,6 +268,27 @@ namespace NorviTra.Tests.Designer
                 DesignerHost.Pump(100);
                 Assert.Contains(MultiLingual.PublicLanguage._SaveFailed, DesignerHost.Answered);
                 Assert.False(File.Exists(file));
+            }
+        }
+
+        // A flow panel's scroll-to-end hook fires on a wheel down at the end of its list, not near its top.
+        [Fact]
+        public void FlowPanelScrollToEndFiresOnlyAtTheEnd()
+        {
+            using (Form form = new Form { ClientSize = new Size(200, 100) })
+            {
+                FlowLayoutPanel panel = new FlowLayoutPanel { Dock = DockStyle.Fill, AutoScroll = true, FlowDirection = FlowDirection.TopDown, WrapContents = false };
+                for (int i = 0; i < 10; i++)
+                    panel.Controls.Add(new Label { Size = new Size(150, 40) });
+                form.Controls.Add(panel);
+                form.Show();
+                int ends = 0;
+                NorviTra.AidForm.FlowLayoutPanelEx.RegistScrollToEndEvent(panel, (s, e) => ends++);
+                DesignerHost.Raise(panel, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 10, 10, -120));
+                Assert.Equal(0, ends);
+                panel.AutoScrollPosition = new Point(0, 1000);
+                DesignerHost.Raise(panel, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 10, 10, -120));
+                Assert.Equal(1, ends);
             }
         }
 

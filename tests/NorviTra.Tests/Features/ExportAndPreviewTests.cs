@@ -135,6 +135,33 @@ namespace NorviTra.Tests.Features
             }
         }
 
+        // The record picker with one record (no copies column): Confirm takes it once.
+        [Fact]
+        public void RecordPickerConfirmsASingleRecord()
+        {
+            List<AllData> data = new List<AllData> { new AllData { Id = 1, ColumnNamelist = new List<string> { "Name" },
+                Datalist = new List<List<string>> { new List<string> { "Apple" } } } };
+            using (SelectData picker = new SelectData(data, 1, null, new List<int> { 1 }))
+            {
+                picker.Show();
+                Application.DoEvents();
+                typeof(SelectData).GetMethod("BtnConfirm_Click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .Invoke(picker, new object[] { null, EventArgs.Empty });
+                Assert.Equal(DialogResult.OK, picker.DialogResult);
+                Assert.Equal(new[] { "Apple" }, picker.tmpAllDatas[0].Datalist[0]);
+                Assert.Equal(new[] { 1 }, picker.RepeatCopies);
+            }
+        }
+
+        // The ZPL page command sets the print width it is given.
+        [Fact]
+        public void ZplPageCommandTakesThePrintWidth()
+        {
+            Type driver = typeof(DBdata).Assembly.GetType("NorviTra.Hepler.DriverOs");
+            byte[] command = (byte[])driver.GetMethod("ZPLCommand2").Invoke(Activator.CreateInstance(driver), new object[] { 832 });
+            Assert.StartsWith("^XA ^MMT ^PW832 ", System.Text.Encoding.ASCII.GetString(command));
+        }
+
         // A label without data previews one page and offers no record picker.
         [Fact]
         public void PreviewWithoutDataShowsOnePage()

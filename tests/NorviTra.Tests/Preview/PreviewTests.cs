@@ -203,8 +203,8 @@ namespace NorviTra.Tests.PreviewJobs
             Assert.IsType<Dictionary<List<Point>, TableInfo>>(records.Single(r => (string)r["ObjectType"] == "Table")["TableValue"]);
         }
 
-        // MySQL data source against a MariaDB table made here: the branch is taken for a connection string holding
-        // "[Server=]"; its given SQL reads t.tablename, which MariaDB refuses (SELECT denied), so there is no print data.
+        // MySQL data source (a connection string with Port=) against a MariaDB table made here: the configured column of
+        // the configured table gives the print data, one page a row.
         [Fact]
         public void MySqlSourceRunsTheGivenSqlAgainstMariaDb()
         {
@@ -216,11 +216,11 @@ namespace NorviTra.Tests.PreviewJobs
                     "INSERT INTO preview_goods VALUES ('Apple'), ('Bread');", conn).ExecuteNonQuery();
             }
             DrawWinText text = new DrawWinText(10, 10);
-            text.DataSourceList.Add(DataSourceDictionary.DataBase(server + ";Certificate Password='[Server=]'", "preview_goods", "name",
-                "SELECT name FROM preview_goods", "Apple"));
+            text.DataSourceList.Add(DataSourceDictionary.DataBase(server, "preview_goods", "name", "SELECT [name] FROM [preview_goods]", "Apple"));
             int volume = 0;
 
-            Assert.Null(NorviTra.Hepler.Preview.GetPrintData(Area(text).GraphicsList, ref volume));
+            Assert.Equal(new[] { "Apple", "Bread" }, NorviTra.Hepler.Preview.GetPrintData(Area(text).GraphicsList, ref volume)[0].Datalist[0]);
+            Assert.Equal(2, volume);
         }
 
         // Database source (SQL Server, here the stand-in over MariaDB) set in the dialog: the canvas shows the first record,
