@@ -95,6 +95,39 @@ namespace NorviTra.Tests.Pdf
         }
 
         [Fact]
+        public void CropImage_And_CropImage1_KeepTheLastContentRowAndColumnAndLeaveAWhitePageWhole()
+        {
+            // Content spans x 10..49 and y 5..34: 40 × 30, ending in the gray box.
+            using (Bitmap picture = PdfFiles.Picture())
+            using (Bitmap cropped = PDFHepler.CropImage(picture))
+            using (Bitmap cropped1 = PDFHepler.CropImage1(picture))
+            {
+                Assert.Equal(new Size(40, 30), cropped.Size);
+                Assert.Equal(200, cropped.GetPixel(39, 29).R);
+                Assert.Equal(new Size(40, 30), cropped1.Size);
+                Assert.True(PdfFiles.IsBlack(cropped1.GetPixel(39, 29)));
+            }
+            // Content up to the last column and row, and a page with nothing on it.
+            using (Bitmap edge = new Bitmap(20, 10))
+            using (Bitmap white = new Bitmap(20, 10))
+            {
+                using (Graphics graphics = Graphics.FromImage(edge))
+                {
+                    graphics.Clear(Color.White);
+                    graphics.FillRectangle(Brushes.Black, 5, 3, 15, 7);
+                }
+                using (Graphics graphics = Graphics.FromImage(white))
+                {
+                    graphics.Clear(Color.White);
+                }
+                Assert.Equal(new Size(15, 7), PDFHepler.CropImage(edge).Size);
+                Assert.Equal(new Size(15, 7), PDFHepler.CropImage1(edge).Size);
+                Assert.Equal(white.Size, PDFHepler.CropImage(white).Size);
+                Assert.Equal(white.Size, PDFHepler.CropImage1(white).Size);
+            }
+        }
+
+        [Fact]
         public void GetImage_And_GetImage1_TurnPixelsDarkerThanTheDefinitionBlack()
         {
             using (Bitmap picture = PdfFiles.Picture())
@@ -128,6 +161,29 @@ namespace NorviTra.Tests.Pdf
                 Assert.Equal(Color.White.ToArgb(), result.GetPixel(2, 2).ToArgb());
                 Assert.Equal(Color.Black.ToArgb(), result.GetPixel(15, 10).ToArgb());
                 Assert.Equal(200, picture.GetPixel(45, 32).R);
+            }
+        }
+
+        [Fact]
+        public void ApplyFloydSteinberg_SpreadsTheErrorSoAFlatGrayKeepsItsShade()
+        {
+            // Light gray 192 dithers to about a quarter black pixels, dark gray 64 to three quarters.
+            foreach (int gray in new[] { 192, 64 })
+            {
+                using (Bitmap flat = new Bitmap(40, 40))
+                {
+                    using (Graphics graphics = Graphics.FromImage(flat))
+                    {
+                        graphics.Clear(Color.FromArgb(gray, gray, gray));
+                    }
+                    Bitmap result = PDFHepler.ApplyFloydSteinberg(flat);
+                    int black = 0;
+                    for (int y = 0; y < 40; y++)
+                        for (int x = 0; x < 40; x++)
+                            black += result.GetPixel(x, y).ToArgb() == Color.Black.ToArgb() ? 1 : 0;
+                    Assert.Equal(0, PdfFiles.NotBlackOrWhite(result));
+                    Assert.InRange(black / 1600.0, (255 - gray) / 255.0 - 0.05, (255 - gray) / 255.0 + 0.05);
+                }
             }
         }
     }
