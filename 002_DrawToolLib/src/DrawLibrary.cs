@@ -156,6 +156,7 @@ namespace DrawToolLib
                     g.DrawImage(b, rect.X, rect.Y, rect.Width, rect.Height);
                     break;
             }
+            b.Dispose();
             GenerateImage();
         }
 
@@ -178,7 +179,7 @@ namespace DrawToolLib
                     b.IncludeLabel = Chkgenerate;
                     b.Font = this.font;
                     encodeImage = b.GetCodeImage(PrintData);
-                    imageW = encodeImage.Width;
+                    imageW = encodeImage?.Width ?? imageW;
                     break;
                 case TYPE.JAN13:
                     JAN13 c = new JAN13();
@@ -191,7 +192,7 @@ namespace DrawToolLib
                     c.IncludeLabel = Chkgenerate;
                     c.Font = this.font;
                     encodeImage = c.GetCodeImage(PrintData);
-                    imageW = encodeImage.Width;
+                    imageW = encodeImage?.Width ?? imageW;
                     break;
                 case TYPE.ISBN:
                     ISBN d = new ISBN();
@@ -204,7 +205,7 @@ namespace DrawToolLib
                     d.IncludeLabel = Chkgenerate;
                     d.Font = this.font;
                     encodeImage = d.GetCodeImage(PrintData);
-                    imageW = encodeImage.Width;
+                    imageW = encodeImage?.Width ?? imageW;
                     break;
                 case TYPE.DATAMATRIX:
                     BarcodeWriter barcodeWriter = new BarcodeWriter
@@ -235,6 +236,7 @@ namespace DrawToolLib
                     {
                         encodeImage = (Bitmap)e.Encode(type, PrintData, 10, height);
                     }
+                    imageW = encodeImage?.Width * zoom / 3 ?? imageW; //条码图片的宽度与原始图片宽度比放大
                     break;
             }
             int w = imageW;
@@ -248,8 +250,8 @@ namespace DrawToolLib
             switch (AngleRound)
             {
                 case 90:
-                    w = height;
-                    h = imageW;
+                    w = imageW;
+                    h = height;
                     y = y - h;
                     break;
                 case 180:
@@ -257,12 +259,13 @@ namespace DrawToolLib
                     x = x - w;
                     break;
                 case 270:
-                    w = height;
-                    h = imageW;
+                    w = imageW;
+                    h = height;
                     x = x - w;
                     break;
             }
-            g.DrawImage(encodeImage, x, y, w, h);
+            if (encodeImage != null)
+                g.DrawImage(encodeImage, x, y, w, h);
             switch (Type)
             {
                 case TYPE.EAN13:
@@ -285,7 +288,7 @@ namespace DrawToolLib
                     }
             }
 
-            mtrx.RotateAt(-AngleRound, new PointF(x, y));
+            mtrx.RotateAt(-AngleRound, new PointF(this.Rectangle.X, this.Rectangle.Y));
             g.Transform = mtrx;
         }
         public override void GenerateImage()
@@ -318,7 +321,7 @@ namespace DrawToolLib
                     encodeImage = b.GetCodeImage(data);
                     if (encodeImage != null)
                         this.encodeImage = encodeImage;
-                    if (Chkgenerate)
+                    if (Chkgenerate && encodeImage != null)
                     {
                         var sWidth = b.Magnify / 3.0f;
                         var width = b.FontWidth;
@@ -353,6 +356,7 @@ namespace DrawToolLib
 
 
                         }
+                        g.Dispose();
                     }
                     imageW = encodeImage?.Width ?? imageW;
                     break;
@@ -423,6 +427,7 @@ namespace DrawToolLib
                                 g.DrawString(data, this.font, new SolidBrush(this.ForeColor), encodeImage.Width - strSize.Width, encodeImage.Height - strSize.Height);
                                 break;
                         }
+                        g.Dispose();
                     }
                     imageW = encodeImage.Width;
                     break;
@@ -462,11 +467,12 @@ namespace DrawToolLib
                                     break;
                             }
                         }
+                        g.Dispose();
                     }
                     break;
             }
             originalSize = imageW;
-            if (encodeImage == null)
+            if (encodeImage == null && this.encodeImage != null)
             {
                 Bitmap tdc = new Bitmap(this.encodeImage.Width, this.encodeImage.Height);
                 Graphics g = Graphics.FromImage(tdc);
@@ -475,6 +481,7 @@ namespace DrawToolLib
                 g.DrawImage(this.encodeImage, 0, 0);
                 g.DrawImage(DrawResource.symeDex_Error, new Rectangle(
                         (this.encodeImage.Width - 32) / 2, (this.encodeImage.Height - 32) / 2, imgsize, imgsize));
+                g.Dispose();
                 this.encodeImage = tdc;
                 if (this.AngleRound % 180 == 0)
                     SetRectangle(Rectangle.X, Rectangle.Y, this.encodeImage.Width, this.encodeImage.Height);
@@ -509,7 +516,7 @@ namespace DrawToolLib
                         ea.TextSpacing = barCode.TextSpacing;
                         ea.Font = this.Font = barCode.Font;
                         encodeImage = ea.GetCodeImage(barCode.Data);
-                        imageW = encodeImage.Width;
+                        imageW = encodeImage?.Width ?? imageW;
                         break;
                     }
                 case TYPE.JAN13:
@@ -522,7 +529,7 @@ namespace DrawToolLib
                     ja.TextSpacing = barCode.TextSpacing;
                     ja.Font = this.Font = barCode.Font;
                     encodeImage = ja.GetCodeImage(barCode.Data);
-                    imageW = encodeImage.Width;
+                    imageW = encodeImage?.Width ?? imageW;
                     break;
                 case TYPE.ISBN:
                     ISBN isbn = new ISBN();
@@ -534,7 +541,7 @@ namespace DrawToolLib
                     isbn.TextSpacing = barCode.TextSpacing;
                     isbn.Font = this.Font = barCode.Font;
                     encodeImage = isbn.GetCodeImage(barCode.Data);
-                    imageW = encodeImage.Width;
+                    imageW = encodeImage?.Width ?? imageW;
                     break;
                 case TYPE.DATAMATRIX:
                     BarcodeWriter barcodeWriter = new BarcodeWriter
@@ -546,7 +553,7 @@ namespace DrawToolLib
                             Zoom = barCode.Zoom,
                             Foreground = barCode.ForeColor,
                             GS1Format = true,
-                            PureBarcode = !Chkgenerate,
+                            PureBarcode = !barCode.HasLabel,
                             TextSpacing = 1,
                             Margin = 0,
                         }
@@ -560,8 +567,8 @@ namespace DrawToolLib
                     barcoder.ForeColor = barCode.ForeColor;
                     barcoder.BackColor = this.BackColor;
                     barcoder.LabelPosition = localtype;
-                    if (Chkgenerate)
-                        encodeImage = (Bitmap)barcoder.Encode(barCode.Type, barCode.Data, 10, barCode.Height - this.font.Height - this.textSpacing);
+                    if (barCode.HasLabel)
+                        encodeImage = (Bitmap)barcoder.Encode(barCode.Type, barCode.Data, 10, barCode.Height - this.font.Height - barCode.TextSpacing);
                     else
                         encodeImage = (Bitmap)barcoder.Encode(barCode.Type, barCode.Data, 10, barCode.Height);
                     imageW = encodeImage.Width * barCode.Zoom / 3; //条码图片的宽度与原始图片宽度比放大
@@ -602,7 +609,7 @@ namespace DrawToolLib
                         var sWidth = ea.Magnify / 3.0f;
                         var width = ea.FontWidth;
                         if (encodeImage == null)
-                            return;
+                            break;
                         var g = Graphics.FromImage(encodeImage);
                         if (width != 0 && ea.FontSize != 0 && barCode.HasLabel)
                         {
@@ -708,6 +715,8 @@ namespace DrawToolLib
             DataSource.QuerySql = info.GetString(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}{1}", entryQuerySql, orderNumber));
             DataSource.ConnectionStr = info.GetString(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}{1}", entryConnectionStr, orderNumber));
             DataSource.TableName = info.GetString(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}{1}", entryTableName, orderNumber));
+            ForeColor = Color.FromArgb(info.GetInt32(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}{1}", entryForeColor, orderNumber)));
+            TextSpacing = info.GetInt32(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}{1}", entryTextSpacing, orderNumber));
             DataSourceList = DrawToolLib.Hepler.XmlDocumentHelper.StringToListForDictionary(info.GetString(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}{1}", entryDataSourceList, orderNumber)));
             base.LoadFromStream(info, orderNumber);
         }
@@ -860,10 +869,10 @@ namespace DrawToolLib
                 return;
             SolidBrush m_pBrush = new SolidBrush(Color.Black);
             if (this.Lock)
-                m_pBrush = new SolidBrush(Color.FromArgb(125, Color.Gray));
+                m_pBrush.Color = Color.FromArgb(125, Color.Gray);
 
             else if (this.FirstSelected)
-                m_pBrush = new SolidBrush(Color.FromArgb(125, Color.Red));
+                m_pBrush.Color = Color.FromArgb(125, Color.Red);
 
             for (int i = 1; i <= this.HandleCount; i++)
             {
@@ -962,7 +971,7 @@ namespace DrawToolLib
                             }
                             else
                             {
-                                last_zoom = (left - point.X) * zoom / originalSize;
+                                last_zoom = (left - point.X) * zoom / originalSize + zoom;
                                 if (last_zoom != zoom && last_zoom <= maxsize && last_zoom >= BarcodeMinimumSize)
                                 {
                                     zoom = last_zoom;
@@ -980,6 +989,7 @@ namespace DrawToolLib
                             {
                                 zoom = (left - point.X) * zoom / originalSize + zoom;
                                 zoom = zoom <= maxsize ? zoom : maxsize;
+                                zoom = zoom >= BarcodeMinimumSize ? zoom : BarcodeMinimumSize;
                                 GenerateImage();
                                 left = right - encodeImage.Width;
                             }
@@ -1119,7 +1129,7 @@ namespace DrawToolLib
                 }
                 else
                 {
-                    SetRectangle(this.Rectangle.X, this.Rectangle.Y, (int)value, this.Rectangle.Width);
+                    SetRectangle(this.Rectangle.X, this.Rectangle.Y, (int)value, this.Rectangle.Height);
                 }
                 height = value;
             }

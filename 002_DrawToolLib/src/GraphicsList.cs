@@ -180,7 +180,7 @@ SerializationFormatter = true)]
             StreamingContext context)
         {
             DrawCopyCount = 1;
-            info.AddValue(entryCount, graphicsList.Count);
+            info.AddValue(entryCount, graphicsList.Count(o => o.KeyName != "RFID"));
             int i = 0;
             foreach (DrawObject obj in graphicsList)
             {
@@ -867,7 +867,7 @@ SerializationFormatter = true)]
         /// <param Name="obj">Object to insert.</param>
         public void Insert(int index, DrawObject obj)
         {
-            if (index >= 0 && index < graphicsList.Count)
+            if (index >= 0 && index <= graphicsList.Count)
             {
                 graphicsList.Insert(index, obj);
             }

@@ -118,6 +118,9 @@ namespace DrawToolLib.Hepler
             ti.WordSpacing = this.WordSpacing;
             ti.MirrorImage = this.MirrorImage;
             ti.AntiBlack = this.AntiBlack;
+            ti.DataType = this.DataType;
+            ti.DataFormat = this.DataFormat;
+            ti.NumberFormat = this.NumberFormat;
             return ti;
         }
         #endregion

@@ -14,7 +14,7 @@ namespace DrawToolLib.Hepler
 
             for (int i = 0; i < temp.Length; i++)
             {
-                Byte tempByte = Convert.ToByte(temp[i]);
+                int tempByte = temp[i];
                 if (tempByte < 48 || tempByte > 57)
                 {
                     return false;
@@ -52,7 +52,7 @@ namespace DrawToolLib.Hepler
                 {
                     preText = text;
                 }
-                if (0 == preText.Length && 0 == endText.Length)
+                if (0 == preText.Length)
                     return false;
                 string re = @"(^\d{1," + preText.Length + "}";
                 if (endText.Length>0)

@@ -125,6 +125,55 @@ namespace NorviTra.Tests.Barcode
             Assert.Equal(before.Size, barcode.Rectangle.Size);
             Assert.Equal(0, DarkPixels(page, centre));
             Assert.Equal("6901234567892", Decode(page).Text);
+            // with text on and no earlier image to mark, it stays empty instead of throwing
+            Assert.Null(Record.Exception(() => NewBarcode(TYPE.EAN13, wrong, true)));
+        }
+
+        // Printing: DrawPrint draws the print data of a linear barcode inside the element's box at each angle and
+        // gives the page its transform back; EAN-13 print data that is no EAN-13 prints nothing
+        [Fact]
+        public void DrawPrintDrawsThePrintDataInsideTheBoxAtEachAngle()
+        {
+            DrawLibrary barcode = NewBarcode(TYPE.CODE128, "OWN-1", false);
+            barcode.PrintData = "REC-7";
+            foreach (int angle in new[] { 0, 90, 180, 270 })
+            {
+                barcode.AngleRound = angle;
+                barcode.GenerateImage();
+                Bitmap page = Page();
+                using (Graphics g = Graphics.FromImage(page))
+                {
+                    barcode.DrawPrint(g, 0);
+                    Assert.True(System.Math.Abs(g.Transform.OffsetX) + System.Math.Abs(g.Transform.OffsetY) < 0.01f, "transform kept at " + angle);
+                }
+                Rectangle box = barcode.Rectangle;
+                box.Inflate(1, 1);
+                int ink = DarkPixels(page, box);
+                Assert.True(ink > 1000, "nothing printed at " + angle);
+                Assert.Equal(DarkPixels(page, new Rectangle(0, 0, 700, 260)), ink);
+                Assert.Equal("REC-7", Decode(page).Text);
+            }
+
+            barcode.Type = TYPE.EAN13;
+            barcode.PrintData = "69012345678";
+            using (Graphics g = Graphics.FromImage(Page()))
+                barcode.DrawPrint(g, 0);
+        }
+
+        // Resizing by the left handles: bottom-left scales the zoom with the new width as top-left does;
+        // middle-left dragged past the right edge stops at the smallest zoom
+        [Fact]
+        public void LeftHandlesScaleTheZoom()
+        {
+            DrawLibrary barcode = NewBarcode(TYPE.CODE128, "OWN-1", false);
+            Rectangle r = barcode.Rectangle;
+            barcode.MoveHandleTo(new Point(r.Left - r.Width / 2, r.Bottom), 7);
+            Assert.Equal(9, barcode.Zoom);
+            Assert.Equal(r.Right, barcode.Rectangle.Right);
+
+            barcode.MoveHandleTo(new Point(r.Right + 100, r.Top + 10), 8);
+            Assert.Equal(2, barcode.Zoom);
+            Assert.Equal(r.Width / 3, barcode.Rectangle.Width);
         }
 
         // Preview: GraphicsList.Draw1 draws a barcode from its prt record (position, type, zoom) with the page's data;

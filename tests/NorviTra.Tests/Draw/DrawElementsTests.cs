@@ -70,6 +70,9 @@ namespace NorviTra.Tests.Draw
         public void BinaryCopyKeepsEveryElementButRfid()
         {
             GraphicsList list = Elements.ListOf(Elements.OneOfEach());
+            DrawLibrary barcode = list.ToList().OfType<DrawLibrary>().Single();
+            barcode.ForeColor = Color.Navy;
+            barcode.TextSpacing = 4;
             BinaryFormatter formatter = new BinaryFormatter();
             GraphicsList copy;
             using (MemoryStream ms = new MemoryStream())
@@ -86,6 +89,9 @@ namespace NorviTra.Tests.Draw
                 Assert.Equal(expected[i].Rectangle, copy[i].Rectangle);
                 Assert.Equal(expected[i].GetData(), copy[i].GetData());
             }
+            DrawLibrary copied = copy.ToList().OfType<DrawLibrary>().Single();
+            Assert.Equal(Color.Navy.ToArgb(), copied.ForeColor.ToArgb());
+            Assert.Equal(4, copied.TextSpacing);
         }
 
         // L7: Draw renders each element; barcode and QR code are decodable

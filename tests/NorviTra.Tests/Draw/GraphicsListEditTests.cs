@@ -48,6 +48,9 @@ namespace NorviTra.Tests.Draw
             b.SetSelected(true);
             Assert.True(list.DeleteSelection());
             Assert.Equal(new[] { c, a }, list.ToList());
+            // undo puts a deleted object back, also at the end of the list
+            list.Insert(2, b);
+            Assert.Equal(new[] { c, a, b }, list.ToList());
         }
 
         [Fact]

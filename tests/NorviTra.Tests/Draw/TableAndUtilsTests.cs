@@ -24,6 +24,8 @@ namespace NorviTra.Tests.Draw
             info.MirrorImage = true;
             info.AntiBlack = true;
             info.DataType = "Number";
+            info.DataFormat = "yyyy-MM-dd";
+            info.NumberFormat = "0.00";
 
             XmlDocument doc = new XmlDocument();
             XmlElement node = doc.CreateElement("Cell");
@@ -42,6 +44,8 @@ namespace NorviTra.Tests.Draw
             Assert.Equal(3, loaded.WordSpacing);
             Assert.True(loaded.MirrorImage && loaded.AntiBlack);
             Assert.Equal("Number", loaded.DataType);
+            TableInfo copy = info.Clone();
+            Assert.Equal(new[] { "Number", "yyyy-MM-dd", "0.00" }, new[] { copy.DataType, copy.DataFormat, copy.NumberFormat });
         }
 
         [Fact]
@@ -101,6 +105,9 @@ namespace NorviTra.Tests.Draw
             Assert.False(UtilsHelper.IsNumber1("12a"));
             Assert.False(UtilsHelper.IsNumber1("-5"));
             Assert.False(UtilsHelper.IsNumber1(""));
+            Assert.False(UtilsHelper.IsNumber1(".5"));
+            Assert.True(UtilsHelper.BolNum("0123"));
+            Assert.False(UtilsHelper.BolNum("12\uFF13"));   // full-width digit
         }
 
         [Fact]
