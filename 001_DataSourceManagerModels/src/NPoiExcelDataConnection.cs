@@ -20,7 +20,7 @@ namespace DataSourceManager.Models
     {
 
         private string excstr;
-        public static Dictionary<string, string> _sheetSchema;
+        public Dictionary<string, string> _sheetSchema;
         private List<DataTable> exceldata;
         private const string EmptyColName = "col_";
 
@@ -117,12 +117,12 @@ namespace DataSourceManager.Models
 
         public override DataTable GetDataSQL(string sql)
         {
-            string[] strmdata = sql.Split(new char[] { ',' });
+            int cut = sql.LastIndexOf(',');//路径里可有逗号,列名里没有
 
             DataTable dt = new DataTable();
             try
             {
-                dt = GetDataTablesFromNew(strmdata[0], strmdata[1]);
+                dt = GetDataTablesFromNew(sql.Substring(0, cut), sql.Substring(cut + 1));
             }
             catch (Exception ex)
             {
@@ -202,10 +202,11 @@ namespace DataSourceManager.Models
         /// <returns></returns>
         public int HasEmptyColName(string colname)
         {
-            if (colname.IndexOf(EmptyColName) >= 0)
+            if (colname.StartsWith(EmptyColName))
             {
                 string st = colname.Substring(colname.LastIndexOf('_') + 1);
-                return Convert.ToInt32(st);
+                int index;
+                return int.TryParse(st, out index) ? index : -1;
             }
             return -1;
         }
@@ -241,7 +242,7 @@ namespace DataSourceManager.Models
                         {
                             try
                             {
-                                string colname = firstrow.GetCell(j).ToString();
+                                string colname = firstrow.GetCell(j) == null ? "" : firstrow.GetCell(j).ToString();
                                 colname = colname.Length > 0 ? colname : EmptyColName + j;
                                 colname = colnames.Split(new char[] { ',' }).ToArray().Contains(colname)
                                             ? EmptyColName + j
@@ -275,7 +276,7 @@ namespace DataSourceManager.Models
                     {
                         try
                         {
-                            string colname = firstrow.GetCell(j).ToString();
+                            string colname = firstrow.GetCell(j) == null ? "" : firstrow.GetCell(j).ToString();
                             colname = colname.Length > 0 ? colname : EmptyColName + j;
                             colnames = colnames.Length > 0 ? colnames + "," + colname : colname;
                         }
@@ -317,7 +318,7 @@ namespace DataSourceManager.Models
                         {
                             try
                             {
-                                string colname = firstrow.GetCell(j).ToString();
+                                string colname = firstrow.GetCell(j) == null ? "" : firstrow.GetCell(j).ToString();
                                 colname = colname.Length > 0 ? colname : EmptyColName + j;
                                 colname = colnames.Split(new char[] { ',' }).ToArray().Contains(colname)
                                             ? EmptyColName + j
@@ -351,7 +352,7 @@ namespace DataSourceManager.Models
                     {
                         try
                         {
-                            string colname = firstrow.GetCell(j).ToString();
+                            string colname = firstrow.GetCell(j) == null ? "" : firstrow.GetCell(j).ToString();
                             colname = colname.Length > 0 ? colname : EmptyColName + j;
                             colnames = colnames.Length > 0 ? colnames + "," + colname : colname;
                         }
@@ -387,7 +388,7 @@ namespace DataSourceManager.Models
                                 continue; //sheet为空情况
 
                             int rowCount = worksheet.Dimension.Rows;
-                            int colCount = worksheet.Dimension.Columns;
+                            int colCount = worksheet.Dimension.End.Column;
                             if (rowCount * colCount > 65534)
                             {
                                 colCount = colCount >= 26 ? 26 : colCount;//最大列不大于26列
@@ -447,7 +448,7 @@ namespace DataSourceManager.Models
                                 continue; //sheet为空情况
 
                             int rowCount = worksheet.Dimension.Rows;
-                            int colCount = worksheet.Dimension.Columns;
+                            int colCount = worksheet.Dimension.End.Column;
                             if (rowCount * colCount > 65534)
                             {
                                 colCount = colCount >= 26 ? 26 : colCount;//最大列不大于26列
@@ -549,7 +550,11 @@ namespace DataSourceManager.Models
                 DataRow dr = dt.NewRow();
 
                 if (row.GetCell(index) == null)
+                {
+                    dr[0] = string.Empty;
+                    dt.Rows.Add(dr);
                     continue;
+                }
                 switch (row.GetCell(index).CellType)//选择读取excel单元格中的数据类型
                 {
                     case CellType.Numeric: //当这个单元格格式为日期时
@@ -647,12 +652,12 @@ namespace DataSourceManager.Models
 
 
                     int rowCount = worksheet.Dimension.Rows;//需要去除行头
-                    int colCount = worksheet.Dimension.Columns;
+                    int colCount = worksheet.Dimension.End.Column;
 
                     if (rowCount * colCount > 65534)
                     {
                         colCount = colCount >= 26 ? 26 : colCount;//最大列不大于26列
-                        rowCount = ((65534 / colCount) < rowCount ? (65534 / colCount) : rowCount);
+                        rowCount = (65534 < rowCount ? 65534 : rowCount);//只读一列
                     }
                     int index = -1;
                     //取索引
@@ -734,7 +739,7 @@ namespace DataSourceManager.Models
                 }
                 catch (Exception)
                 {
-
+                    dt.Columns.Add(new DataColumn(EmptyColName + j.ToString()));
                 }
 
             }
@@ -938,7 +943,7 @@ namespace DataSourceManager.Models
                     }
 
                     int rowCount = worksheet.Dimension.Rows;//需要去除行头
-                    int colCount = worksheet.Dimension.Columns;
+                    int colCount = worksheet.Dimension.End.Column;
                     //过小文件不进行内容的替换
                     if (rowCount < 65534 && colCount < 10)
                     { }

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace NorviTra.Tests.Data
 {
-    // One class: NPoiExcelDataConnection keeps its sheet schema in a static field.
+    // One class for the Excel data source and its connection history.
     public class ExcelDataSourceTests : IDisposable
     {
         private readonly string dir = Path.Combine(Path.GetTempPath(), "nvt_excel_" + Guid.NewGuid().ToString("N"));
@@ -78,6 +78,36 @@ namespace NorviTra.Tests.Data
 
             DataTable names = conn.GetData("Name");
             Assert.Equal(new[] { "Apple", "Pear" }, names.Rows.Cast<DataRow>().Select(r => r[0].ToString()).ToArray());
+        }
+
+        [Fact]
+        public void EachConnectionReadsItsOwnWorkbookWhole()
+        {
+            // Sheet "Long" leaves column A empty: Name, C2..C25 from B on, 3000 names below Name.
+            IWorkbook wb = new XSSFWorkbook();
+            ISheet sheet = wb.CreateSheet("Long");
+            for (int r = 0; r <= 3000; r++)
+            {
+                sheet.CreateRow(r).CreateCell(1).SetCellValue(r == 0 ? "Name" : "n" + r);
+            }
+            for (int c = 2; c <= 25; c++)
+            {
+                sheet.GetRow(0).CreateCell(c).SetCellValue("C" + c);
+            }
+            string file = Path.Combine(dir, "long.xlsx");
+            using (FileStream fs = File.Create(file))
+            {
+                wb.Write(fs);
+            }
+            NPoiExcelDataConnection goods = new NPoiExcelDataConnection();
+            Assert.True(goods.Connection(new DataSourceConnItem { Excel = MakeWorkbook(".xlsx"), TableName = "Goods" }));
+            NPoiExcelDataConnection longer = new NPoiExcelDataConnection();
+            Assert.True(longer.Connection(new DataSourceConnItem { Excel = file, TableName = "Long" }));
+
+            Assert.Equal(new[] { "Name", "Price", "Made" }, goods.GetColumns("Goods").Select(c => c.Name).ToArray());
+            Assert.Equal("C25", longer.GetColumns("Long").Last().Name);
+            // One column is read whole, though the sheet is wide.
+            Assert.Equal(3000, longer.GetData("Name").Rows.Count);
         }
 
         [Fact]
