@@ -355,16 +355,11 @@ namespace NorviTra
                 PublicTool.HeplerClass.Post.ToolWebsite Post = JsonConvert.DeserializeObject<PublicTool.HeplerClass.Post.ToolWebsite>(responseInString);
                 if (Post != null && Post.data != null && Post.data.Count > 0)
                 {
-                    //在后台任务中运行：工具栏按钮交给界面线程设置
-                    Action action = delegate
+                    OnUiThread(delegate
                     {
                         ToolWebsite.Text = Post.data[0].translate_name;
                         ToolWebsite.Tag = Post.data[0].address;
-                    };
-                    if (this.IsHandleCreated)
-                        this.BeginInvoke(action);
-                    else
-                        action();
+                    });
                 }
             }
             catch (Exception ex)
@@ -397,7 +392,7 @@ namespace NorviTra
                     return;
                 if (string.IsNullOrEmpty(SignInHelper.Public.head_pic))
                 {
-                    SetUserImage(Properties.Resources.NorviTra_Login);
+                    OnUiThread(delegate { BtnUserSetting.BackgroundImage = Properties.Resources.NorviTra_Login; });
                 }
                 else
                 {
@@ -415,7 +410,7 @@ namespace NorviTra
                     {
                         System.Drawing.Image imgInput = System.Drawing.Image.FromFile(path);
                         Bitmap imgTemp = new Bitmap(imgInput);
-                        SetUserImage(imgTemp);
+                        OnUiThread(delegate { BtnUserSetting.BackgroundImage = imgTemp; });
                         imgInput.Dispose();
                     }
                 }
@@ -433,13 +428,9 @@ namespace NorviTra
                 }
             }
         }
-        //自动登录在后台任务中运行：头像交给界面线程设置
-        void SetUserImage(System.Drawing.Image image)
+        //启动时的后台任务（工具网址、自动登录）把界面的修改交给界面线程
+        void OnUiThread(Action action)
         {
-            Action action = delegate
-            {
-                BtnUserSetting.BackgroundImage = image;
-            };
             if (this.IsHandleCreated)
                 this.BeginInvoke(action);
             else
