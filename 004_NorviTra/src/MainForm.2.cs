@@ -11,7 +11,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
-using System.Runtime.CompilerServices;
 using System.Runtime.Serialization;
 using System.Security;
 using System.Windows.Forms;
@@ -22,7 +21,6 @@ namespace NorviTra
 {
     public partial class MainForm : Form
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void docManager_SaveEvent(object sender, SerializationEventArgs e)
         {
             try
@@ -46,7 +44,6 @@ namespace NorviTra
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void docManager_DocChange(object sender, EventArgs e)
         {
             this.currentDrawArea.Refresh();
@@ -55,7 +52,6 @@ namespace NorviTra
             this.SetPropertyForm();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void eventManager_SetPropertyEvent(object sender, PropertyEventArgs e)
         {
             this.m_propertyWindow.SetPropertyGrid(e.DrawArea);
@@ -65,7 +61,6 @@ namespace NorviTra
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void eventManager_ApplyPropertyEvent(string Key, object Value)
         {
             try
@@ -81,7 +76,6 @@ namespace NorviTra
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void Canvas_ApplyPropertyEvent(string Key, object Value)
         {
             try
@@ -108,14 +102,12 @@ namespace NorviTra
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void eventManager_DocDirtyEvent(object sender, EventArgs e)
         {
             this.SetExplorerForm();
             this.SetPropertyForm();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void dockPanel_ActiveDocumentChanged(object sender, EventArgs e)
         {
             if (this.dockPanel.DocumentsCount > 0 && this.dockPanel.ActiveDocument != null)
@@ -135,14 +127,12 @@ namespace NorviTra
             this.SetPropertyForm();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void HandleLoadException(Exception ex, SerializationEventArgs e)
         {
             MessageBoxEx.Show(this, "Error loading " + e.FileName + ": " + ex.Message, Application.ProductName);
             e.Error = true;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void HandleSaveException(Exception ex, SerializationEventArgs e)
         {
             MessageBoxEx.Show(this, "Error saving " + e.FileName + ": " + ex.Message, Application.ProductName);
@@ -152,7 +142,6 @@ namespace NorviTra
         #region 菜单
 
         #region 缩放
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void statusStripZoomInOutBar_ZoomChanged(object sender, EventArgs e)
         {
             if (this.statusStripZoomInOutBar.Tag == null)
@@ -164,7 +153,6 @@ namespace NorviTra
                 this.currentDoc.AdjustZoom(@float);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void toolStripDDBtnGrid_Click(object sender, EventArgs e)
         {
             this.SetDDBtnGrid(this.gridsVisible = !this.gridsVisible);
@@ -175,7 +163,6 @@ namespace NorviTra
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void toolStripDDBtnRule_Click(object sender, EventArgs e)
         {
             this.SetDDBtnRule(this.rulerVisible = !this.rulerVisible);
@@ -183,7 +170,6 @@ namespace NorviTra
                 this.currentDrawArea.RulerVisible = this.rulerVisible;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void SetDDBtnRule(bool _rulerVisible)
         {
             if (this.rulerVisible)
@@ -196,7 +182,6 @@ namespace NorviTra
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void SetDDBtnGrid(bool _gridsVisible)
         {
             if (this.gridsVisible)
@@ -214,12 +199,10 @@ namespace NorviTra
 
         #region 主窗体的快捷键
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void MainForm_MouseWheel(object sender, MouseEventArgs e)
         {
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void MainForm_KeyDown(object sender, KeyEventArgs e)
         {
             if (e.Modifiers == Keys.Control)
@@ -310,7 +293,6 @@ namespace NorviTra
             this.SetStateOfControls();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
         {
             if (this.currentDrawArea != null)
@@ -351,13 +333,11 @@ namespace NorviTra
             return base.ProcessCmdKey(ref msg, keyData);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void MainForm_KeyUp(object sender, KeyEventArgs e)
         {
             this._controlKey = false;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         Control GetFocusedControl()
         {
             Control focusedControl = null;
@@ -371,7 +351,6 @@ namespace NorviTra
         }
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private String KeyCodeToString(Keys KeyCode)
         {
             if ((KeyCode >= Keys.D0) && (KeyCode <= Keys.D9))  //Regular Number entered
@@ -393,7 +372,6 @@ namespace NorviTra
         #region 打印机设置
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetCurrentPrinter(Printer cprinter)
         {
             if (cprinter == null)
@@ -410,7 +388,6 @@ namespace NorviTra
 
         #region 文件菜单
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void but_BarButtonNew_Click(object sender, EventArgs e)
         {
           
@@ -423,7 +400,6 @@ namespace NorviTra
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void but_BarButtonOpen_Click(object sender, EventArgs e)
         {
             using (OpenFileDialog openFileDialog = new OpenFileDialog())
@@ -485,7 +461,6 @@ namespace NorviTra
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void SetAdjustZoom(LabelDoc labelDoc)
         {
             this.currentDrawArea = labelDoc.GetDrawArea();
@@ -507,7 +482,6 @@ namespace NorviTra
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void but_BarButtonSave_Click(object sender, EventArgs e)
         {
 
@@ -557,7 +531,6 @@ namespace NorviTra
                 MessageBoxEx.Show(this, PublicLanguage._SaveFailed);
             }
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void ExportTSPL_Click(object sender, EventArgs e)
         {
             try
@@ -603,7 +576,6 @@ namespace NorviTra
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void DrawToolTree_Click(object sender, EventArgs e)
         {
             try
@@ -617,7 +589,6 @@ namespace NorviTra
         }
 
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void DrawToolTree1_Click(object sender, EventArgs e)
         {
 
@@ -636,49 +607,42 @@ namespace NorviTra
 
         #region 工具菜单
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void but_BarButtonAlignLeft_Click(object sender, EventArgs e)
         {
             if (this.currentDrawArea != null)
                 this.currentDrawArea.AlignLeft();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void but_BarButtonAlignVCenter_Click(object sender, EventArgs e)
         {
             if (this.currentDrawArea != null)
                 this.currentDrawArea.AlignVCenter();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void but_BarButtonAlignRight_Click(object sender, EventArgs e)
         {
             if (this.currentDrawArea != null)
                 this.currentDrawArea.AlignRight();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void but_BarButtonAlignTop_Click(object sender, EventArgs e)
         {
             if (this.currentDrawArea != null)
                 this.currentDrawArea.AlignTop();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void but_BarButtonAlignHCenter_Click(object sender, EventArgs e)
         {
             if (this.currentDrawArea != null)
                 this.currentDrawArea.AlignHCenter();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void but_BarButtonAlignBottom_Click(object sender, EventArgs e)
         {
             if (this.currentDrawArea != null)
                 this.currentDrawArea.AlignBottom();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void but_BarButtonUndo_Click(object sender, EventArgs e)
         {
             try
@@ -693,7 +657,6 @@ namespace NorviTra
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void but_BarButtonRedo_Click(object sender, EventArgs e)
         {
             try
@@ -708,7 +671,6 @@ namespace NorviTra
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void but_BarButtonSameWidth_Click(object sender, EventArgs e)
         {
             try
@@ -723,7 +685,6 @@ namespace NorviTra
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void but_BarButtonSameHeight_Click(object sender, EventArgs e)
         {
             try
@@ -738,7 +699,6 @@ namespace NorviTra
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void but_BarButtonSpaceAcross_Click(object sender, EventArgs e)
         {
             try
@@ -753,7 +713,6 @@ namespace NorviTra
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void but_BarButtonSpaceDown_Click(object sender, EventArgs e)
         {
             try
@@ -768,7 +727,6 @@ namespace NorviTra
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void but_BarButtonHorizontally_Click(object sender, EventArgs e)
         {
             try
@@ -783,7 +741,6 @@ namespace NorviTra
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void but_BarButtonVerticalCenter_Click(object sender, EventArgs e)
         {
             try
@@ -800,7 +757,6 @@ namespace NorviTra
         #endregion
 
         #region 打印预览
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected void FileMenuItem_PrintView_Click(object sender, EventArgs e)
         {
             try
@@ -842,7 +798,6 @@ namespace NorviTra
         #endregion
 
         #region 打印布局设置
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void but_MenuItemPageSetup_Click(object sender, EventArgs e)
         {
             try
@@ -861,7 +816,6 @@ namespace NorviTra
         #endregion
 
         #region Windows菜单
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void but_BarButtonPropertyWindow_Click(object sender, EventArgs e)
         {
             this.m_propertyWindow.Show();
@@ -869,7 +823,6 @@ namespace NorviTra
         #endregion
         #region 语言设置
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void menuItemLanguage_Click(object sender, EventArgs e)
         {
             using (PublicTool.LanguageDialog login = new PublicTool.LanguageDialog())
@@ -896,7 +849,6 @@ namespace NorviTra
 
         #endregion
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
 
 
 

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Drawing.Printing;
 using System.IO;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Security.Principal;
 using System.Threading.Tasks;
 using System.Windows.Forms;
@@ -35,7 +34,6 @@ namespace NorviTra
         /// <summary>
         ///     启动更新检测
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void DetectUpdates_Click(object sender, EventArgs e)
         {
             // The dialog receives only the first two characters of CurrentLanguage, e.g. "zh-CN"
@@ -53,7 +51,6 @@ namespace NorviTra
 
         #region 客户端数据
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void btn_UploadTemplate_Click(object sender, EventArgs e)
         {
             // With no cloud user id, the sign-in flow runs first.
@@ -71,7 +68,6 @@ namespace NorviTra
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void Uploadtemplate()
         {
             try
@@ -96,7 +92,6 @@ namespace NorviTra
 
         #region 引导页面
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void CreateNavigation()
         {
             var guideList = new List<NavigationPage.GuideObject>
@@ -126,7 +121,6 @@ namespace NorviTra
             guideWin.Show();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void AddNavigation()
         {
             try
@@ -162,7 +156,6 @@ namespace NorviTra
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void OnNavigation()
         {
             try
@@ -181,7 +174,6 @@ namespace NorviTra
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void GuideNavigation()
         {
             var guideList = new List<NavigationPage.GuideObject>
@@ -238,7 +230,6 @@ namespace NorviTra
 
         #region 多语言加载
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void LoadLanguage()
         {
             // On failure the message uses whatever PublicLanguage already holds, and HasLang is
@@ -251,7 +242,6 @@ namespace NorviTra
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void ChangeLang()
         {
             // PublicLanguage is reloaded first because ToolNorviTraJumpTo.Text below reads from it.
@@ -280,7 +270,6 @@ namespace NorviTra
 
         #region 官网
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void ToolWebsite_Click(object sender, EventArgs e)
         {
             // Opening the URL through the shell starts the default browser. Doing it in a task
@@ -296,7 +285,6 @@ namespace NorviTra
 
         #region 管理员权限运行
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void Administration_Click(object sender, EventArgs e)
         {
             try
@@ -332,7 +320,6 @@ namespace NorviTra
 
         #region 软件自动检测
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void AutomaticDetection()
         {
             var temp = new Task(ProgramUpdata);
@@ -341,7 +328,6 @@ namespace NorviTra
 
         #endregion
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void toolBarButtonSharedTemplates_Click(object sender, EventArgs e)
         {
             using (var form = new SharedTemplates())
@@ -358,7 +344,6 @@ namespace NorviTra
         /// <summary>
         ///     拖拽事件
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void MainForm_DragDrop(object sender, DragEventArgs e)
         {
             // A file drop delivers an array of paths, and only the first is opened.
@@ -421,7 +406,6 @@ namespace NorviTra
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void MainForm_DragOver(object sender, DragEventArgs e)
         {
             // Only file drops get the Copy effect. For other data the effect stays None and the
@@ -432,7 +416,6 @@ namespace NorviTra
         /// <summary>
         ///     进入窗体拖拽事件
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void MainForm_DragEnter(object sender, DragEventArgs e)
         {
             Focus();
@@ -445,7 +428,6 @@ namespace NorviTra
         /// <summary>
         ///     获取窗体字体
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static void GetFontInformation(Control.ControlCollection controls, string formName)
         {
             // Recurses into child controls, so every nested control is logged under the same form
@@ -465,7 +447,6 @@ namespace NorviTra
         /// <summary>
         ///     获取窗体字体
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static void getFonts()
         {
             var assembly = Assembly.GetExecutingAssembly();
@@ -487,7 +468,6 @@ namespace NorviTra
         }
 
         #endregion
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void ToolNorviTraJumpTo_Click(object sender, EventArgs e)
         {
             using (var form = new FormJumpTo())
@@ -500,7 +480,6 @@ namespace NorviTra
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void Dispose(bool disposing)
         {
             // components holds designer-created components and is disposed only on explicit

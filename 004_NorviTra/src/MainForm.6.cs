@@ -1,6 +1,5 @@
 using System;
 using System.Net;
-using System.Runtime.CompilerServices;
 using Tools;
 
 namespace NorviTra
@@ -18,7 +17,6 @@ namespace NorviTra
         /// <summary>
         /// 空闲时按文档、撤销和选择状态启用按钮
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void Application_OnIdle(object sender, EventArgs e)
         {
             SetStateOfControl();
@@ -27,7 +25,6 @@ namespace NorviTra
         /// <summary>
         /// 第一次添加图元时的操作引导
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void barcode_Click(object sender, EventArgs e)
         {
             try
@@ -43,7 +40,6 @@ namespace NorviTra
         /// <summary>
         /// 启动时没有要打开的文件：新建标签
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void PageSet()
         {
             but_BarButtonNew_Click(null, null);
@@ -52,7 +48,6 @@ namespace NorviTra
         /// <summary>
         /// 后台检查：定时刷新打开的标签里引用其他图元的数据源
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void CheckWindows()
         {
             refreshDataSourceTicket();
@@ -61,7 +56,6 @@ namespace NorviTra
         /// <summary>
         /// 上报启动的页面访问日志
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void AnalysisLog()
         {
             try

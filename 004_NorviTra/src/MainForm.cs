@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using WeifenLuo.WinFormsUI.Docking;
@@ -173,7 +172,6 @@ namespace NorviTra
         private ToolStripButton menuItemLanguage;
         #endregion
         #region 窗口拖拽
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void PDFEdit_Click(object sender, EventArgs e)
         {
             if (m_PDFEdit == null)
@@ -197,13 +195,11 @@ namespace NorviTra
             }
 
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         void propertyGrid_PropertyValueChanged()
         {
             this.Visible = true;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         void HideMain()
         {
             Thread.Sleep(100);
@@ -213,7 +209,6 @@ namespace NorviTra
         #region 当前元素
         private LabelDoc currentDoc
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 LabelDoc currentDoc = null;
@@ -224,7 +219,6 @@ namespace NorviTra
         }
 
         private string currentDocName {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 if (currentDoc == null)
@@ -235,7 +229,6 @@ namespace NorviTra
             }
         }
         #endregion
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public MainForm(string path)
         {
             CurrentLanguage = MultiLingual.Default.ReadDefaultLanguage();
@@ -263,7 +256,6 @@ namespace NorviTra
             BuryingPoint();
             AutomaticDetection();
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void MainForm_Load(object sender, EventArgs e)
         {
             InitializeHelperObjects();
@@ -333,7 +325,6 @@ namespace NorviTra
             Task task = new Task(CheckWindows);
             task.Start();
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void SetStateOfControl()
         {
             bool bDoc = false;
@@ -386,7 +377,6 @@ namespace NorviTra
             toolBarButtonHorizontally.Enabled = bAlign1;
             toolBarButtonVerticalCentering.Enabled = bAlign1;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void OpenTheFile(string path)
         {
             string filename = path;
@@ -426,7 +416,6 @@ namespace NorviTra
             }
             SetAdjustZoom(labelDoc);
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void CreateStandardControls()
         {
             m_labelExplorer = new LabelExplorer();
@@ -439,7 +428,6 @@ namespace NorviTra
             m_propertyWindow.OnNavigation += OnNavigation;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitializeHelperObjects()
         {
             docManager = new DocManager(this);
@@ -451,13 +439,11 @@ namespace NorviTra
             eventManager.SetPropertyEvent += eventManager_SetPropertyEvent;
             eventManager.DocDirtyEvent += new EventManager.DocDirtyEventHandler(eventManager_DocDirtyEvent);
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void FormLayoutByCode()
         {
             m_labelExplorer.Show(dockPanel, DockState.DockRight);
             m_propertyWindow.Show(m_labelExplorer.Pane, m_labelExplorer);
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void FormCreateNewDoc()
         {
             DrawArea preview = currentDrawArea;
@@ -525,7 +511,6 @@ namespace NorviTra
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private IDockContent FindDocument(string text)
         {
             if (this.dockPanel.DocumentStyle == DocumentStyle.SystemMdi)
@@ -558,7 +543,6 @@ namespace NorviTra
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private bool FindDocumentExits(string filePath)
         {
             try
@@ -577,7 +561,6 @@ namespace NorviTra
             return false;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private LabelDoc CreateNewDocument()
         {
             LabelDoc labelDoc = new LabelDoc();
@@ -593,7 +576,6 @@ namespace NorviTra
             return labelDoc;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private LabelDoc LoadDocument(string text)
         {
             LabelDoc labelDoc = new LabelDoc();
@@ -602,7 +584,6 @@ namespace NorviTra
             return labelDoc;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void SaveFile()
         {
             LabelDoc labelDoc = (LabelDoc)dockPanel.ActiveDocument;
@@ -618,7 +599,6 @@ namespace NorviTra
                 }
             }
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private IDockContent GetContentFromPersistString(string persistString)
         {
             if (persistString == typeof(LabelExplorer).ToString())
@@ -644,7 +624,6 @@ namespace NorviTra
                 return labelDoc;
             }
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void SetStateOfControls()
         {
             bool bDoc = false;
@@ -672,7 +651,6 @@ namespace NorviTra
             SetDDBtnGrid(gridsVisible);
             SetDDBtnRule(rulerVisible);
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void SetCaption(LabelDoc labledoc)
         {
             this.Text = String.Format(CultureInfo.InvariantCulture, "{0} - {1} {2}",
@@ -680,7 +658,6 @@ namespace NorviTra
             Path.GetFileName(labledoc.FileName),
             labledoc.Dirty ? "*" : "");
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void AdjustZoom(float _amount)
         {
             if (currentDrawArea != null)
@@ -691,7 +668,6 @@ namespace NorviTra
             SetStateOfControls();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void ExplorerNodeClickEvent(Object sender, TreeViewEventArgs e)
         {
             var treeview = (Control)sender;
@@ -704,7 +680,6 @@ namespace NorviTra
         }
 
         //这个函数用来实现引用资源管理器的拖拽功能
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void ExplorerNodeMoveEvent(Object sender, NodeMoveEventArgs e)
         {
             var treeview = (Control)sender;
@@ -716,7 +691,6 @@ namespace NorviTra
         }
 
         //这个函数用来在激活其他窗口时刷新引用资源管理器
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void SetExplorerForm()
         {
             if (currentDrawArea == null)
@@ -729,7 +703,6 @@ namespace NorviTra
             }
         }
         //这个函数用来在激活其他窗口和改变选择时刷新属性窗口
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void SetPropertyForm()
         {
             m_propertyWindow.SetProperty(currentDrawArea);
@@ -738,13 +711,11 @@ namespace NorviTra
         /// <summary>
         /// 画布鼠标事件
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void DrawAreaMouseMove(Object sender, MouseEventArgs e)
         {
         }
 
         //此函数用作从磁盘载入文档
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void docManager_LoadEvent(object sender, SerializationEventArgs e)
         {
             try

@@ -7,7 +7,6 @@ namespace NorviTra.AidForm
    static public class FlowLayoutPanelEx
    {
       //在FlowLayoutPanelEx中新增一个插件方法
-      [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
       static public void RegistScrollToEndEvent(this FlowLayoutPanel flp, EventHandler onScrollToEnd)
       {
          flp.MouseWheel += new MouseEventHandler((sender, e) =>

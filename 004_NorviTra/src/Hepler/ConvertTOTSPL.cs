@@ -3,7 +3,6 @@ using System.IO;
 using System.Windows.Forms;
 using System.Xml;
 using static vJiGl01UUJfXfNWas3.DyyVDbaRvM1YfIq9il;
-using System.Runtime.CompilerServices;
 using System.Drawing;
 using System.Text;
 using DrawToolLib.Hepler;
@@ -18,7 +17,6 @@ namespace NorviTra.Hepler
     static bool Bold;
         #region TXT
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
             public static bool TXT(string path, int rotate)
             {
                 try
@@ -87,7 +85,6 @@ namespace NorviTra.Hepler
                 return true;
             }
 
-            [MethodImpl(MethodImplOptions.NoInlining)]
             private static bool WriteTxt(string type, XmlNode node, StreamWriter sw)
             {
                 try
@@ -318,7 +315,6 @@ namespace NorviTra.Hepler
                 }
                 return true;
             }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         static void ISBold(StreamWriter sw, bool bold)
         {
             if (Bold!=bold)
@@ -327,7 +323,6 @@ namespace NorviTra.Hepler
                 Bold = bold;
             }
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         static int MeasureTextWidth(string text, System.Drawing.Font font)
         {
             PictureBox pic = new PictureBox();//创建一个图片框
@@ -336,7 +331,6 @@ namespace NorviTra.Hepler
             return (int)(graph.MeasureString(text, font).Width+20);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static string GetBarcodeType(string barcode)
         {
             string type = "";
@@ -357,7 +351,6 @@ namespace NorviTra.Hepler
             return type;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static string GetFonts(string fonts)
         {
             string f = "";
@@ -478,7 +471,6 @@ namespace NorviTra.Hepler
         /// <param name="y"></param>
         /// <param name="rotate"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static Point TransformCoordinates(int x, int y, int rotate)
         {
             if (90 == rotate)
@@ -498,7 +490,6 @@ namespace NorviTra.Hepler
         /// <param name="unicodeString"></param>
         /// <returns></returns>
         //编码转换
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string Get_uft8(string unicodeString)
         {
             UTF8Encoding utf8 = new System.Text.UTF8Encoding();

@@ -19,7 +19,6 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Management;
-using System.Runtime.CompilerServices;
 using System.Text;
 using System.Windows.Forms;
 using System.Xml.Serialization;
@@ -48,7 +47,6 @@ namespace NorviTra.Hepler
         /// </summary>
         /// <param name="filename"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool Save(DocManager docManager, string filename, string opentfilepath, DockForms.LabelDoc labelDoc)
         {
             string Tmppath = AppDomain.CurrentDomain.BaseDirectory + ConstDefine.TmpDir;
@@ -96,7 +94,6 @@ namespace NorviTra.Hepler
         /// 读取暂存的数据文件
         /// </summary>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static bool ReadData()
         {
             string curDir = System.AppDomain.CurrentDomain.BaseDirectory, sourceFileName = "";
@@ -136,7 +133,6 @@ namespace NorviTra.Hepler
         /// <param name="strZip"></param>
         /// <param name="password"></param>
         /// <returns>是否压缩成功</returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static bool ZipDirectory(string strFile, string strZip, string password)
         {
             bool result = false;
@@ -174,7 +170,6 @@ namespace NorviTra.Hepler
         /// <param name="s">流</param>
         /// <param name="staticFile"></param>
         /// <returns>是否压缩成功</returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static bool zip(string strFile, ZipOutputStream s, string staticFile)
         {
             bool result = true;
@@ -228,7 +223,6 @@ namespace NorviTra.Hepler
         /// 删除文件下内所有文件
         /// </summary>
         /// <param name="srcPath"></param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void DelectDir(string srcPath)
         {
             try
@@ -259,7 +253,6 @@ namespace NorviTra.Hepler
         /// </summary>
         /// <param name="graphicsList"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static List<DrawToolLib.Hepler.AllData> GetPrintData(DrawToolLib.GraphicsList graphicsList, ref int printPagination)
         {
             List<DrawToolLib.Hepler.AllData> dr = new List<DrawToolLib.Hepler.AllData>();
@@ -327,7 +320,6 @@ namespace NorviTra.Hepler
             return dr;
         }
         //0 单条数据 2 数据集  3 自由数据  13 数据源关联
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static void ParseDataSourceList(Dictionary<string, string> DataSource, ref List<string> singleQuantity, out string columnName,ref int printPagination, DrawToolLib.GraphicsList graphicsList = null)
         {
             columnName = string.Empty;
@@ -462,13 +454,11 @@ namespace NorviTra.Hepler
         /// </summary>
         /// <param name="path"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static bool IsFile(string path)
         {
             return !string.IsNullOrEmpty(Path.GetExtension(path));
         }
         //NOPI使用
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static DataTable GetSheetDataFrom(string xlsxFile, string sheetname)
         {
             if (!File.Exists(xlsxFile))
@@ -596,7 +586,6 @@ namespace NorviTra.Hepler
         /// <param name="fileName">EXCEL文件的路径</param>
         /// <param name="sheetname">Excel的SheetName</param>
         /// <returns>DataTable</returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static DataTable GetData(string fileName, string sheetname)
         {
             string strCom = " Provider = Microsoft.Jet.OLEDB.4.0 ; Data Source = " + fileName + ";" + "Extended Properties = 'Excel 8.0;HDR=False;IMEX=1';";
