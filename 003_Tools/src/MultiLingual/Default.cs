@@ -42,11 +42,11 @@ namespace MultiLingual
         /// </summary>
         public static string LogUrl { get { return ReadNode("LogUrl", ""); } }
         /// <summary>
-        /// Host of the sign-in permission notice and the about page when Logo is 0 (MainForm.3).
+        /// Host of the sign-in permission notice and the about page when Logo is 0 (MainForm.TitleBar.cs).
         /// </summary>
         public static string SsoURL { get { return ReadNode("SsoURL", ""); } }
         /// <summary>
-        /// Host of the sign-in permission notice for the other logo (MainForm.3).
+        /// Host of the sign-in permission notice for the other logo (MainForm.TitleBar.cs).
         /// </summary>
         public static string OpenURL { get { return ReadNode("OpenURL", ""); } }
         public static string _DefaultLanguage { get { return ReadDefaultLanguage(); } }
