@@ -125,28 +125,28 @@ namespace Tools
             {
                 string ErrorlogPath = AppDomain.CurrentDomain.BaseDirectory + "errorLogs";
                 DirectoryInfo rootDir = new DirectoryInfo(ErrorlogPath);
-                DirectoryInfo[] array = rootDir.GetDirectories();
-                foreach (DirectoryInfo items in array)
+                DirectoryInfo[] hourFolders = rootDir.GetDirectories();
+                foreach (DirectoryInfo hourFolder in hourFolders)
                 {
-                    string[] allPath = Directory.GetFiles(items.FullName);
+                    string[] files = Directory.GetFiles(hourFolder.FullName);
                     // Folders with files are uploaded, and the hour still being written is
                     // included. Folders without files are deleted. Directory.Delete is not
                     // recursive, so a subfolder inside one throws, and the catch below then ends
                     // the whole pass.
-                    if (allPath.Length != 0)
+                    if (files.Length != 0)
                     {
                         // The native helper writes at most 2048 bytes of response. Unused bytes
                         // stay NUL, which is why they are replaced and trimmed.
                         byte[] strResponse = new byte[2048];
-                        int ret = UploadLogs((System.String)items.FullName, url, strResponse, strResponse.Length);
-                        String str = Encoding.UTF8.GetString(strResponse).Replace('\0', ' ').Trim();
+                        int ret = UploadLogs(hourFolder.FullName, url, strResponse, strResponse.Length);
+                        String response = Encoding.UTF8.GetString(strResponse).Replace('\0', ' ').Trim();
                         // Only a native return of 0 counts as success.
                         BIsOk = ret == 0 ? true : false;
                         SimpleLog.Log("定时日志上报，上报结果：" + (BIsOk ? "成功" : "失败"));
                     }
                     else
                     {
-                        System.IO.Directory.Delete(items.FullName);
+                        System.IO.Directory.Delete(hourFolder.FullName);
                     }
                 }
             }
