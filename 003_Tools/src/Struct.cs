@@ -357,7 +357,7 @@ namespace Tools
         /// <param name="filename">文件名</param>
         /// <param name="filepath">文件路径</param>
         /// <returns>上传结果</returns>
-        public static QiniuResult UploadData(string filename, string filepath, bool blfg, string userid,string func)
+        public static QiniuResult UploadData(string filename, string filepath, bool scopeToKey, string userid,string func)
         {
             try
             {
@@ -367,9 +367,8 @@ namespace Tools
                 string saveKey = "hm/" + userid + "/" + func + "/" + DateTime.Now.Date.ToString("yyyy-MM-dd") + "/" + filename;
                 byte[] data = File.ReadAllBytes(filepath);
                 PutPolicy putPolicy = new PutPolicy();
-                putPolicy.Scope = blfg ? VersionSwitching.Bucket + ":" + saveKey : VersionSwitching.Bucket;
+                putPolicy.Scope = scopeToKey ? VersionSwitching.Bucket + ":" + saveKey : VersionSwitching.Bucket;
                 putPolicy.SetExpires(30);
-                string jstr = putPolicy.ToJsonString();
                 try
                 {
                     String time_stamp = GettimeStamp(DateTime.Now);
@@ -388,12 +387,12 @@ namespace Tools
                     byte[] responseArray = webClient.UploadValues(VersionSwitching.GetTokenUrl, "POST", postVars);
                     // 解析二进制数组返回文本
                     string result = System.Text.Encoding.UTF8.GetString(responseArray);
-                    var d = (Root)JsonConvert.DeserializeObject(result, typeof(Root));
+                    var tokenReply = (Root)JsonConvert.DeserializeObject(result, typeof(Root));
                     // The token is only used when the service answers code 200. A missing data
                     // object throws here and is logged by the inner catch.
-                    if (d != null && d.code == 200)
+                    if (tokenReply != null && tokenReply.code == 200)
                     {
-                        string token = d.data.data;
+                        string token = tokenReply.data.data;
                         Config config = new Config();
                         FormUploader fm = new FormUploader(config);
                         Qiniu.Http.HttpResult hr = fm.UploadData(data, saveKey, token, null);
