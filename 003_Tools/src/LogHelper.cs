@@ -30,11 +30,11 @@ namespace Tools
                 {
                     using (MD5 md5 = MD5.Create())
                     {
-                        byte[] by = md5.ComputeHash(Encoding.UTF8.GetBytes(Environment.MachineName + "|" + Environment.UserName));
+                        byte[] hash = md5.ComputeHash(Encoding.UTF8.GetBytes(Environment.MachineName + "|" + Environment.UserName));
                         StringBuilder builder = new StringBuilder();
-                        for (int i = 0; i < by.Length; i++)
+                        for (int i = 0; i < hash.Length; i++)
                         {
-                            builder.Append(by[i].ToString("X2"));
+                            builder.Append(hash[i].ToString("X2"));
                         }
                         serialNumber = builder.ToString();
                     }

@@ -459,11 +459,11 @@ namespace Tools
             MD5 md5 = System.Security.Cryptography.MD5.Create();
             // Encoding.Default is the machine's ANSI code page, so the same id or key containing
             // non-ASCII characters hashes differently from a UTF-8 hash.
-            byte[] by = md5.ComputeHash(System.Text.Encoding.Default.GetBytes(str));
+            byte[] hash = md5.ComputeHash(System.Text.Encoding.Default.GetBytes(str));
             StringBuilder builder = new StringBuilder();
-            for (int i = 0; i < by.Length; i++)
+            for (int i = 0; i < hash.Length; i++)
             {
-                builder.Append(by[i].ToString("x2"));
+                builder.Append(hash[i].ToString("x2"));
             }
             return builder.ToString();
         }
