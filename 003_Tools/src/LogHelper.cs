@@ -6,7 +6,7 @@ using System.Text;
 namespace Tools
 {
     /// <summary>
-    /// Builds a log record (Struct.MyStruct) for an event or an error and hands it to Struct.SaveLog,
+    /// Builds a log record (Struct.LogRecord) for an event or an error and hands it to Struct.SaveLog,
     /// which writes it into the hour's folder under errorLogs.
     /// </summary>
     public class LogHelper
@@ -64,7 +64,7 @@ namespace Tools
             string json;
             lock (locker)
             {
-                Root root = Struct.MyStruct;
+                Root root = Struct.LogRecord;
                 root.code = code;
                 root.device_info.sn = sn;
                 root.app_info.app_version = AppVersion;

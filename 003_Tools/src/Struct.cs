@@ -51,7 +51,7 @@ namespace Tools
         private static extern int UploadLogs(string strFilePath, string strUrl, byte[] strResponse, int buffSize);
         #endregion
         private static string url = Default.LogUrl != "" ? Default.LogUrl : "http://eventtracking.example/api/collecteFileLogEncryption";
-        public static Root MyStruct = new Root();
+        public static Root LogRecord = new Root();
         private static System.Windows.Forms.Timer tmrLoopSend = new System.Windows.Forms.Timer();
         private static bool isInit = false;
         private static string logFilePath = "";
