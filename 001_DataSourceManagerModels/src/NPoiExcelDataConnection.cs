@@ -261,11 +261,11 @@ namespace DataSourceManager.Models
             }
             else
             {
-                HSSFWorkbook xssfworkbook = new HSSFWorkbook(fs);
+                HSSFWorkbook hssfworkbook = new HSSFWorkbook(fs);
 
-                for (int s = 0; s < xssfworkbook.NumberOfSheets; s++)
+                for (int s = 0; s < hssfworkbook.NumberOfSheets; s++)
                 {
-                    ISheet sheet = xssfworkbook.GetSheetAt(s);
+                    ISheet sheet = hssfworkbook.GetSheetAt(s);
                     IRow firstrow = sheet.GetRow(0);
                     if (firstrow == null)
                         continue;
@@ -337,11 +337,11 @@ namespace DataSourceManager.Models
             }
             else
             {
-                HSSFWorkbook xssfworkbook = new HSSFWorkbook(fs);
+                HSSFWorkbook hssfworkbook = new HSSFWorkbook(fs);
 
-                for (int s = 0; s < xssfworkbook.NumberOfSheets; s++)
+                for (int s = 0; s < hssfworkbook.NumberOfSheets; s++)
                 {
-                    ISheet sheet = xssfworkbook.GetSheetAt(s);
+                    ISheet sheet = hssfworkbook.GetSheetAt(s);
                     IRow firstrow = sheet.GetRow(0);
                     if (firstrow == null)
                         continue;
