@@ -140,10 +140,10 @@ namespace DataSourceManager.Models
             DataColumn dc = new DataColumn("sheetname");
             tnames.Columns.Add(dc);
 
-            foreach (KeyValuePair<string, string> o in _sheetSchema)
+            foreach (KeyValuePair<string, string> sheet in _sheetSchema)
             {
                 DataRow dr = tnames.NewRow();
-                dr[0] = o.Key;
+                dr[0] = sheet.Key;
                 tnames.Rows.Add(dr);
             }
             return tnames;
@@ -157,10 +157,10 @@ namespace DataSourceManager.Models
             if (!_sheetSchema.ContainsKey(tablename))
                 return null;
             string[] columns = _sheetSchema[tablename].Split(new char[] { ',' });
-            foreach (string o in columns)
+            foreach (string column in columns)
             {
                 TableColumn tc = new TableColumn();
-                tc.Name = o;
+                tc.Name = column;
                 tc.Type = "string";
                 lcs.Add(tc);
             }
@@ -204,9 +204,9 @@ namespace DataSourceManager.Models
         {
             if (colname.StartsWith(EmptyColName))
             {
-                string st = colname.Substring(colname.LastIndexOf('_') + 1);
+                string suffix = colname.Substring(colname.LastIndexOf('_') + 1);
                 int index;
-                return int.TryParse(st, out index) ? index : -1;
+                return int.TryParse(suffix, out index) ? index : -1;
             }
             return -1;
         }
@@ -526,8 +526,8 @@ namespace DataSourceManager.Models
                 {
                     try
                     {
-                        string colname = firstrow.GetCell(j).ToString();
-                        if (colname == colName)
+                        string header = firstrow.GetCell(j).ToString();
+                        if (header == colName)
                         {
                             index = j;
                             break;
@@ -663,9 +663,9 @@ namespace DataSourceManager.Models
                     //取索引
                     for (int i = 1; i <= colCount; i++)//从第一行即头行开始循环
                     {
-                        string _colname = worksheet.Cells[1, i].Value == null ? EmptyColName + (i - 1).ToString() : worksheet.Cells[1, i].Value.ToString();
+                        string header = worksheet.Cells[1, i].Value == null ? EmptyColName + (i - 1).ToString() : worksheet.Cells[1, i].Value.ToString();
 
-                        if (_colname == colName)
+                        if (header == colName)
                         {
                             index = i;
                             break;
@@ -683,8 +683,8 @@ namespace DataSourceManager.Models
                     for (int i = 2; i <= rowCount; i++)//数据从第二行开始
                     {
                         DataRow dr = dt.NewRow();
-                        object o = worksheet.Cells[i, index].Value;
-                        dr[0] = o == null ? "" : o.ToString();
+                        object value = worksheet.Cells[i, index].Value;
+                        dr[0] = value == null ? "" : value.ToString();
                         dt.Rows.Add(dr);
                     }
 
@@ -805,11 +805,11 @@ namespace DataSourceManager.Models
             {
                 try
                 {
-                    string x = firstrow.GetCell(j).ToString();
-                    if (x == "")
+                    string header = firstrow.GetCell(j).ToString();
+                    if (header == "")
                         dt.Columns.Add(new DataColumn(EmptyColName + j.ToString()));
                     else
-                        dt.Columns.Add(new DataColumn(x));
+                        dt.Columns.Add(new DataColumn(header));
                 }
                 catch (Exception)
                 {
@@ -827,7 +827,7 @@ namespace DataSourceManager.Models
                 bool isnull = true;//标记空行
                 try
                 {
-                    object[] o = new object[cellcount];
+                    object[] values = new object[cellcount];
                     //避免空列或缺失所造成的一列
                     for (int j = row.FirstCellNum; j < cellcount; j++)
                     {
@@ -841,15 +841,15 @@ namespace DataSourceManager.Models
                                 case CellType.Numeric: //当这个单元格格式为日期时
                                     if (NPOI.SS.UserModel.DateUtil.IsCellDateFormatted(row.GetCell(j)))
                                     {
-                                        o[j] = row.GetCell(j).DateCellValue.ToString("yyyy-MM-dd");
+                                        values[j] = row.GetCell(j).DateCellValue.ToString("yyyy-MM-dd");
                                     }
                                     else
                                     {
-                                        o[j] = row.GetCell(j).NumericCellValue;
+                                        values[j] = row.GetCell(j).NumericCellValue;
                                     }
                                     break;
                                 case CellType.Blank:
-                                    o[j] = string.Empty;
+                                    values[j] = string.Empty;
                                     break;
                                 case CellType.Formula:
                                     try
@@ -859,11 +859,11 @@ namespace DataSourceManager.Models
                                             XSSFFormulaEvaluator evaluator = new XSSFFormulaEvaluator(workbook);
                                             if (evaluator.Evaluate(row.GetCell(j)).CellType == CellType.Numeric)
                                             {
-                                                o[j] = evaluator.Evaluate(row.GetCell(j)).NumberValue;
+                                                values[j] = evaluator.Evaluate(row.GetCell(j)).NumberValue;
                                             }
                                             else
                                             {
-                                                o[j] = evaluator.Evaluate(row.GetCell(j)).StringValue;
+                                                values[j] = evaluator.Evaluate(row.GetCell(j)).StringValue;
                                             }
                                         }
                                         else
@@ -871,38 +871,38 @@ namespace DataSourceManager.Models
                                             HSSFFormulaEvaluator evaluator = new HSSFFormulaEvaluator(workbook);
                                             if (evaluator.Evaluate(row.GetCell(j)).CellType == CellType.Numeric)
                                             {
-                                                o[j] = evaluator.Evaluate(row.GetCell(j)).NumberValue;
+                                                values[j] = evaluator.Evaluate(row.GetCell(j)).NumberValue;
                                             }
                                             else
                                             {
-                                                o[j] = evaluator.Evaluate(row.GetCell(j)).StringValue;
+                                                values[j] = evaluator.Evaluate(row.GetCell(j)).StringValue;
                                             }
                                         }
                                     }
                                     catch (Exception)
                                     {
-                                        o[j] = "";
+                                        values[j] = "";
                                     }
                                     break;
                                 default:
                                     try
                                     {
-                                        o[j] = row.GetCell(j).StringCellValue;
+                                        values[j] = row.GetCell(j).StringCellValue;
                                     }
                                     catch (Exception)
                                     {
-                                        o[j] = "";
+                                        values[j] = "";
                                     }
                                     break;
                             }
                             //判断是不是空行
-                            if (o[j] != null && !string.IsNullOrEmpty(o[j].ToString().Trim()))
+                            if (values[j] != null && !string.IsNullOrEmpty(values[j].ToString().Trim()))
                             {
                                 isnull = false;
                             }
                         }
                     }
-                    dt.Rows.Add(o);
+                    dt.Rows.Add(values);
                 }
                 catch (Exception)
                 { }
@@ -966,8 +966,8 @@ namespace DataSourceManager.Models
                         DataRow dr = dt.NewRow();
                         for (int j = 1; j <= colCount; j++)
                         {
-                            object o = worksheet.Cells[i, j].Value;
-                            dr[j - 1] = o == null ? "" : o.ToString();
+                            object value = worksheet.Cells[i, j].Value;
+                            dr[j - 1] = value == null ? "" : value.ToString();
                         }
                         dt.Rows.Add(dr);
                     }
