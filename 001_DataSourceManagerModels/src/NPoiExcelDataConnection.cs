@@ -50,8 +50,7 @@ namespace DataSourceManager.Models
 
         public override bool Connection(string connStr)
         {
-            DataSourceConnItem itm = new DataSourceConnItem { Excel = connStr };
-            ConnectionItem = itm;
+            ConnectionItem = new DataSourceConnItem { Excel = connStr };
             try
             {
                 this.GetExcelSchemaNew(ConnectionItem.Excel);
