@@ -1125,11 +1125,11 @@ namespace DrawToolLib
             {
                 if (this.AngleRound % 180 == 0)
                 {
-                    SetRectangle(this.Rectangle.X, this.Rectangle.Y, this.Rectangle.Width, (int)value);
+                    SetRectangle(this.Rectangle.X, this.Rectangle.Y, this.Rectangle.Width, value);
                 }
                 else
                 {
-                    SetRectangle(this.Rectangle.X, this.Rectangle.Y, (int)value, this.Rectangle.Height);
+                    SetRectangle(this.Rectangle.X, this.Rectangle.Y, value, this.Rectangle.Height);
                 }
                 height = value;
             }
@@ -1142,7 +1142,7 @@ namespace DrawToolLib
             }
             set
             {
-                zoom = (int)value;
+                zoom = value;
             }
         }
         public int TextSpacing
@@ -1153,7 +1153,7 @@ namespace DrawToolLib
             }
             set
             {
-                textSpacing = (int)value;
+                textSpacing = value;
             }
         }
 
