@@ -295,7 +295,7 @@ namespace DrawToolLib
         {
             if (DataSourceList == null)
                 return;
-            string data = DrawToolLib.Hepler.UtilsHelper.GetFirstValue(DataSourceList);
+            string data = UtilsHelper.GetFirstValue(DataSourceList);
             if (height == 0)
             {
                 height = (int)BarCodeHight + this.font.Height + textSpacing;
@@ -717,7 +717,7 @@ namespace DrawToolLib
             DataSource.TableName = info.GetString(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}{1}", entryTableName, orderNumber));
             ForeColor = Color.FromArgb(info.GetInt32(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}{1}", entryForeColor, orderNumber)));
             TextSpacing = info.GetInt32(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}{1}", entryTextSpacing, orderNumber));
-            DataSourceList = DrawToolLib.Hepler.XmlDocumentHelper.StringToListForDictionary(info.GetString(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}{1}", entryDataSourceList, orderNumber)));
+            DataSourceList = XmlDocumentHelper.StringToListForDictionary(info.GetString(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}{1}", entryDataSourceList, orderNumber)));
             base.LoadFromStream(info, orderNumber);
         }
 
@@ -746,7 +746,7 @@ namespace DrawToolLib
             info.AddValue(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}{1}", entryConnectionStr, orderNumber), DataSource.ConnectionStr);
             info.AddValue(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}{1}", entryForeColor, orderNumber), ForeColor.ToArgb());
             info.AddValue(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}{1}", entryTextSpacing, orderNumber), TextSpacing);
-            info.AddValue(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}{1}", entryDataSourceList, orderNumber), DrawToolLib.Hepler.XmlDocumentHelper.DictionaryListToString(DataSourceList));
+            info.AddValue(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}{1}", entryDataSourceList, orderNumber), XmlDocumentHelper.DictionaryListToString(DataSourceList));
             info.AddValue(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}{1}", entryTableName, orderNumber), DataSource.TableName);
             base.SaveToStream(info, orderNumber);
         }
