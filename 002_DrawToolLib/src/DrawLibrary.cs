@@ -137,26 +137,26 @@ namespace DrawToolLib
             {
                 rect = new Rectangle(0, 0, this.Rectangle.Width, this.Rectangle.Height);
             }
-            Bitmap b = new Bitmap(encodeImage);
+            Bitmap bitmap = new Bitmap(encodeImage);
             switch (AngleRound)
             {
                 case 0:
-                    g.DrawImage(b, rect.X, rect.Y, rect.Width, rect.Height);
+                    g.DrawImage(bitmap, rect.X, rect.Y, rect.Width, rect.Height);
                     break;
                 case 90:
-                    b.RotateFlip(RotateFlipType.Rotate90FlipNone);
-                    g.DrawImage(b, rect.X, rect.Y, rect.Width, rect.Height);
+                    bitmap.RotateFlip(RotateFlipType.Rotate90FlipNone);
+                    g.DrawImage(bitmap, rect.X, rect.Y, rect.Width, rect.Height);
                     break;
                 case 180:
-                    b.RotateFlip(RotateFlipType.Rotate180FlipNone);
-                    g.DrawImage(b, rect.X, rect.Y, rect.Width, rect.Height);
+                    bitmap.RotateFlip(RotateFlipType.Rotate180FlipNone);
+                    g.DrawImage(bitmap, rect.X, rect.Y, rect.Width, rect.Height);
                     break;
                 case 270:
-                    b.RotateFlip(RotateFlipType.Rotate270FlipNone);
-                    g.DrawImage(b, rect.X, rect.Y, rect.Width, rect.Height);
+                    bitmap.RotateFlip(RotateFlipType.Rotate270FlipNone);
+                    g.DrawImage(bitmap, rect.X, rect.Y, rect.Width, rect.Height);
                     break;
             }
-            b.Dispose();
+            bitmap.Dispose();
             GenerateImage();
         }
 
@@ -169,42 +169,42 @@ namespace DrawToolLib
             switch (type)
             {
                 case TYPE.EAN13:
-                    EAN13 b = new EAN13();
-                    b.Magnify = (byte)(zoom);
-                    b.Heigth = (uint)(byte)(height); //条码高度
-                    b.FontSize = (byte)(this.font.Size);
-                    b.ForeColor = this.ForeColor;
-                    b.BackColor = this.BackColor;
-                    b.TextSpacing = this.textSpacing;
-                    b.IncludeLabel = Chkgenerate;
-                    b.Font = this.font;
-                    encodeImage = b.GetCodeImage(PrintData);
+                    EAN13 ean13 = new EAN13();
+                    ean13.Magnify = (byte)(zoom);
+                    ean13.Heigth = (uint)(byte)(height); //条码高度
+                    ean13.FontSize = (byte)(this.font.Size);
+                    ean13.ForeColor = this.ForeColor;
+                    ean13.BackColor = this.BackColor;
+                    ean13.TextSpacing = this.textSpacing;
+                    ean13.IncludeLabel = Chkgenerate;
+                    ean13.Font = this.font;
+                    encodeImage = ean13.GetCodeImage(PrintData);
                     imageW = encodeImage?.Width ?? imageW;
                     break;
                 case TYPE.JAN13:
-                    JAN13 c = new JAN13();
-                    c.Magnify = (byte)(zoom);
-                    c.Heigth = (uint)(byte)(height); //条码高度
-                    c.FontSize = (byte)(this.font.Size);
-                    c.ForeColor = this.ForeColor;
-                    c.BackColor = this.BackColor;
-                    c.TextSpacing = this.textSpacing;
-                    c.IncludeLabel = Chkgenerate;
-                    c.Font = this.font;
-                    encodeImage = c.GetCodeImage(PrintData);
+                    JAN13 jan13 = new JAN13();
+                    jan13.Magnify = (byte)(zoom);
+                    jan13.Heigth = (uint)(byte)(height); //条码高度
+                    jan13.FontSize = (byte)(this.font.Size);
+                    jan13.ForeColor = this.ForeColor;
+                    jan13.BackColor = this.BackColor;
+                    jan13.TextSpacing = this.textSpacing;
+                    jan13.IncludeLabel = Chkgenerate;
+                    jan13.Font = this.font;
+                    encodeImage = jan13.GetCodeImage(PrintData);
                     imageW = encodeImage?.Width ?? imageW;
                     break;
                 case TYPE.ISBN:
-                    ISBN d = new ISBN();
-                    d.Magnify = (byte)(zoom);
-                    d.Heigth = (uint)(byte)(height); //条码高度
-                    d.FontSize = (byte)(this.font.Size);
-                    d.ForeColor = this.ForeColor;
-                    d.BackColor = this.BackColor;
-                    d.TextSpacing = this.textSpacing;
-                    d.IncludeLabel = Chkgenerate;
-                    d.Font = this.font;
-                    encodeImage = d.GetCodeImage(PrintData);
+                    ISBN isbn = new ISBN();
+                    isbn.Magnify = (byte)(zoom);
+                    isbn.Heigth = (uint)(byte)(height); //条码高度
+                    isbn.FontSize = (byte)(this.font.Size);
+                    isbn.ForeColor = this.ForeColor;
+                    isbn.BackColor = this.BackColor;
+                    isbn.TextSpacing = this.textSpacing;
+                    isbn.IncludeLabel = Chkgenerate;
+                    isbn.Font = this.font;
+                    encodeImage = isbn.GetCodeImage(PrintData);
                     imageW = encodeImage?.Width ?? imageW;
                     break;
                 case TYPE.DATAMATRIX:
@@ -224,17 +224,17 @@ namespace DrawToolLib
                     imageW = encodeImage.Width;
                     break;
                 default:
-                    Barcode e = new Barcode();
-                    e.ForeColor = ForeColor;
-                    e.BackColor = BackColor;
-                    e.LabelPosition = localtype;
+                    Barcode barcode = new Barcode();
+                    barcode.ForeColor = ForeColor;
+                    barcode.BackColor = BackColor;
+                    barcode.LabelPosition = localtype;
                     if (Chkgenerate)
                     {
-                        encodeImage = (Bitmap)e.Encode(type, PrintData, 10, height - this.font.Height - this.textSpacing);
+                        encodeImage = (Bitmap)barcode.Encode(type, PrintData, 10, height - this.font.Height - this.textSpacing);
                     }
                     else
                     {
-                        encodeImage = (Bitmap)e.Encode(type, PrintData, 10, height);
+                        encodeImage = (Bitmap)barcode.Encode(type, PrintData, 10, height);
                     }
                     imageW = encodeImage?.Width * zoom / 3 ?? imageW; //条码图片的宽度与原始图片宽度比放大
                     break;
@@ -309,29 +309,29 @@ namespace DrawToolLib
             switch (type)
             {
                 case TYPE.EAN13:
-                    EAN13 b = new EAN13();
-                    b.Magnify = (byte)(zoom);
-                    b.Heigth = (uint)(byte)(height); //条码高度
-                    b.FontSize = (byte)(this.font.Size);
-                    b.ForeColor = this.ForeColor;
-                    b.BackColor = this.BackColor;
-                    b.TextSpacing = this.textSpacing;
-                    b.IncludeLabel = false;
-                    b.Font = this.font;
-                    encodeImage = b.GetCodeImage(data);
+                    EAN13 ean13 = new EAN13();
+                    ean13.Magnify = (byte)(zoom);
+                    ean13.Heigth = (uint)(byte)(height); //条码高度
+                    ean13.FontSize = (byte)(this.font.Size);
+                    ean13.ForeColor = this.ForeColor;
+                    ean13.BackColor = this.BackColor;
+                    ean13.TextSpacing = this.textSpacing;
+                    ean13.IncludeLabel = false;
+                    ean13.Font = this.font;
+                    encodeImage = ean13.GetCodeImage(data);
                     if (encodeImage != null)
                         this.encodeImage = encodeImage;
                     if (Chkgenerate && encodeImage != null)
                     {
-                        var sWidth = b.Magnify / 3.0f;
-                        var width = b.FontWidth;
+                        var sWidth = ean13.Magnify / 3.0f;
+                        var width = ean13.FontWidth;
                         var g = Graphics.FromImage(this.encodeImage);
 
-                        if (width != 0 && b.FontSize != 0)
+                        if (width != 0 && ean13.FontSize != 0)
                         {
                             float mainX = 0;
                             float secondX = 0;
-                            var cd = b.Heigth - this.Font.Height;
+                            var cd = ean13.Heigth - this.Font.Height;
                             g.DrawString(data.Substring(0, 1), this.Font, new SolidBrush(this.ForeColor), 0, cd);
                             mainX = width;
                             secondX = width + 50.0f * sWidth;
@@ -361,31 +361,31 @@ namespace DrawToolLib
                     imageW = encodeImage?.Width ?? imageW;
                     break;
                 case TYPE.JAN13:
-                    JAN13 c = new JAN13();
-                    c.Magnify = (byte)(zoom);
-                    c.Heigth = (uint)(byte)(height); //条码高度
-                    c.FontSize = (byte)(this.font.Size);
-                    c.ForeColor = this.ForeColor;
-                    c.BackColor = this.BackColor;
-                    c.TextSpacing = this.textSpacing;
-                    c.IncludeLabel = Chkgenerate;
-                    c.Font = this.font;
-                    encodeImage = c.GetCodeImage(data);
+                    JAN13 jan13 = new JAN13();
+                    jan13.Magnify = (byte)(zoom);
+                    jan13.Heigth = (uint)(byte)(height); //条码高度
+                    jan13.FontSize = (byte)(this.font.Size);
+                    jan13.ForeColor = this.ForeColor;
+                    jan13.BackColor = this.BackColor;
+                    jan13.TextSpacing = this.textSpacing;
+                    jan13.IncludeLabel = Chkgenerate;
+                    jan13.Font = this.font;
+                    encodeImage = jan13.GetCodeImage(data);
                     if (encodeImage != null)
                         this.encodeImage = encodeImage;
                     imageW = encodeImage?.Width ?? imageW;
                     break;
                 case TYPE.ISBN:
-                    ISBN d = new ISBN();
-                    d.Magnify = (byte)(zoom);
-                    d.Heigth = (uint)(byte)(height); //条码高度
-                    d.FontSize = (byte)(this.font.Size);
-                    d.ForeColor = this.ForeColor;
-                    d.BackColor = this.BackColor;
-                    d.TextSpacing = this.textSpacing;
-                    d.IncludeLabel = Chkgenerate;
-                    d.Font = this.font;
-                    encodeImage = d.GetCodeImage(data);
+                    ISBN isbn = new ISBN();
+                    isbn.Magnify = (byte)(zoom);
+                    isbn.Heigth = (uint)(byte)(height); //条码高度
+                    isbn.FontSize = (byte)(this.font.Size);
+                    isbn.ForeColor = this.ForeColor;
+                    isbn.BackColor = this.BackColor;
+                    isbn.TextSpacing = this.textSpacing;
+                    isbn.IncludeLabel = Chkgenerate;
+                    isbn.Font = this.font;
+                    encodeImage = isbn.GetCodeImage(data);
                     if (encodeImage != null)
                         this.encodeImage = encodeImage;
                     imageW = encodeImage?.Width ?? imageW;
@@ -432,14 +432,14 @@ namespace DrawToolLib
                     imageW = encodeImage.Width;
                     break;
                 default:
-                    Barcode e = new Barcode();
-                    e.ForeColor = ForeColor;
-                    e.BackColor = BackColor;
-                    e.LabelPosition = localtype;
+                    Barcode barcode = new Barcode();
+                    barcode.ForeColor = ForeColor;
+                    barcode.BackColor = BackColor;
+                    barcode.LabelPosition = localtype;
                     if (Chkgenerate)
-                        encodeImage = (Bitmap)e.Encode(type, data, 10, height - this.font.Height - this.textSpacing);
+                        encodeImage = (Bitmap)barcode.Encode(type, data, 10, height - this.font.Height - this.textSpacing);
                     else
-                        encodeImage = (Bitmap)e.Encode(type, data, 10, height);
+                        encodeImage = (Bitmap)barcode.Encode(type, data, 10, height);
                     if (encodeImage != null)
                     {
                         imageW = encodeImage.Width * zoom / 3; //条码图片的宽度与原始图片宽度比放大
