@@ -323,7 +323,7 @@ namespace DrawToolLib
                         this.encodeImage = encodeImage;
                     if (Chkgenerate && encodeImage != null)
                     {
-                        var sWidth = ean13.Magnify / 3.0f;
+                        var scale = ean13.Magnify / 3.0f;
                         var width = ean13.FontWidth;
                         var g = Graphics.FromImage(this.encodeImage);
 
@@ -331,27 +331,27 @@ namespace DrawToolLib
                         {
                             float mainX = 0;
                             float secondX = 0;
-                            var cd = ean13.Heigth - this.Font.Height;
-                            g.DrawString(data.Substring(0, 1), this.Font, new SolidBrush(this.ForeColor), 0, cd);
+                            var textY = ean13.Heigth - this.Font.Height;
+                            g.DrawString(data.Substring(0, 1), this.Font, new SolidBrush(this.ForeColor), 0, textY);
                             mainX = width;
-                            secondX = width + 50.0f * sWidth;
+                            secondX = width + 50.0f * scale;
                             var chars = data.Substring(1, 6).ToCharArray();
-                            SizeF ss = g.MeasureString(data.Substring(1, 6), this.Font, int.MaxValue,
+                            SizeF digitsSize = g.MeasureString(data.Substring(1, 6), this.Font, int.MaxValue,
                                                                StringFormat.GenericTypographic);
-                            var s = ss.Width / 7.0f;
-                            var sm = (secondX - mainX - ss.Width) / 7.0f;
+                            var digitWidth = digitsSize.Width / 7.0f;
+                            var digitGap = (secondX - mainX - digitsSize.Width) / 7.0f;
                             for (var i = 0; i < chars.Length; i++)
                             {
                                 g.DrawString(chars[i].ToString(), this.Font,
-                                             new SolidBrush(this.ForeColor), mainX + (sm + s) * i + sm, cd);
+                                             new SolidBrush(this.ForeColor), mainX + (digitGap + digitWidth) * i + digitGap, textY);
                             }
                             chars = data.Substring(7, 6).ToCharArray();
                             mainX = width;
-                            secondX = width + 46.0f * sWidth;
+                            secondX = width + 46.0f * scale;
                             for (var i = 0; i < chars.Length; i++)
                             {
                                 g.DrawString(chars[i].ToString(), this.Font,
-                                new SolidBrush(this.ForeColor), secondX + (sm + s) * i + sm, cd);
+                                new SolidBrush(this.ForeColor), secondX + (digitGap + digitWidth) * i + digitGap, textY);
                             }
 
 
@@ -474,15 +474,15 @@ namespace DrawToolLib
             originalSize = imageW;
             if (encodeImage == null && this.encodeImage != null)
             {
-                Bitmap tdc = new Bitmap(this.encodeImage.Width, this.encodeImage.Height);
-                Graphics g = Graphics.FromImage(tdc);
+                Bitmap errorImage = new Bitmap(this.encodeImage.Width, this.encodeImage.Height);
+                Graphics g = Graphics.FromImage(errorImage);
                 g.TextRenderingHint = TextRenderingHint.AntiAlias;
-                var imgsize = tdc.Height / 2 > 32 ? 32 : tdc.Height / 2;
+                var iconSize = errorImage.Height / 2 > 32 ? 32 : errorImage.Height / 2;
                 g.DrawImage(this.encodeImage, 0, 0);
                 g.DrawImage(DrawResource.symeDex_Error, new Rectangle(
-                        (this.encodeImage.Width - 32) / 2, (this.encodeImage.Height - 32) / 2, imgsize, imgsize));
+                        (this.encodeImage.Width - 32) / 2, (this.encodeImage.Height - 32) / 2, iconSize, iconSize));
                 g.Dispose();
-                this.encodeImage = tdc;
+                this.encodeImage = errorImage;
                 if (this.AngleRound % 180 == 0)
                     SetRectangle(Rectangle.X, Rectangle.Y, this.encodeImage.Width, this.encodeImage.Height);
                 else
@@ -606,7 +606,7 @@ namespace DrawToolLib
             {
                 case TYPE.EAN13:
                     {
-                        var sWidth = ea.Magnify / 3.0f;
+                        var scale = ea.Magnify / 3.0f;
                         var width = ea.FontWidth;
                         if (encodeImage == null)
                             break;
@@ -615,27 +615,27 @@ namespace DrawToolLib
                         {
                             float mainX = 0;
                             float secondX = 0;
-                            var cd = ea.Heigth - this.Font.Height;
-                            _g.DrawString(barCode.Data.Substring(0, 1), this.Font, new SolidBrush(this.ForeColor), x, cd + y);
+                            var textY = ea.Heigth - this.Font.Height;
+                            _g.DrawString(barCode.Data.Substring(0, 1), this.Font, new SolidBrush(this.ForeColor), x, textY + y);
                             mainX = width;
-                            secondX = width + 50.0f * sWidth;
+                            secondX = width + 50.0f * scale;
                             var chars = barCode.Data.Substring(1, 6).ToCharArray();
-                            SizeF ss = _g.MeasureString(barCode.Data.Substring(1, 6), this.Font, int.MaxValue,
+                            SizeF digitsSize = _g.MeasureString(barCode.Data.Substring(1, 6), this.Font, int.MaxValue,
                                                                StringFormat.GenericTypographic);
-                            var s = ss.Width / 7.0f;
-                            var sm = (secondX - mainX - ss.Width) / 7.0f;
+                            var digitWidth = digitsSize.Width / 7.0f;
+                            var digitGap = (secondX - mainX - digitsSize.Width) / 7.0f;
                             for (var i = 0; i < chars.Length; i++)
                             {
                                 _g.DrawString(chars[i].ToString(), this.Font,
-                                             new SolidBrush(this.ForeColor), mainX + (sm + s) * i + sm + x, cd + y);
+                                             new SolidBrush(this.ForeColor), mainX + (digitGap + digitWidth) * i + digitGap + x, textY + y);
                             }
                             chars = barCode.Data.Substring(7, 6).ToCharArray();
                             mainX = width;
-                            secondX = width + 46.0f * sWidth;
+                            secondX = width + 46.0f * scale;
                             for (var i = 0; i < chars.Length; i++)
                             {
                                 _g.DrawString(chars[i].ToString(), this.Font,
-                                              new SolidBrush(this.ForeColor), secondX + (sm + s) * i + sm + x, cd + y);
+                                              new SolidBrush(this.ForeColor), secondX + (digitGap + digitWidth) * i + digitGap + x, textY + y);
                             }
                         }
                         break;
