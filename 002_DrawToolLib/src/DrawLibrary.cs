@@ -86,8 +86,8 @@ namespace DrawToolLib
         }
         public DrawLibrary() : this(0, 0) { }
         SolidBrush bru = new SolidBrush(Color.FromArgb(125, Color.Red));
-        private int BarcodeMinimumSize = 2;//最小缩放比例
-        private int maxsize = 40;//最大缩放比例
+        private int minimumZoom = 2;//最小缩放比例
+        private int maximumZoom = 40;//最大缩放比例
         #endregion
         #region 方法
         public DrawLibrary(int x, int y)
@@ -904,7 +904,7 @@ namespace DrawToolLib
                             else
                             {
                                 last_zoom = (left - point.X) * zoom / originalSize + zoom;
-                                if (last_zoom != zoom && last_zoom <= maxsize && last_zoom >= BarcodeMinimumSize)
+                                if (last_zoom != zoom && last_zoom <= maximumZoom && last_zoom >= minimumZoom)
                                 {
                                     zoom = last_zoom;
                                     GenerateImage();
@@ -923,7 +923,7 @@ namespace DrawToolLib
                             else
                             {
                                 last_zoom = (point.X - left) * zoom / originalSize;
-                                if (last_zoom != zoom && last_zoom <= maxsize && last_zoom >= BarcodeMinimumSize)
+                                if (last_zoom != zoom && last_zoom <= maximumZoom && last_zoom >= minimumZoom)
                                 {
                                     zoom = last_zoom;
                                     GenerateImage();
@@ -939,7 +939,7 @@ namespace DrawToolLib
                             else
                             {
                                 last_zoom = (point.X - left) * zoom / originalSize;
-                                if (last_zoom != zoom && last_zoom <= maxsize && last_zoom >= BarcodeMinimumSize)
+                                if (last_zoom != zoom && last_zoom <= maximumZoom && last_zoom >= minimumZoom)
                                 {
                                     zoom = last_zoom;
                                     GenerateImage();
@@ -953,7 +953,7 @@ namespace DrawToolLib
                             else
                             {
                                 last_zoom = (point.X - left) * zoom / originalSize;
-                                if (last_zoom != zoom && last_zoom <= maxsize && last_zoom >= BarcodeMinimumSize)
+                                if (last_zoom != zoom && last_zoom <= maximumZoom && last_zoom >= minimumZoom)
                                 {
                                     zoom = last_zoom;
                                     GenerateImage();
@@ -972,7 +972,7 @@ namespace DrawToolLib
                             else
                             {
                                 last_zoom = (left - point.X) * zoom / originalSize + zoom;
-                                if (last_zoom != zoom && last_zoom <= maxsize && last_zoom >= BarcodeMinimumSize)
+                                if (last_zoom != zoom && last_zoom <= maximumZoom && last_zoom >= minimumZoom)
                                 {
                                     zoom = last_zoom;
                                     GenerateImage();
@@ -988,8 +988,8 @@ namespace DrawToolLib
                             else
                             {
                                 zoom = (left - point.X) * zoom / originalSize + zoom;
-                                zoom = zoom <= maxsize ? zoom : maxsize;
-                                zoom = zoom >= BarcodeMinimumSize ? zoom : BarcodeMinimumSize;
+                                zoom = zoom <= maximumZoom ? zoom : maximumZoom;
+                                zoom = zoom >= minimumZoom ? zoom : minimumZoom;
                                 GenerateImage();
                                 left = right - encodeImage.Width;
                             }
@@ -1009,7 +1009,7 @@ namespace DrawToolLib
                             else
                             {
                                 last_zoom = (buttom - point.Y) * zoom / originalSize;
-                                if (last_zoom != zoom && last_zoom <= maxsize && last_zoom >= BarcodeMinimumSize)
+                                if (last_zoom != zoom && last_zoom <= maximumZoom && last_zoom >= minimumZoom)
                                 {
                                     zoom = last_zoom;
                                     GenerateImage();
@@ -1025,7 +1025,7 @@ namespace DrawToolLib
                             {
 
                                 last_zoom = (buttom - point.Y) * zoom / originalSize;
-                                if (last_zoom != zoom && last_zoom <= maxsize && last_zoom >= BarcodeMinimumSize)
+                                if (last_zoom != zoom && last_zoom <= maximumZoom && last_zoom >= minimumZoom)
                                 {
                                     zoom = last_zoom;
                                     GenerateImage();
@@ -1040,7 +1040,7 @@ namespace DrawToolLib
                             else
                             {
                                 last_zoom = (buttom - point.Y) * zoom / originalSize;
-                                if (last_zoom != zoom && last_zoom <= maxsize && last_zoom >= BarcodeMinimumSize)
+                                if (last_zoom != zoom && last_zoom <= maximumZoom && last_zoom >= minimumZoom)
                                 {
                                     zoom = last_zoom;
                                     GenerateImage();
@@ -1059,7 +1059,7 @@ namespace DrawToolLib
                             else
                             {
                                 last_zoom = (point.Y - top) * zoom / originalSize;
-                                if (last_zoom != zoom && last_zoom <= maxsize && last_zoom >= BarcodeMinimumSize)
+                                if (last_zoom != zoom && last_zoom <= maximumZoom && last_zoom >= minimumZoom)
                                 {
                                     zoom = last_zoom;
                                     GenerateImage();
@@ -1074,7 +1074,7 @@ namespace DrawToolLib
                             else
                             {
                                 last_zoom = (point.Y - top) * zoom / originalSize;
-                                if (last_zoom != zoom && last_zoom <= maxsize && last_zoom >= BarcodeMinimumSize)
+                                if (last_zoom != zoom && last_zoom <= maximumZoom && last_zoom >= minimumZoom)
                                 {
                                     zoom = last_zoom;
                                     GenerateImage();
@@ -1089,7 +1089,7 @@ namespace DrawToolLib
                             else
                             {
                                 last_zoom = (point.Y - top) * zoom / originalSize;
-                                if (last_zoom != zoom && last_zoom <= maxsize && last_zoom >= BarcodeMinimumSize)
+                                if (last_zoom != zoom && last_zoom <= maximumZoom && last_zoom >= minimumZoom)
                                 {
                                     zoom = last_zoom;
                                     GenerateImage();
