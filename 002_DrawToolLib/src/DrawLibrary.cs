@@ -805,7 +805,7 @@ namespace DrawToolLib
                 textSpacing = 0;
             }
             base.LoadFromXML(node, drawarea);
-            XmlDocumentHelper.AddStep2Xml(node);
+            XmlDocumentHelper.CountLoadedStep(node);
             GenerateImage();
         }
 

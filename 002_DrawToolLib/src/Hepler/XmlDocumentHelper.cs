@@ -47,7 +47,7 @@ namespace DrawToolLib.Hepler
             return element.InnerText;
         }
 
-        public static void AddStep2Xml(XmlNode node)
+        public static void CountLoadedStep(XmlNode node)
         {
             Step++;
         }
