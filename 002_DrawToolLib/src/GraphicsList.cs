@@ -275,21 +275,21 @@ SerializationFormatter = true)]
             //每一个图形
             foreach (DrawObject list_item in graphicsList)
             {
-                AllData tmpdata = new AllData();
-                tmpdata.Id = list_item.ID;
-                List<string> tmpcomnumlist = new List<string>();
-                List<List<string>> tmplist = new List<List<string>>();
+                AllData objectData = new AllData();
+                objectData.Id = list_item.ID;
+                List<string> columnNames = new List<string>();
+                List<List<string>> dataLists = new List<List<string>>();
                 for (int i = 0; i < list_item.DataSourceList1.Count; i++)
                 {
-                    List<string> tdata = new List<string>();
-                    string strComputemax = string.Empty;
+                    List<string> values = new List<string>();
+                    string columnName = string.Empty;
                     //类型
                     string type = list_item.DataSourceList1[i]["Type"];
                     //如果是固定值
                     if (type == "0")
                     {
                         string value = list_item.DataSourceList1[i]["FirstValue"];
-                        tdata.Add(value);
+                        values.Add(value);
                     }
                     else if (type == "1")//如果是数据库或者Excel
                     {
@@ -303,17 +303,17 @@ SerializationFormatter = true)]
                             {
                                 DataTable tab = new DataTable();
                                 tab = new NPoiExcelDataConnection().GetSheetDataFromNew(connectionstr, table);
-                                tdata = tab.AsEnumerable().Select(c => c.Field<string>(column)).ToList();
+                                values = tab.AsEnumerable().Select(c => c.Field<string>(column)).ToList();
                             }
                             else if (excelurl.Contains("https:"))//云端Excel
                             {
                                 string localpath = AppDomain.CurrentDomain.BaseDirectory + "PrinterSetting\\Thumbnails\\Cloud\\Test\\" + Path.GetFileName(excelurl);
-                                bool codedown = HttpDown.HttpDownload(excelurl, localpath);
-                                if (codedown)
+                                bool downloaded = HttpDown.HttpDownload(excelurl, localpath);
+                                if (downloaded)
                                 {
                                     DataTable tab = new DataTable();
                                     tab = new NPoiExcelDataConnection().GetSheetDataFromNew(localpath, table);
-                                    tdata = tab.AsEnumerable().Select(c => c.Field<string>(column)).ToList();
+                                    values = tab.AsEnumerable().Select(c => c.Field<string>(column)).ToList();
                                 }
                             }
                             else
@@ -326,46 +326,46 @@ SerializationFormatter = true)]
                         {
                             //有sql就用sql
                             string strsql = list_item.DataSourceList1[i]["QuerySql"];
-                            SqlConnection myconnection = new SqlConnection(connectionstr);
-                            myconnection.Open();
-                            SqlCommand mycodt = new SqlCommand(strsql, myconnection);
-                            SqlDataReader mydata = mycodt.ExecuteReader();
-                            while (mydata.Read())
+                            SqlConnection connection = new SqlConnection(connectionstr);
+                            connection.Open();
+                            SqlCommand command = new SqlCommand(strsql, connection);
+                            SqlDataReader reader = command.ExecuteReader();
+                            while (reader.Read())
                             {
-                                tdata.Add(mydata.GetValue(0).ToString());
+                                values.Add(reader.GetValue(0).ToString());
                             }
-                            myconnection.Close();
+                            connection.Close();
                         }
-                        int num = tdata.Count;
+                        int num = values.Count;
                         if (printPagination > 1)
                             printPagination = printPagination > num ? num : printPagination;
                         else
                             printPagination = num;
-                        strComputemax = column;
+                        columnName = column;
                     }
                     else if (type == "2")//如果是自动计算的
                     {
                         string firstvalue = list_item.DataSourceList1[i]["FirstValue"];
                         long first = long.Parse(firstvalue);                                           //首位值
-                        long add = long.Parse(list_item.DataSourceList1[i]["AddedValue"]);             //差值
-                        long computenum = long.Parse(list_item.DataSourceList1[i]["Quantity"]);        //计算次数
-                        for (int c = 0; c < computenum; c++)
+                        long step = long.Parse(list_item.DataSourceList1[i]["AddedValue"]);             //差值
+                        long quantity = long.Parse(list_item.DataSourceList1[i]["Quantity"]);        //计算次数
+                        for (int c = 0; c < quantity; c++)
                         {
-                            tdata.Add((c * add + first).ToString().PadLeft(firstvalue.Length, '0'));
+                            values.Add((c * step + first).ToString().PadLeft(firstvalue.Length, '0'));
                         }
-                        int num = tdata.Count;
+                        int num = values.Count;
                         if (printPagination > 1)
                             printPagination = printPagination > num ? num : printPagination;
                         else
                             printPagination = num;
-                        strComputemax = "Value";
+                        columnName = "Value";
                     }
-                    tmpcomnumlist.Add(strComputemax);
-                    tmplist.Add(tdata);
+                    columnNames.Add(columnName);
+                    dataLists.Add(values);
                 }
-                tmpdata.ColumnNamelist = tmpcomnumlist;
-                tmpdata.Datalist = tmplist;
-                tmpallDatas.Add(tmpdata);
+                objectData.ColumnNamelist = columnNames;
+                objectData.Datalist = dataLists;
+                tmpallDatas.Add(objectData);
             }
         }
         #endregion
