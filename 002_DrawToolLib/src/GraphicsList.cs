@@ -484,44 +484,44 @@ SerializationFormatter = true)]
         /// 获取表格类数据
         /// </summary>
         /// <param Name="allDatas"></param>
-        List<string> GetTabledata(List<AllData> allDatas, int id, int num)
+        List<string> GetTabledata(List<AllData> allDatas, int id, int pageNumber)
         {
-            List<string> re = new List<string>();
-            foreach (AllData tp in allDatas)
+            List<string> values = new List<string>();
+            foreach (AllData objectData in allDatas)
             {
-                if (tp.Id == id)
+                if (objectData.Id == id)
                 {
-                    for (int i = 0; i < tp.Datalist.Count; i++)
+                    for (int i = 0; i < objectData.Datalist.Count; i++)
                     {
-                        List<string> strData = tp.Datalist[i];
-                        re.Add(strData.Count > 1 ? strData[num - 1] : strData[0]);
+                        List<string> strData = objectData.Datalist[i];
+                        values.Add(strData.Count > 1 ? strData[pageNumber - 1] : strData[0]);
                     }
                     break;
                 }
             }
-            return re;
+            return values;
         }
         /// <summary>
         /// 获取一条完整String类字段
         /// </summary>
         /// <param Name="allDatas"></param>
         /// <returns></returns>
-        string Getdata(List<AllData> allDatas, int id, int num)
+        string Getdata(List<AllData> allDatas, int id, int pageNumber)
         {
-            string re = "";
-            foreach (AllData tp in allDatas)
+            string text = "";
+            foreach (AllData objectData in allDatas)
             {
-                if (tp.Id == id)
+                if (objectData.Id == id)
                 {
-                    for (int i = 0; i < tp.Datalist.Count; i++)
+                    for (int i = 0; i < objectData.Datalist.Count; i++)
                     {
-                        List<string> strData = tp.Datalist[i];
-                        re += strData.Count > 1 ? strData[num - 1] : strData[0];
+                        List<string> strData = objectData.Datalist[i];
+                        text += strData.Count > 1 ? strData[pageNumber - 1] : strData[0];
                     }
                     break;
                 }
             }
-            return re;
+            return text;
         }
         /// <summary>
         /// 适用于提供价签和打印
@@ -620,9 +620,9 @@ SerializationFormatter = true)]
         /// </summary>
         public bool Clear()
         {
-            bool allsel = (graphicsList.Count > 0);
+            bool hadObjects = (graphicsList.Count > 0);
             graphicsList.Clear();
-            return allsel;
+            return hadObjects;
         }
 
         /// <summary>
@@ -984,17 +984,17 @@ SerializationFormatter = true)]
         /// </summary>
         public bool DeleteSelection()
         {
-            bool flag = false;
+            bool deleted = false;
             int count = graphicsList.Count;
             for (int i = count - 1; i >= 0; --i)
             {
                 if (graphicsList[i].Selected)
                 {
                     graphicsList.RemoveAt(i);
-                    flag = true;
+                    deleted = true;
                 }
             }
-            return flag;
+            return deleted;
         }
         /// <summary>
         /// 被删除后剩余的重新排序并称新的位置
@@ -1020,9 +1020,9 @@ SerializationFormatter = true)]
                 {
                     if (item.Key == i)
                     {
-                        DrawRFID r = (DrawRFID)item.Value;
-                        int b = (int)(40 / zoom);
-                        r.Rectangle = new Rectangle(left * b, -b, b, b);
+                        DrawRFID rfid = (DrawRFID)item.Value;
+                        int side = (int)(40 / zoom);
+                        rfid.Rectangle = new Rectangle(left * side, -side, side, side);
                         left += 1;
                         break;
                     }
@@ -1280,7 +1280,7 @@ SerializationFormatter = true)]
         /// </returns>
         public bool ApplyProperties(string strKey, object objValue)
         {
-            bool ret = false;
+            bool changed = false;
             foreach (DrawObject obj in graphicsList)
             {
                 if (obj.Selected)
@@ -1288,18 +1288,18 @@ SerializationFormatter = true)]
                     Type t = obj.GetType();
                     if (obj.KeyName == "WinText" && strKey == "AngleRound")
                     {
-                        Rectangle r1 = obj.GetBoundingBox();
-                        PropertyInfo p1 = t.GetProperty("Rectangle");
+                        Rectangle bounds = obj.GetBoundingBox();
+                        PropertyInfo rectangleProperty = t.GetProperty("Rectangle");
                         if (Math.Abs((int)objValue - ((DrawWinText)obj).AngleRound) % 180 != 0)
-                            p1.SetValue(obj, new Rectangle(r1.X, r1.Y, r1.Height, r1.Width), null);
+                            rectangleProperty.SetValue(obj, new Rectangle(bounds.X, bounds.Y, bounds.Height, bounds.Width), null);
                     }
                     PropertyInfo pi = t.GetProperty(strKey);
                     pi.SetValue(obj, objValue, null);
                     obj.ApplyProperties();
-                    ret = true;
+                    changed = true;
                 }
             }
-            return ret;
+            return changed;
         }
 
         private bool ApplyProperties(GraphicsProperties properties)
