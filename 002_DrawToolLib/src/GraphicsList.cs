@@ -244,8 +244,7 @@ SerializationFormatter = true)]
             // Read the number of objects
             XmlNode objlist = root.SelectSingleNode(String.Format("./{0}", entryName));
             // Restore the individual objects
-            XmlNodeList objectNodeList = null;
-            objectNodeList = objlist.SelectNodes(String.Format("./{0}", DrawObjectNode));
+            XmlNodeList objectNodeList = objlist.SelectNodes(String.Format("./{0}", DrawObjectNode));
             foreach (XmlNode node in objectNodeList)
             {
                 try
@@ -301,8 +300,7 @@ SerializationFormatter = true)]
                             string excelurl = list_item.DataSourceList1[i]["ExcelUrl"];
                             if (File.Exists(connectionstr))//本地Excel
                             {
-                                DataTable tab = new DataTable();
-                                tab = new NPoiExcelDataConnection().GetSheetDataFromNew(connectionstr, table);
+                                DataTable tab = new NPoiExcelDataConnection().GetSheetDataFromNew(connectionstr, table);
                                 values = tab.AsEnumerable().Select(c => c.Field<string>(column)).ToList();
                             }
                             else if (excelurl.Contains("https:"))//云端Excel
@@ -311,8 +309,7 @@ SerializationFormatter = true)]
                                 bool downloaded = HttpDown.HttpDownload(excelurl, localpath);
                                 if (downloaded)
                                 {
-                                    DataTable tab = new DataTable();
-                                    tab = new NPoiExcelDataConnection().GetSheetDataFromNew(localpath, table);
+                                    DataTable tab = new NPoiExcelDataConnection().GetSheetDataFromNew(localpath, table);
                                     values = tab.AsEnumerable().Select(c => c.Field<string>(column)).ToList();
                                 }
                             }
@@ -1141,8 +1138,6 @@ SerializationFormatter = true)]
         /// </returns>
         public bool MoveSelection(int direction)
         {
-            List<DrawObject> selectedObjects = new List<DrawObject>();
-
             int objectCount = graphicsList.Count;
 
             DrawObject obj = null;
@@ -1304,8 +1299,7 @@ SerializationFormatter = true)]
 
         private bool ApplyProperties(GraphicsProperties properties)
         {
-            bool ret = false;
-            return ret;
+            return false;
         }
 
         #endregion
