@@ -41,12 +41,12 @@ namespace DrawToolLib.Hepler
             string preText = "";//小数点前的数字
             string endText = "";//小数点后的数字
             string text = s.Replace(",", "");
-                string[] tt;
+                string[] parts;
                 if (text.Contains("."))
                 {
-                    tt = text.Split('.');
-                    preText = tt[0].ToString();
-                    endText = tt[1].ToString();
+                    parts = text.Split('.');
+                    preText = parts[0];
+                    endText = parts[1];
                 }
                 else
                 {
@@ -80,7 +80,7 @@ namespace DrawToolLib.Hepler
                 {
                     try
                     {
-                        DateTime dt = Convert.ToDateTime(strDate.Substring(0, 4) + "-" + strDate.Substring(4, 2) + "-" + strDate.Substring(6, 2));
+                        Convert.ToDateTime(strDate.Substring(0, 4) + "-" + strDate.Substring(4, 2) + "-" + strDate.Substring(6, 2));
                         return true;
                     }
                     catch (Exception ex)
@@ -141,7 +141,7 @@ namespace DrawToolLib.Hepler
                         strTemp += "@[value]";
                         break;
                     case "1":
-                        strTemp += String.Format("@[{0}]", DataSourceList[i]["ColumnName"]); ;
+                        strTemp += String.Format("@[{0}]", DataSourceList[i]["ColumnName"]);
                         break;
                     case "2":
                         strTemp += "@[Time]";
