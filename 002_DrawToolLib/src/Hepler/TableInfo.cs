@@ -152,41 +152,41 @@ namespace DrawToolLib.Hepler
 
         public RectangleF GetTxtRectangleF(Graphics g, RectangleF rec)//获取文字区域
         {
-            Rectangle Rec = Rectangle.Round(rec);
-            Point point = Rec.Location;
+            Rectangle tRec = Rectangle.Round(rec);
+            Point point = tRec.Location;
             Size tSize = g.MeasureString(this.Text, this.Font, (int)rec.Width).ToSize();
             switch (this.txtLocStyle)
             {
                 case enumTableTxtLocation.LeftMiddle:
-                    point = new Point(Rec.X + 1, Rec.Y + (Rec.Height - tSize.Height) / 2);
+                    point = new Point(tRec.X + 1, tRec.Y + (tRec.Height - tSize.Height) / 2);
                     break;
                 case enumTableTxtLocation.Middle:
-                    point = new Point(Rec.X + (Rec.Width - tSize.Width) / 2, Rec.Y + (Rec.Height - tSize.Height) / 2);
+                    point = new Point(tRec.X + (tRec.Width - tSize.Width) / 2, tRec.Y + (tRec.Height - tSize.Height) / 2);
                     break;
                 case enumTableTxtLocation.RightMiddle:
-                    point = new Point(Rec.X + Rec.Width - tSize.Width - 1, Rec.Y + (Rec.Height - tSize.Height) / 2);
+                    point = new Point(tRec.X + tRec.Width - tSize.Width - 1, tRec.Y + (tRec.Height - tSize.Height) / 2);
                     break;
             }
-            return new RectangleF(point.X, point.Y, Rec.Width, Rec.Height);
+            return new RectangleF(point.X, point.Y, tRec.Width, tRec.Height);
         }
         public RectangleF GetTxtRectangleF1(Graphics g, RectangleF rec)//获取文字区域
         {
-            Rectangle Rec = Rectangle.Round(rec);
-            Point point = Rec.Location;
+            Rectangle tRec = Rectangle.Round(rec);
+            Point point = tRec.Location;
             Size tSize = g.MeasureString(this.Text, this.Font, (int)rec.Width).ToSize();
             switch (this.txtLocStyle)
             {
                 case enumTableTxtLocation.LeftMiddle:
-                    point = new Point(Rec.X + 1, Rec.Y + (Rec.Height - tSize.Height) / 2);
+                    point = new Point(tRec.X + 1, tRec.Y + (tRec.Height - tSize.Height) / 2);
                     break;
                 case enumTableTxtLocation.Middle:
-                    point = new Point(Rec.X + (Rec.Width - tSize.Width) / 2, Rec.Y + (Rec.Height - tSize.Height) / 2);
+                    point = new Point(tRec.X + (tRec.Width - tSize.Width) / 2, tRec.Y + (tRec.Height - tSize.Height) / 2);
                     break;
                 case enumTableTxtLocation.RightMiddle:
-                    point = new Point(Rec.X + Rec.Width - tSize.Width - 1, Rec.Y + (Rec.Height - tSize.Height) / 2);
+                    point = new Point(tRec.X + tRec.Width - tSize.Width - 1, tRec.Y + (tRec.Height - tSize.Height) / 2);
                     break;
             }
-            return new RectangleF(point.X, point.Y, Rec.Width, Rec.Height);
+            return new RectangleF(point.X, point.Y, tRec.Width, tRec.Height);
         }
         #endregion
         #region   保存加载
