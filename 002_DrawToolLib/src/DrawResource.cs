@@ -3,14 +3,14 @@ using System.Drawing;
 namespace DrawToolLib
 {
     /// <summary>
-    /// 绘图库图片资源（占位图：原图缺失，用代码画出的空白图）
+    /// 绘图库图片资源（用代码画出的空白图）
     /// </summary>
     public class DrawResource
     {
         private static Bitmap symeDexError;
 
         /// <summary>
-        /// 条码数据错误标记（32×32 空白白色占位图）
+        /// 条码数据错误标记（32×32 空白白色图）
         /// </summary>
         public static Bitmap symeDex_Error
         {
