@@ -177,12 +177,12 @@ namespace NorviTra
             if (m_PDFEdit == null)
             {
                 m_PDFEdit = new PDFEdit();
-                m_PDFEdit.EventHandler += propertyGrid_PropertyValueChanged;
+                m_PDFEdit.EventHandler += ShowMain;
             }
             m_PDFEdit.StartPosition = FormStartPosition.Manual;
             m_PDFEdit.Location = this.Location;
-            var a = new Thread(HideMain);
-            a.Start();
+            var hideThread = new Thread(HideMain);
+            hideThread.Start();
             m_PDFEdit.Owner = this;
             m_PDFEdit.Size = this.Size;
             if (m_PDFEdit.ShowDialog() == DialogResult.OK)
@@ -195,7 +195,7 @@ namespace NorviTra
             }
 
         }
-        void propertyGrid_PropertyValueChanged()
+        void ShowMain()
         {
             this.Visible = true;
         }
