@@ -446,7 +446,7 @@ namespace NorviTra
         }
         public void FormCreateNewDoc()
         {
-            DrawArea preview = currentDrawArea;
+            DrawArea previousDrawArea = currentDrawArea;
 
             LabelDoc labelDoc = CreateNewDocument();
             currentDrawArea = labelDoc.GetDrawArea();
@@ -479,7 +479,7 @@ namespace NorviTra
                 }
                 else
                 {
-                    currentDrawArea = preview;
+                    currentDrawArea = previousDrawArea;
                     return;
                 }
             }
