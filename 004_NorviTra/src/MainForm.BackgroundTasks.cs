@@ -210,7 +210,7 @@ namespace NorviTra
 
 
 
-        void PreviewPointBarcode(string x)
+        void SaveAndUploadTemplate(string unused)
         {
             toolBarButtonUploadTemplate.Enabled = false;
             DockForms.LabelDoc currentDoc = (DockForms.LabelDoc)dockPanel.ActiveDocument;

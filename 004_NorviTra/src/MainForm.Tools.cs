@@ -72,7 +72,7 @@ namespace NorviTra
         {
             try
             {
-                Action<string> action = PreviewPointBarcode;
+                Action<string> action = SaveAndUploadTemplate;
                 // Invoke throws when the form has no window handle, e.g. while it is closing, so
                 // the upload is skipped then.
                 if (IsHandleCreated)
@@ -80,7 +80,7 @@ namespace NorviTra
             }
             catch (Exception ex)
             {
-                // Exceptions thrown by UploadtemplateClasss come back through Invoke and land
+                // Exceptions thrown by SaveAndUploadTemplate come back through Invoke and land
                 // here, logged with the version and cloud user id.
                 LogHelper.eventErrorLogUpdata(
                     "NorviTraKey" + "-版本号：" + CurrentVersion + "-用户:" + Post.CloudUserid + "-任务管地区-快捷上传云端",
