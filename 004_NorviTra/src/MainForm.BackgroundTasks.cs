@@ -46,7 +46,6 @@ namespace NorviTra
             NorviTra.Hepler.Preview.DelectDir(RecordPath);
             DockForms.LabelDoc currentDoc = (DockForms.LabelDoc)dockPanel.ActiveDocument;
             string firstName = currentDoc.FileName;
-            string Path = currentDoc.OpentFilePath;
             bool result = docManager.SaveDocument(SaveType.SaveNew, ref firstName);
             if (result)
             {

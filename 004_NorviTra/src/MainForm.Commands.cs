@@ -80,12 +80,11 @@ namespace NorviTra
         {
             try
             {
-                string key = Key;
-                if (key != null)
+                if (Key != null)
                 {
-                    if (!(key == "URLNumber"))
+                    if (!(Key == "URLNumber"))
                     {
-                        if (key == "CanvasImage")
+                        if (Key == "CanvasImage")
                         {
                             this.currentDrawArea.pictureArea.PageSetting.CanvasImage = (Bitmap)Value;
                             this.currentDrawArea.Refresh();
@@ -495,7 +494,6 @@ namespace NorviTra
 
                 LabelDoc labelDoc = (LabelDoc)this.dockPanel.ActiveDocument;
                 string _fileName = labelDoc.FileName;
-                string _path = labelDoc.OpentFilePath;
 
                 bool rest = this.docManager.SaveDocument(SaveType.SaveNew, ref _fileName, "", "模板文件(*.Mudb)|*.Mudb");
                 if (rest)
@@ -543,7 +541,6 @@ namespace NorviTra
 
                 LabelDoc labelDoc = (LabelDoc)this.dockPanel.ActiveDocument;
                 string _fileName = labelDoc.FileName;
-                string _path = labelDoc.OpentFilePath;
 
                 bool rest = this.docManager.SaveDocument(SaveType.SaveNew, ref _fileName, "", "tspl文件(*.txt)|*.txt");
                 if (rest)
