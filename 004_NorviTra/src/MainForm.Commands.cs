@@ -147,9 +147,9 @@ namespace NorviTra
             {
                 return;
             }
-            float @float = float.Parse(this.statusStripZoomInOutBar.Tag.ToString()) / 100f;
+            float zoomFactor = float.Parse(this.statusStripZoomInOutBar.Tag.ToString()) / 100f;
             if (currentDoc != null)
-                this.currentDoc.AdjustZoom(@float);
+                this.currentDoc.AdjustZoom(zoomFactor);
         }
 
         private void toolStripDDBtnGrid_Click(object sender, EventArgs e)
@@ -475,8 +475,8 @@ namespace NorviTra
                 else
                 {
                     float.TryParse(statusStripZoomInOutBar.Tag.ToString(), out zoom);
-                    float @float = zoom / 100f;
-                    labelDoc.AdjustZoom(@float);
+                    float zoomFactor = zoom / 100f;
+                    labelDoc.AdjustZoom(zoomFactor);
                 }
             }
         }
@@ -486,17 +486,17 @@ namespace NorviTra
 
             try
             {
-                string save = AppDomain.CurrentDomain.BaseDirectory + @"SnapShot\";
-                Directory.CreateDirectory(save);
-                Preview.DelectDir(save);
+                string snapshotDir = AppDomain.CurrentDomain.BaseDirectory + @"SnapShot\";
+                Directory.CreateDirectory(snapshotDir);
+                Preview.DelectDir(snapshotDir);
 
 
 
                 LabelDoc labelDoc = (LabelDoc)this.dockPanel.ActiveDocument;
                 string _fileName = labelDoc.FileName;
 
-                bool rest = this.docManager.SaveDocument(SaveType.SaveNew, ref _fileName, "", "模板文件(*.Mudb)|*.Mudb");
-                if (rest)
+                bool saved = this.docManager.SaveDocument(SaveType.SaveNew, ref _fileName, "", "模板文件(*.Mudb)|*.Mudb");
+                if (saved)
                 {
                     labelDoc.UpdateFileName(_fileName);
                     this.SetExplorerForm();
@@ -504,7 +504,7 @@ namespace NorviTra
                     {
                         File.Delete(_fileName);
                     }
-                    if (!EncryptionAssistant.GetEncryptFile(save + DocManager.RecordFileName + MultiLingual.Default.Suffix, _fileName, true))
+                    if (!EncryptionAssistant.GetEncryptFile(snapshotDir + DocManager.RecordFileName + MultiLingual.Default.Suffix, _fileName, true))
                     {
                         SimpleLog.Log("AESencrypt", "文件加密失败!");
                         MessageBoxEx.Show(this, PublicLanguage._SaveFailed);
@@ -533,17 +533,17 @@ namespace NorviTra
         {
             try
             {
-                string save = AppDomain.CurrentDomain.BaseDirectory + @"SnapShot\";
-                Directory.CreateDirectory(save);
-                Preview.DelectDir(save);
+                string snapshotDir = AppDomain.CurrentDomain.BaseDirectory + @"SnapShot\";
+                Directory.CreateDirectory(snapshotDir);
+                Preview.DelectDir(snapshotDir);
 
 
 
                 LabelDoc labelDoc = (LabelDoc)this.dockPanel.ActiveDocument;
                 string _fileName = labelDoc.FileName;
 
-                bool rest = this.docManager.SaveDocument(SaveType.SaveNew, ref _fileName, "", "tspl文件(*.txt)|*.txt");
-                if (rest)
+                bool saved = this.docManager.SaveDocument(SaveType.SaveNew, ref _fileName, "", "tspl文件(*.txt)|*.txt");
+                if (saved)
                 {
                     if (!ConvertTOTSPL.TXT(_fileName, this.currentDrawArea.PictureArea.rotion))
                     {
@@ -555,9 +555,9 @@ namespace NorviTra
                         File.Delete(_fileName);
                     }
 
-                    File.Copy(save + DocManager.RecordFileName + ".txt", _fileName);
+                    File.Copy(snapshotDir + DocManager.RecordFileName + ".txt", _fileName);
                     //temp
-                    File.Delete(save + DocManager.RecordFileName + MultiLingual.Default.Suffix);
+                    File.Delete(snapshotDir + DocManager.RecordFileName + MultiLingual.Default.Suffix);
                 }
                 else
                 {
@@ -763,8 +763,8 @@ namespace NorviTra
                     printPreview.StartPosition = FormStartPosition.CenterParent;
                     UtilsHelper.GenerateDataSourceList1(currentDrawArea.GraphicsList);
                     LabelDoc labelDoc = (LabelDoc)this.dockPanel.ActiveDocument;
-                    bool Ischange = Preview.Save(this.docManager, labelDoc.FileName, labelDoc.OpentFilePath, labelDoc);
-                    if (!Ischange)
+                    bool saved = Preview.Save(this.docManager, labelDoc.FileName, labelDoc.OpentFilePath, labelDoc);
+                    if (!saved)
                     {
 
                         SimpleLog.Log("PreviewErr");
@@ -822,15 +822,15 @@ namespace NorviTra
 
         private void menuItemLanguage_Click(object sender, EventArgs e)
         {
-            using (PublicTool.LanguageDialog login = new PublicTool.LanguageDialog())
+            using (PublicTool.LanguageDialog languageDialog = new PublicTool.LanguageDialog())
             {
-                login.StartPosition = FormStartPosition.CenterParent;
-                login.currentlang = this.CurrentLanguage;
-                if (login.ShowDialog() == DialogResult.OK)
+                languageDialog.StartPosition = FormStartPosition.CenterParent;
+                languageDialog.currentlang = this.CurrentLanguage;
+                if (languageDialog.ShowDialog() == DialogResult.OK)
                 {
-                    if (!this.CurrentLanguage.Equals(login.currentlang))
+                    if (!this.CurrentLanguage.Equals(languageDialog.currentlang))
                     {
-                        MultiLingual.Default.WriteDefaultLanguage(login.currentlang);
+                        MultiLingual.Default.WriteDefaultLanguage(languageDialog.currentlang);
                         if (PublicTool.HeplerClass.MessageBoxEx.Show(this, PublicLanguage._Restart, PublicLanguage._Prompt, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                         {
                             Application.Exit();
