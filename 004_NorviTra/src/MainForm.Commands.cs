@@ -486,7 +486,7 @@ namespace NorviTra
 
             try
             {
-                string snapshotDir = AppDomain.CurrentDomain.BaseDirectory + @"SnapShot\";
+                string snapshotDir = AppDomain.CurrentDomain.BaseDirectory + DocManager.SnapShotDir;
                 Directory.CreateDirectory(snapshotDir);
                 Preview.DelectDir(snapshotDir);
 
@@ -533,7 +533,7 @@ namespace NorviTra
         {
             try
             {
-                string snapshotDir = AppDomain.CurrentDomain.BaseDirectory + @"SnapShot\";
+                string snapshotDir = AppDomain.CurrentDomain.BaseDirectory + DocManager.SnapShotDir;
                 Directory.CreateDirectory(snapshotDir);
                 Preview.DelectDir(snapshotDir);
 
