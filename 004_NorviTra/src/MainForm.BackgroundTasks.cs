@@ -104,7 +104,7 @@ namespace NorviTra
                         m.Result = (IntPtr)15;
                     break;
                 case 0xA1: //NCLBUTTONDOWN               
-                    if (m.WParam.ToInt32() == 2)
+                    if (m.WParam.ToInt32() == HTCAPTION)
                         return;
                     break;
                 case WM_NCLBUTTONDBLCLK:

@@ -852,7 +852,7 @@ namespace NorviTra
         private void tabdrag_MouseDown(object sender, MouseEventArgs e)
         {
             MainForm.ReleaseCapture();
-            MainForm.SendMessage(base.Handle, MainForm.WM_SYSCOMMAND, 0xF012, 0);
+            MainForm.SendMessage(base.Handle, MainForm.WM_SYSCOMMAND, MainForm.SC_MOVE + MainForm.HTCAPTION, 0);
 
 
 
