@@ -48,18 +48,18 @@ namespace NorviTra
         {
             if (e.CloseReason == CloseReason.UserClosing && currentDoc!=null)
             {
-                string str = docManager.CloseDocument(currentDoc, currentDoc.IsNewDoc ? SaveType.SaveNew : SaveType.SaveOld, currentDoc.FileName);
-                if (str == "Exit")
+                string closeAnswer = docManager.CloseDocument(currentDoc, currentDoc.IsNewDoc ? SaveType.SaveNew : SaveType.SaveOld, currentDoc.FileName);
+                if (closeAnswer == "Exit")
                 {
                     e.Cancel = true;
                 }
-                if (str == "Save")
+                if (closeAnswer == "Save")
                 {
                     int n = dockPanel.DocumentsCount;
                     for (int i = 0; i < n; i++)
                     {
-                        LabelDoc sender11 = (LabelDoc)dockPanel.DocumentsToArray()[0];
-                        sender11.Close();
+                        LabelDoc labelDoc = (LabelDoc)dockPanel.DocumentsToArray()[0];
+                        labelDoc.Close();
                     }
                 }
             }
@@ -68,17 +68,17 @@ namespace NorviTra
         private void FormDocClose(object sender, System.Windows.Forms.FormClosingEventArgs e)
         {
             //可以在这一步捕捉文档关闭 的事件，从而可以进行再次保存的处理。
-            LabelDoc doc1 = (LabelDoc)sender;
+            LabelDoc labelDoc = (LabelDoc)sender;
             if (e.CloseReason == CloseReason.UserClosing)
             {
-                if (doc1.Dirty)
+                if (labelDoc.Dirty)
                 {
-                    string str = docManager.CloseDocument(doc1, doc1.IsNewDoc ? SaveType.SaveNew : SaveType.SaveOld, doc1.FileName);
-                    if (str == "Exit")
+                    string closeAnswer = docManager.CloseDocument(labelDoc, labelDoc.IsNewDoc ? SaveType.SaveNew : SaveType.SaveOld, labelDoc.FileName);
+                    if (closeAnswer == "Exit")
                     {
                         e.Cancel = true;
                     }
-                    else if (str == "Save")
+                    else if (closeAnswer == "Save")
                     {
                         MenuItemFileSave_Click(sender, e);
                     }
@@ -441,12 +441,12 @@ MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                 Directory.CreateDirectory(AppDomain.CurrentDomain.BaseDirectory + "\\TXT\\");
                 NorviTra.Hepler.Preview.DelectDir(AppDomain.CurrentDomain.BaseDirectory + "\\TXT\\");
 
-                LabelDoc doc1 = (LabelDoc)dockPanel.ActiveDocument;
-                string str1 = doc1.FileName;
-                bool flag1 = docManager.SaveDocument(SaveType.SaveNew, ref str1, doc1.OpentFilePath, "旧-发送CPCL打印机.bw");
-                if (flag1)
+                LabelDoc labelDoc = (LabelDoc)dockPanel.ActiveDocument;
+                string fileName = labelDoc.FileName;
+                bool saved = docManager.SaveDocument(SaveType.SaveNew, ref fileName, labelDoc.OpentFilePath, "旧-发送CPCL打印机.bw");
+                if (saved)
                 {
-                    NorviTra.Hepler.ConvertTOCPCL.TOTxt(str1);
+                    NorviTra.Hepler.ConvertTOCPCL.TOTxt(fileName);
                     PublicTool.HeplerClass.MessageBoxEx.Show(this, MultiLingual.PublicLanguage._Exportsuccessful);
                 }
             }
@@ -531,13 +531,13 @@ MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                 switch (((System.Windows.Forms.ToolStripButton)sender).Tag.ToString())
                 {
                     case "1":
-                        using (CloudShareTemplates frm1 = new CloudShareTemplates(PublicTool.HeplerClass.Post.CloudUserid))
+                        using (CloudShareTemplates shareTemplates = new CloudShareTemplates(PublicTool.HeplerClass.Post.CloudUserid))
                         {
-                            frm1.StartPosition = FormStartPosition.CenterParent;
-                            frm1.Currentlang = CurrentLanguage.Substring(0, 2);
-                            if (frm1.ShowDialog() == DialogResult.OK)
+                            shareTemplates.StartPosition = FormStartPosition.CenterParent;
+                            shareTemplates.Currentlang = CurrentLanguage.Substring(0, 2);
+                            if (shareTemplates.ShowDialog() == DialogResult.OK)
                             {
-                                _path = frm1.Path;
+                                _path = shareTemplates.Path;
                                 try
                                 {
                                     //如果能正常加载。代表是正常xml
@@ -555,12 +555,12 @@ MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                     case "2":
                         if (PublicTool.HeplerClass.Post.CloudUserid == string.Empty)
                             btn_SignIn_Click(null, null);
-                        using (CloudData frm2 = new CloudData(PublicTool.HeplerClass.Post.CloudUserid))
+                        using (CloudData cloudData = new CloudData(PublicTool.HeplerClass.Post.CloudUserid))
                         {
-                            frm2.StartPosition = FormStartPosition.CenterParent;
-                            frm2.Currentlang = CurrentLanguage.Substring(0, 2);
-                            frm2.FileType = 0;
-                            if (frm2.ShowDialog() == DialogResult.OK)
+                            cloudData.StartPosition = FormStartPosition.CenterParent;
+                            cloudData.Currentlang = CurrentLanguage.Substring(0, 2);
+                            cloudData.FileType = 0;
+                            if (cloudData.ShowDialog() == DialogResult.OK)
                             {
 
                             }
