@@ -274,11 +274,11 @@ namespace NorviTra
         {
             // Opening the URL through the shell starts the default browser. Doing it in a task
             // keeps the UI from waiting on it.
-            var temp = new Task(() =>
+            var openWebsite = new Task(() =>
             {
                 Process.Start(ToolWebsite.Tag != null ? ToolWebsite.Tag.ToString() : "https://www.label-vendor.example/");
             });
-            temp.Start();
+            openWebsite.Start();
         }
 
         #endregion
@@ -322,8 +322,8 @@ namespace NorviTra
 
         private void AutomaticDetection()
         {
-            var temp = new Task(ProgramUpdata);
-            temp.Start();
+            var updateCheck = new Task(ProgramUpdata);
+            updateCheck.Start();
         }
 
         #endregion
@@ -347,10 +347,10 @@ namespace NorviTra
         private void MainForm_DragDrop(object sender, DragEventArgs e)
         {
             // A file drop delivers an array of paths, and only the first is opened.
-            var path = (string[]) e.Data.GetData(DataFormats.FileDrop);
-            if (path.Length <= 0) return;
-            var openPath = path[0];
-            var openFile = path[0];
+            var paths = (string[]) e.Data.GetData(DataFormats.FileDrop);
+            if (paths.Length <= 0) return;
+            var openPath = paths[0];
+            var openFile = paths[0];
             string tempFolder;
             try
             {
@@ -374,20 +374,20 @@ namespace NorviTra
             }
             else
             {
-                var dct = LoadDocument(openFile);
-                dct.OpentFilePath = tempFolder;
-                currentDrawArea = dct.GetDrawArea();
+                var labelDoc = LoadDocument(openFile);
+                labelDoc.OpentFilePath = tempFolder;
+                currentDrawArea = labelDoc.GetDrawArea();
                 currentDrawArea.CurrentPrinter = CurrentPrinter;
                 // With SystemMdi the document becomes an MDI child, otherwise it is docked into
                 // dockPanel.
                 if (dockPanel.DocumentStyle == DocumentStyle.SystemMdi)
                 {
-                    dct.MdiParent = this;
-                    dct.Show();
+                    labelDoc.MdiParent = this;
+                    labelDoc.Show();
                 }
                 else
                 {
-                    dct.Show(dockPanel);
+                    labelDoc.Show(dockPanel);
                 }
 
                 try
@@ -396,13 +396,13 @@ namespace NorviTra
                     // document window is closed and the error is displayed.
                     docManager.OpenDocument(openPath);
                 }
-                catch (Exception re)
+                catch (Exception ex)
                 {
-                    dct.Close();
-                    MessageBoxEx.Show(this, re.Message);
+                    labelDoc.Close();
+                    MessageBoxEx.Show(this, ex.Message);
                 }
 
-                SetAdjustZoom(dct);
+                SetAdjustZoom(labelDoc);
             }
         }
 
