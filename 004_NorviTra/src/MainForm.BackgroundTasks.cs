@@ -45,16 +45,16 @@ namespace NorviTra
             System.IO.Directory.CreateDirectory(RecordPath);
             NorviTra.Hepler.Preview.DelectDir(RecordPath);
             DockForms.LabelDoc currentDoc = (DockForms.LabelDoc)dockPanel.ActiveDocument;
-            string firstName = currentDoc.FileName;
-            bool result = docManager.SaveDocument(SaveType.SaveNew, ref firstName);
+            string fileName = currentDoc.FileName;
+            bool result = docManager.SaveDocument(SaveType.SaveNew, ref fileName);
             if (result)
             {
-                currentDoc.UpdateFileName(firstName);
+                currentDoc.UpdateFileName(fileName);
                 SetExplorerForm();
-                if (File.Exists(firstName))
-                    File.Delete(firstName);
+                if (File.Exists(fileName))
+                    File.Delete(fileName);
 
-                File.Copy(RecordPath + DocManager.RecordFileName + MultiLingual.Default.Suffix, firstName);
+                File.Copy(RecordPath + DocManager.RecordFileName + MultiLingual.Default.Suffix, fileName);
                 File.Delete(RecordPath + DocManager.RecordFileName + MultiLingual.Default.Suffix);
             }
             else
@@ -314,8 +314,8 @@ namespace NorviTra
             {
                 LogHelper.eventErrorLogUpdata(MessageLanguage._Error, ex.Message);
             }
-            bool isok = GetDotNetVersion("4.6.01055");
-            if (isok == false)
+            bool dotNetInstalled = IsDotNetVersionInstalled("4.6.01055");
+            if (dotNetInstalled == false)
             {
                 using (UpdateNetFramework form = new UpdateNetFramework(CurrentLanguage.Substring(0, 2)))
                 {
@@ -578,10 +578,10 @@ namespace NorviTra
             return (HttpWebResponse)request.GetResponse();
         }
 
-        bool GetDotNetVersion(string version)
+        bool IsDotNetVersionInstalled(string version)
         {
 
-            string korek = "0.0.000000";
+            string highestVersion = "0.0.000000";
             using (Microsoft.Win32.RegistryKey baseKey = Microsoft.Win32.RegistryKey.OpenRemoteBaseKey(Microsoft.Win32.RegistryHive.LocalMachine, ""))
             using (Microsoft.Win32.RegistryKey rk = baseKey.OpenSubKey(@"SOFTWARE\Microsoft\NET Framework Setup\NDP"))
             {
@@ -591,13 +591,13 @@ namespace NorviTra
                     {
                         //轉出這個version來
                         using Microsoft.Win32.RegistryKey skey = rk.OpenSubKey(skName);
-                        string b = (string)skey.GetValue("Version", "");
-                        if (string.Compare(b, korek) > 0)
+                        string installedVersion = (string)skey.GetValue("Version", "");
+                        if (string.Compare(installedVersion, highestVersion) > 0)
                         {
-                            korek = b;
+                            highestVersion = installedVersion;
                         }
 
-                        if (b != "")
+                        if (installedVersion != "")
                         {
                             continue;
                         }
@@ -606,16 +606,16 @@ namespace NorviTra
                             // 再從下面讀取
                             using Microsoft.Win32.RegistryKey ssKey = skey.OpenSubKey(sskName);
 
-                            b = (string)ssKey.GetValue("Version", "");
-                            if (string.Compare(b, korek) > 0)
+                            installedVersion = (string)ssKey.GetValue("Version", "");
+                            if (string.Compare(installedVersion, highestVersion) > 0)
                             {
-                                korek = b;
+                                highestVersion = installedVersion;
                             }
                         }
                     }
                 }
             }
-            return string.Compare(korek, version) >= 0 ? true : false;
+            return string.Compare(highestVersion, version) >= 0 ? true : false;
         }
 
     }
