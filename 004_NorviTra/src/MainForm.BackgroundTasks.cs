@@ -265,34 +265,34 @@ namespace NorviTra
             {
                 #region 软件注册
 
-                SignInHelper.Struct.VisitorLogin parer = new SignInHelper.Struct.VisitorLogin();
-                parer.signature = "";
-                parer.fun = "soft.account.add";
-                parer.requestType = "SOFT";
-                parer.appId = "YOUR_APP_ID";
-                parer.timestamp = SignInHelper.Public.GettimeStamp(DateTime.Now);
-                parer.tourist_num = LogHelper.sn;
-                parer.source = 7;
-                IDictionary<string, string> st = new SortedDictionary<string, string>();
-                var fields5 = parer.GetType().GetFields();
-                foreach (var field in fields5)         //设置字符串构建参数
+                SignInHelper.Struct.VisitorLogin registration = new SignInHelper.Struct.VisitorLogin();
+                registration.signature = "";
+                registration.fun = "soft.account.add";
+                registration.requestType = "SOFT";
+                registration.appId = "YOUR_APP_ID";
+                registration.timestamp = SignInHelper.Public.GettimeStamp(DateTime.Now);
+                registration.tourist_num = LogHelper.sn;
+                registration.source = 7;
+                IDictionary<string, string> signParams = new SortedDictionary<string, string>();
+                var signFields = registration.GetType().GetFields();
+                foreach (var field in signFields)         //设置字符串构建参数
                 {
 
                     if (field.Name == "signature")
                     {
-                        st.Add("ticket", "YOUR_APP_SECRET");
+                        signParams.Add("ticket", "YOUR_APP_SECRET");
                         continue;
                     }
-                    st.Add(field.Name, field.GetValue(parer).ToString());
+                    signParams.Add(field.Name, field.GetValue(registration).ToString());
                 }
                 //本地签名
-                parer.signature = SignInHelper.Public.SHA(SignInHelper.Public.GetSignContent(st));
+                registration.signature = SignInHelper.Public.SHA(SignInHelper.Public.GetSignContent(signParams));
 
                 var nvp = new NameValueCollection();
-                var fields = parer.GetType().GetFields();
+                var fields = registration.GetType().GetFields();
                 foreach (var field in fields)         //设置字符串构建参数
                 {
-                    nvp.Add(field.Name, field.GetValue(parer).ToString());
+                    nvp.Add(field.Name, field.GetValue(registration).ToString());
                 }
 
                 var wc = new System.Net.WebClient();
@@ -301,8 +301,8 @@ namespace NorviTra
                 wc.Headers.Add("lang", SignInHelper.LanguageAdmin.LanguageMappingTable(SignInHelper.LanguageAdmin._DefaultLanguage));
                 var resp = wc.UploadValues(MultiLingual.Default.RegisterURL, "POST", nvp);
                 string responseInString = System.Text.Encoding.UTF8.GetString(resp);
-                SignInHelper.Json.RegistrationReturn GetVisitorLogin = JsonConvert.DeserializeObject<SignInHelper.Json.RegistrationReturn>(responseInString);
-                if (GetVisitorLogin != null && Convert.ToBoolean(GetVisitorLogin.Success))
+                SignInHelper.Json.RegistrationReturn registrationReturn = JsonConvert.DeserializeObject<SignInHelper.Json.RegistrationReturn>(responseInString);
+                if (registrationReturn != null && Convert.ToBoolean(registrationReturn.Success))
                 {
                 }
 
@@ -351,13 +351,13 @@ namespace NorviTra
                 wc.Headers.Add("lang", CurrentLanguage);
                 var resp = wc.UploadValues(MultiLingual.Default.ToolWebsite, "POST", nvp);
                 string responseInString = System.Text.Encoding.UTF8.GetString(resp);
-                PublicTool.HeplerClass.Post.ToolWebsite Post = JsonConvert.DeserializeObject<PublicTool.HeplerClass.Post.ToolWebsite>(responseInString);
-                if (Post != null && Post.data != null && Post.data.Count > 0)
+                PublicTool.HeplerClass.Post.ToolWebsite websiteReply = JsonConvert.DeserializeObject<PublicTool.HeplerClass.Post.ToolWebsite>(responseInString);
+                if (websiteReply != null && websiteReply.data != null && websiteReply.data.Count > 0)
                 {
                     OnUiThread(delegate
                     {
-                        ToolWebsite.Text = Post.data[0].translate_name;
-                        ToolWebsite.Tag = Post.data[0].address;
+                        ToolWebsite.Text = websiteReply.data[0].translate_name;
+                        ToolWebsite.Tag = websiteReply.data[0].address;
                     });
                 }
             }
@@ -514,15 +514,15 @@ namespace NorviTra
             {
                 ServicePointManager.Expect100Continue = true;
                 ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls12;
-                SignInHelper.Struct.DailyActivityReceiver parer = new SignInHelper.Struct.DailyActivityReceiver();
-                parer.device_id = deviceId;
-                parer.genre = "yd";
+                SignInHelper.Struct.DailyActivityReceiver activity = new SignInHelper.Struct.DailyActivityReceiver();
+                activity.device_id = deviceId;
+                activity.genre = "yd";
                 var nvp = new NameValueCollection();
-                var fields = parer.GetType().GetFields();
+                var fields = activity.GetType().GetFields();
 
                 foreach (var field in fields)         //设置字符串构建参数
                 {
-                    nvp.Add(field.Name, field.GetValue(parer).ToString());
+                    nvp.Add(field.Name, field.GetValue(activity).ToString());
                 }
                 var wc = new System.Net.WebClient();
                 //获取返回值
