@@ -18,7 +18,6 @@ using System.Windows.Forms;
 using SignInHelper;
 using Tools;
 using WeifenLuo.WinFormsUI.Docking;
-using DrawToolLib.Hepler;
 
 namespace NorviTra
 {

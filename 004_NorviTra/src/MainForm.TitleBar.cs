@@ -11,7 +11,6 @@ using WeifenLuo.WinFormsUI.Docking;
 using System.Reflection;
 using System.Text;
 using DockForms;
-using System.Collections.Generic;
 using PublicTool.Forms;
 using PublicTool.HeplerClass;
 using System.Net;

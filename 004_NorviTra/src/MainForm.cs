@@ -26,7 +26,6 @@ using System.Xml;
 using System.IO;
 using DrawToolLib.Hepler;
 using System.Globalization;
-using DrawToolLib.Hepler;
 
 namespace NorviTra
 {
