@@ -25,7 +25,7 @@ namespace NorviTra
         /// <summary>
         /// 第一次添加图元时的操作引导
         /// </summary>
-        private void barcode_Click(object sender, EventArgs e)
+        private void ShowAddElementGuide(object sender, EventArgs e)
         {
             try
             {
@@ -48,7 +48,7 @@ namespace NorviTra
         /// <summary>
         /// 后台检查：定时刷新打开的标签里引用其他图元的数据源
         /// </summary>
-        private void CheckWindows()
+        private void RefreshDataSourceLoop()
         {
             refreshDataSourceTicket();
         }

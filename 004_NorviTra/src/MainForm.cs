@@ -289,7 +289,7 @@ namespace NorviTra
                     {
                         Action action = delegate
                         {
-                            barcode_Click(null, null);
+                            ShowAddElementGuide(null, null);
                             SetStateOfControls();
                         };
                         if (this.IsHandleCreated)
@@ -321,7 +321,7 @@ namespace NorviTra
                     }
                 }
             }
-            Task task = new Task(CheckWindows);
+            Task task = new Task(RefreshDataSourceLoop);
             task.Start();
         }
         private void SetStateOfControl()
@@ -496,7 +496,7 @@ namespace NorviTra
                 {
                     Action action = delegate
                     {
-                        barcode_Click(null, null);
+                        ShowAddElementGuide(null, null);
                         SetStateOfControls();
                     };
                     if (this.IsHandleCreated)
