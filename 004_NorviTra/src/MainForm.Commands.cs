@@ -113,8 +113,8 @@ namespace NorviTra
             {
                 LabelDoc labelDoc = (LabelDoc)this.dockPanel.ActiveDocument;
                 this.currentDrawArea = labelDoc.GetDrawArea();
-                var isgridsVisible = this.gridsVisible == true ? this.gridsWidth : (int?)null;
-                this.currentDrawArea.GridsVisible = isgridsVisible;
+                var gridWidth = this.gridsVisible == true ? this.gridsWidth : (int?)null;
+                this.currentDrawArea.GridsVisible = gridWidth;
                 this.currentDrawArea.RulerVisible = this.rulerVisible;
                 this.SetCaption(labelDoc);
             }
@@ -157,8 +157,8 @@ namespace NorviTra
             this.SetDDBtnGrid(this.gridsVisible = !this.gridsVisible);
             if (this.currentDrawArea != null)
             {
-                var isgridsVisible = this.gridsVisible == true ? this.gridsWidth : (int?)null;
-                this.currentDrawArea.GridsVisible = isgridsVisible;
+                var gridWidth = this.gridsVisible == true ? this.gridsWidth : (int?)null;
+                this.currentDrawArea.GridsVisible = gridWidth;
             }
         }
 
@@ -238,10 +238,10 @@ namespace NorviTra
                         this.currentDrawArea.Redo();
                         break;
                     case Keys.H:
-                        using (PublicTool.HelpDialog helpDialogf = new PublicTool.HelpDialog())
+                        using (PublicTool.HelpDialog helpDialog = new PublicTool.HelpDialog())
                         {
-                            helpDialogf.StartPosition = FormStartPosition.CenterParent;
-                            helpDialogf.ShowDialog();
+                            helpDialog.StartPosition = FormStartPosition.CenterParent;
+                            helpDialog.ShowDialog();
                         }
                         break;
                     case Keys.S:
