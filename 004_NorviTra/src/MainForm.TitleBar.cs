@@ -153,20 +153,20 @@ namespace NorviTra
                     break;
                 case "Image":
                     DrawToolTree_Click(sender, e);
-                    if (frm != null)
-                        frm.Close();
-                    if (frm == null || (frm != null && frm.IsDisposed))
+                    if (imagePicker != null)
+                        imagePicker.Close();
+                    if (imagePicker == null || (imagePicker != null && imagePicker.IsDisposed))
                     {
                         Point p3 = PointToScreen(Image.Location);
-                        frm = new FCommonIconsII()
+                        imagePicker = new FCommonIconsII()
                         {
                             StartPosition = FormStartPosition.Manual,
                             Location = new Point(p3.X + 82, p3.Y + 334),
                             TopLevel = true
                         };
-                        frm.CurrentLanguage = CurrentLanguage.Substring(0, 2);
-                        frm.CloseEvent += CloseReturn;
-                        if (frm != null && !frm.IsDisposed) frm.Show(this);
+                        imagePicker.CurrentLanguage = CurrentLanguage.Substring(0, 2);
+                        imagePicker.CloseEvent += CloseReturn;
+                        if (imagePicker != null && !imagePicker.IsDisposed) imagePicker.Show(this);
                     }
                     break;
             }

@@ -73,7 +73,7 @@ namespace NorviTra
         string url = string.Empty;
         string host = MultiLingual.Default.WebURL;
         private Task task;
-        private FCommonIconsII frm;
+        private FCommonIconsII imagePicker;
         private Dictionary<string, ToolTip> dicCtls = new Dictionary<string, ToolTip>();
         private System.ComponentModel.IContainer components = null;
         private DockPanel dockPanel;
