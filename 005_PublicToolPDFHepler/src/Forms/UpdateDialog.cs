@@ -98,10 +98,10 @@ namespace PublicTool.Forms
         /// </summary>
         public static bool IsNewer(string latest, string current)
         {
-            Version l, c;
-            if (Version.TryParse((latest ?? "").Trim(), out l) && Version.TryParse((current ?? "").Trim(), out c))
+            Version latestVersion, currentVersion;
+            if (Version.TryParse((latest ?? "").Trim(), out latestVersion) && Version.TryParse((current ?? "").Trim(), out currentVersion))
             {
-                return l > c;
+                return latestVersion > currentVersion;
             }
             return !string.IsNullOrEmpty(latest) && !string.Equals(latest.Trim(), (current ?? "").Trim(), StringComparison.OrdinalIgnoreCase);
         }
