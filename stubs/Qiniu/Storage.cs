@@ -7,7 +7,6 @@ using System.IO;
 using System.Net;
 using System.Text;
 using System.Xml;
-using Newtonsoft.Json;
 using Qiniu.Http;
 
 namespace Qiniu.Storage
@@ -17,20 +16,13 @@ namespace Qiniu.Storage
     /// </summary>
     public class PutPolicy
     {
-        [JsonProperty("scope")]
         public string Scope { get; set; }
 
-        [JsonProperty("deadline")]
         public int Deadline { get; set; }
 
         public void SetExpires(int seconds)
         {
             Deadline = (int)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds + seconds;
-        }
-
-        public string ToJsonString()
-        {
-            return JsonConvert.SerializeObject(this);
         }
     }
 
