@@ -54,13 +54,13 @@ namespace NorviTra.Hepler
                         XmlNode shapesNode = xeRoot.SelectSingleNode(string.Format(KX0HrYNeb(16496), KX0HrYNeb(16610)));
                         XmlNodeList nodeList = null;
                         nodeList = shapesNode.SelectNodes(string.Format(KX0HrYNeb(16496), KX0HrYNeb(16634)));
-                        foreach (XmlNode nnode in nodeList)
+                        foreach (XmlNode shapeNode in nodeList)
                         {
                             try
                             {
-                                XmlNode nodeType = nnode.SelectSingleNode(string.Format(KX0HrYNeb(16496), KX0HrYNeb(16658)));
+                                XmlNode nodeType = shapeNode.SelectSingleNode(string.Format(KX0HrYNeb(16496), KX0HrYNeb(16658)));
                                 string type = nodeType.InnerText;
-                                if (!WriteTxt(type, nnode, sw))
+                                if (!WriteTxt(type, shapeNode, sw))
                                 {
                                     sw.Close();
                                     stream.Close();
@@ -95,7 +95,7 @@ namespace NorviTra.Hepler
                     string hxz = "";
                     int height = 0;
                     int width = 0;
-                    int Align = 0;
+                    int rotation = 0;
                     Font font = null;
                     try
                     {
@@ -109,18 +109,17 @@ namespace NorviTra.Hepler
                     int y = int.Parse(XmlDocumentHelper.ReadXmlElement(node, KX0HrYNeb(16742)));
                     Point sp = TransformCoordinates(x, y,Rotate);
                     #endregion
-                    string newType = type;
-                    if (newType == KX0HrYNeb(4628))
+                    if (type == KX0HrYNeb(4628))
                     {
-                            Align = int.Parse(XmlDocumentHelper.ReadXmlElement(node, KX0HrYNeb(16818)));
+                            rotation = int.Parse(XmlDocumentHelper.ReadXmlElement(node, KX0HrYNeb(16818)));
 
                             data = XmlDocumentHelper.ReadXmlElement(node, KX0HrYNeb(16770));
                             hxz = XmlDocumentHelper.ReadXmlElement(node, KX0HrYNeb(17638));
                             data = hxz == "" ? data : KX0HrYNeb(17662) + hxz + KX0HrYNeb(17670);
                             font = XmlDocumentHelper.ReadFont2Xml(node, KX0HrYNeb(16758));
-                            int angle = (int)(font.Size / 72 * 96);
+                            int fontSize = (int)(font.Size / 72 * 96);
                             string VariableTextCharacterSpacing = XmlDocumentHelper.ReadXmlElement(node, KX0HrYNeb(17676));
-                            int jj = (int)Math.Round(font.Size / 10f, 2) + 1;
+                            int xOffset = (int)Math.Round(font.Size / 10f, 2) + 1;
                             if (VariableTextCharacterSpacing == KX0HrYNeb(2786))
                             {
                                 string xColumn = XmlDocumentHelper.ReadXmlElement(node, KX0HrYNeb(17708));
@@ -129,59 +128,59 @@ namespace NorviTra.Hepler
                                 ISBold(sw, font.Bold);
                                 sw.WriteLine(KX0HrYNeb(17820), new object[]
                 {
-         sp.X + jj, sp.Y, GetFonts(font.Name), Align, angle,angle,data
+         sp.X + xOffset, sp.Y, GetFonts(font.Name), rotation, fontSize,fontSize,data
                 });
                             }
                             else
                             {
-                                string[] dd = data.Split('\n');
-                                int d = 0;
-                                int alig = int.Parse(XmlDocumentHelper.ReadXmlElement(node, KX0HrYNeb(17896)));
-                                for (int i = 0; i < dd.Length; i++)
+                                string[] lines = data.Split('\n');
+                                int lineOffset = 0;
+                                int lineSpacing = int.Parse(XmlDocumentHelper.ReadXmlElement(node, KX0HrYNeb(17896)));
+                                for (int i = 0; i < lines.Length; i++)
                                 {
-                                    switch (alig)
+                                    switch (lineSpacing)
                                     {
                                         case 0:
-                                            d = i * (int)(font.Height * 0.904f);
+                                            lineOffset = i * (int)(font.Height * 0.904f);
                                             break;
                                         case 1:
-                                            d = i * (int)(font.Height * 0.98f);
+                                            lineOffset = i * (int)(font.Height * 0.98f);
                                             break;
                                         case 2:
-                                            d = i * font.Height;
+                                            lineOffset = i * font.Height;
                                             break;
                                         case 3:
-                                            d = i * (int)(font.Height * 1.5f);
+                                            lineOffset = i * (int)(font.Height * 1.5f);
                                             break;
                                         case 4:
-                                            d = i * (int)(font.Height * 2f);
+                                            lineOffset = i * (int)(font.Height * 2f);
                                             break;
                                     }
-                                    sp = TransformCoordinates(x, y + d, Rotate);
+                                    sp = TransformCoordinates(x, y + lineOffset, Rotate);
                                     ISBold(sw, font.Bold);
                                     sw.WriteLine(KX0HrYNeb(17820), new object[]
               {
-                  sp.X + jj, sp.Y, GetFonts(font.Name), Align, angle,angle,dd[i]
+                  sp.X + xOffset, sp.Y, GetFonts(font.Name), rotation, fontSize,fontSize,lines[i]
               });
                                 }
                             }
                     }
-                    else if (newType == KX0HrYNeb(5264))
+                    else if (type == KX0HrYNeb(5264))
                     {
                             string Barcode_data = XmlDocumentHelper.ReadXmlElement(node, KX0HrYNeb(16854));
                             width = int.Parse(XmlDocumentHelper.ReadXmlElement(node, KX0HrYNeb(16782)));
                             height = int.Parse(XmlDocumentHelper.ReadXmlElement(node, KX0HrYNeb(17338)));
                             int textdisplay = Convert.ToInt16(Convert.ToBoolean(XmlDocumentHelper.ReadXmlElement(node, KX0HrYNeb(16798))));
-                            Align = int.Parse(XmlDocumentHelper.ReadXmlElement(node, KX0HrYNeb(16818)));
+                            rotation = int.Parse(XmlDocumentHelper.ReadXmlElement(node, KX0HrYNeb(16818)));
                             data = XmlDocumentHelper.ReadXmlElement(node, KX0HrYNeb(16770));
                             font = XmlDocumentHelper.ReadFont2Xml(node, KX0HrYNeb(16758));
                             hxz = XmlDocumentHelper.ReadXmlElement(node, KX0HrYNeb(17638));
                             data = hxz == "" ? data : KX0HrYNeb(17662) + hxz + KX0HrYNeb(17670);
                             int ccc = Convert.ToInt16(XmlDocumentHelper.ReadXmlElement(node, KX0HrYNeb(16842))) / 3;
-                            string tiao = GetBarcodeType(XmlDocumentHelper.ReadXmlElement(node,KX0HrYNeb(16854)));
+                            string barcodeType = GetBarcodeType(XmlDocumentHelper.ReadXmlElement(node,KX0HrYNeb(16854)));
                             int TSPLfontSize = (int)(font.Size / 72 * 96);
                             int _textgap = 0;
-                            switch (Align)
+                            switch (rotation)
                             {
                                 case 0:
                                     _textgap = width - font.Height;
@@ -191,10 +190,10 @@ namespace NorviTra.Hepler
                                         sw.WriteLine(KX0HrYNeb(17922), new object[]
                                         {
                             sp.X, sp.Y, 
-                            tiao,
+                            barcodeType,
                             _textgap,
                             2,
-                            Align,
+                            rotation,
                             ccc,
                             ccc,
                             data
@@ -203,7 +202,7 @@ namespace NorviTra.Hepler
                                     else
                                         sw.WriteLine(KX0HrYNeb(17922), new object[]
                                     {
-                          sp.X, sp.Y, tiao, width, 0, Align, ccc, ccc, data
+                          sp.X, sp.Y, barcodeType, width, 0, rotation, ccc, ccc, data
                                     });
                                     break;
                                 case 90:
@@ -212,13 +211,13 @@ namespace NorviTra.Hepler
                                     {
                                         sw.WriteLine(KX0HrYNeb(17922), new object[]
                                         {
-                                sp.X + height, sp.Y, tiao, _textgap, 2, Align, ccc, ccc, data
+                                sp.X + height, sp.Y, barcodeType, _textgap, 2, rotation, ccc, ccc, data
                                         });
                                     }
                                     else
                                         sw.WriteLine(KX0HrYNeb(17922), new object[]
                                     {
-                                       sp.X + height, sp.Y, tiao, height, 0, Align, ccc, ccc, data
+                                       sp.X + height, sp.Y, barcodeType, height, 0, rotation, ccc, ccc, data
                                     });
                                     break;
                                 case 180:
@@ -227,13 +226,13 @@ namespace NorviTra.Hepler
                                     {
                                         sw.WriteLine(KX0HrYNeb(17922), new object[]
                                         {
-                            sp.X + height, sp.Y + width, tiao, _textgap, 2, Align, ccc, ccc, data
+                            sp.X + height, sp.Y + width, barcodeType, _textgap, 2, rotation, ccc, ccc, data
                                         });
                                     }
                                     else
                                         sw.WriteLine(KX0HrYNeb(17922), new object[]
                                     {
-                          sp.X + height, sp.Y + width, tiao, width, 0, Align, ccc, ccc, data
+                          sp.X + height, sp.Y + width, barcodeType, width, 0, rotation, ccc, ccc, data
                                     });
                                     break;
                                 case 270:
@@ -242,18 +241,18 @@ namespace NorviTra.Hepler
                                     {
                                         sw.WriteLine(KX0HrYNeb(17922), new object[]
                                         {
-                            sp.X, sp.Y + width, tiao, _textgap, 2, Align, ccc, ccc, data
+                            sp.X, sp.Y + width, barcodeType, _textgap, 2, rotation, ccc, ccc, data
                                         });
                                     }
                                     else
                                         sw.WriteLine(KX0HrYNeb(17922), new object[]
                                     {
-                          sp.X, sp.Y + width,  tiao, height, 0, Align, ccc, ccc,data
+                          sp.X, sp.Y + width,  barcodeType, height, 0, rotation, ccc, ccc,data
                                     });
                                     break;
                             }
                     }
-                    else if (newType == KX0HrYNeb(5296))
+                    else if (type == KX0HrYNeb(5296))
                     {
                             string text = XmlDocumentHelper.ReadXmlElement(node, KX0HrYNeb(16658));
                             data = XmlDocumentHelper.ReadXmlElement(node, KX0HrYNeb(16770));
@@ -265,45 +264,45 @@ namespace NorviTra.Hepler
                           sp.X, sp.Y, KX0HrYNeb(17106), lin,KX0HrYNeb(18112),KX0HrYNeb(9372), KX0HrYNeb(18118),KX0HrYNeb(18126),data
                             });
                     }
-                    else if (newType == KX0HrYNeb(8922))
+                    else if (type == KX0HrYNeb(8922))
                     {
-                            int toX = int.Parse(XmlDocumentHelper.ReadXmlElement(node, KX0HrYNeb(17254)));
-                            string toY = XmlDocumentHelper.ReadXmlElement(node, KX0HrYNeb(17266));
-                            string d2 = Math.Abs(toX - y).ToString();
-                            if (toX > y)
+                            int endY = int.Parse(XmlDocumentHelper.ReadXmlElement(node, KX0HrYNeb(17254)));
+                            string thickness = XmlDocumentHelper.ReadXmlElement(node, KX0HrYNeb(17266));
+                            string length = Math.Abs(endY - y).ToString();
+                            if (endY > y)
                                 sp = TransformCoordinates(x, y, Rotate);
                             else
-                                sp = TransformCoordinates(x, toX, Rotate);
+                                sp = TransformCoordinates(x, endY, Rotate);
                             sw.WriteLine(KX0HrYNeb(18134), new object[]
                     {
-                        sp.X, sp.Y, toY, d2
+                        sp.X, sp.Y, thickness, length
                     });
                     }
-                    else if (newType == KX0HrYNeb(16694))
+                    else if (type == KX0HrYNeb(16694))
                     {
-                            int down = int.Parse(XmlDocumentHelper.ReadXmlElement(node, KX0HrYNeb(17242)));
-                            string d = Math.Abs(down - x).ToString();
-                            string ysd = XmlDocumentHelper.ReadXmlElement(node, KX0HrYNeb(17266));
-                            if (down > x)
+                            int endX = int.Parse(XmlDocumentHelper.ReadXmlElement(node, KX0HrYNeb(17242)));
+                            string length = Math.Abs(endX - x).ToString();
+                            string thickness = XmlDocumentHelper.ReadXmlElement(node, KX0HrYNeb(17266));
+                            if (endX > x)
                                 sp = TransformCoordinates(x, y, Rotate);
                             else
-                                sp = TransformCoordinates(down, y, Rotate);
+                                sp = TransformCoordinates(endX, y, Rotate);
                             sw.WriteLine(KX0HrYNeb(18134), new object[]
                     {
-                        sp.X, sp.Y, d, ysd
+                        sp.X, sp.Y, length, thickness
                     });
                     }
-                    else if (newType == KX0HrYNeb(4658))
+                    else if (type == KX0HrYNeb(4658))
                     {
                             width = int.Parse(XmlDocumentHelper.ReadXmlElement(node, KX0HrYNeb(17338)));
                             height = int.Parse(XmlDocumentHelper.ReadXmlElement(node, KX0HrYNeb(16782)));
-                            int toxxc = x + width;
-                            int toyxc = y + height;
-                            string typt = XmlDocumentHelper.ReadXmlElement(node, KX0HrYNeb(17266));
-                            Point pxiao = TransformCoordinates(toxxc, toyxc,Rotate);
+                            int right = x + width;
+                            int bottom = y + height;
+                            string thickness = XmlDocumentHelper.ReadXmlElement(node, KX0HrYNeb(17266));
+                            Point bottomRight = TransformCoordinates(right, bottom,Rotate);
                             sw.WriteLine(KX0HrYNeb(18176), new object[]
                     {
-                        sp.X, sp.Y, pxiao.X, pxiao.Y, typt
+                        sp.X, sp.Y, bottomRight.X, bottomRight.Y, thickness
                     });
                     }
 
@@ -351,117 +350,117 @@ namespace NorviTra.Hepler
             return type;
         }
 
-        private static string GetFonts(string fonts)
+        private static string GetFonts(string fontName)
         {
-            string f = "";
-            if (fonts == KX0HrYNeb(18304))
-                f = KX0HrYNeb(19194);
-            else if (fonts == KX0HrYNeb(18312))
-                f = KX0HrYNeb(19218);
-            else if (fonts == KX0HrYNeb(18320))
-                f = KX0HrYNeb(19242);
-            else if (fonts == KX0HrYNeb(18332))
-                f = KX0HrYNeb(19266);
-            else if (fonts == KX0HrYNeb(18340))
-                f = KX0HrYNeb(19290);
-            else if (fonts == KX0HrYNeb(18348))
-                f = KX0HrYNeb(19312);
-            else if (fonts == KX0HrYNeb(18360))
-                f = KX0HrYNeb(19336);
-            else if (fonts == KX0HrYNeb(18372))
-                f = KX0HrYNeb(19362);
-            else if (fonts == KX0HrYNeb(18384))
-                f = KX0HrYNeb(19386);
-            else if (fonts == KX0HrYNeb(18396))
-                f = KX0HrYNeb(19414);
-            else if (fonts == KX0HrYNeb(18408))
-                f = KX0HrYNeb(19442);
-            else if (fonts == KX0HrYNeb(18420))
-                f = KX0HrYNeb(19470);
-            else if (fonts == KX0HrYNeb(18432))
-                f = KX0HrYNeb(19496);
-            else if (fonts == KX0HrYNeb(18444))
-                f = KX0HrYNeb(19524);
-            else if (fonts == KX0HrYNeb(18456))
-                f = KX0HrYNeb(19552);
-            else if (fonts == KX0HrYNeb(18464))
-                f = KX0HrYNeb(19576);
-            else if (fonts == KX0HrYNeb(18472))
-                f = KX0HrYNeb(19602);
-            else if (fonts == KX0HrYNeb(18484))
-                f = KX0HrYNeb(19624);
-            else if (fonts == KX0HrYNeb(18496))
-                f = KX0HrYNeb(19646);
-            else if (fonts == KX0HrYNeb(18522))
-                f = KX0HrYNeb(19674);
-            else if (fonts == KX0HrYNeb(18548))
-                f = KX0HrYNeb(19702);
-            else if (fonts == KX0HrYNeb(18574))
-                f = KX0HrYNeb(19730);
-            else if (fonts == KX0HrYNeb(18594))
-                f = KX0HrYNeb(19758);
-            else if (fonts == KX0HrYNeb(18602))
-                f = KX0HrYNeb(19778);
-            else if (fonts == KX0HrYNeb(18618))
-                f = KX0HrYNeb(19802);
-            else if (fonts == KX0HrYNeb(18644))
-                f = KX0HrYNeb(19828);
-            else if (fonts == KX0HrYNeb(18678))
-                f = KX0HrYNeb(19856);
-            else if (fonts == KX0HrYNeb(18694))
-                f = KX0HrYNeb(19898);
-            else if (fonts == KX0HrYNeb(18720))
-                f = KX0HrYNeb(19946);
-            else if (fonts == KX0HrYNeb(18740))
-                f = KX0HrYNeb(19972);
-            else if (fonts == KX0HrYNeb(18764))
-                f = KX0HrYNeb(20018);
-            else if (fonts == KX0HrYNeb(18788))
-                f = KX0HrYNeb(20044);
-            else if (fonts == KX0HrYNeb(18836))
-                f = KX0HrYNeb(20070);
-            else if (fonts == KX0HrYNeb(18858))
-                f = KX0HrYNeb(20114);
-            else if (fonts == KX0HrYNeb(18882))
-                f = KX0HrYNeb(20140);
-            else if (fonts == KX0HrYNeb(18900))
-                f = KX0HrYNeb(20182);
-            else if (fonts == KX0HrYNeb(18918))
-                f = KX0HrYNeb(20224);
-            else if (fonts == KX0HrYNeb(18936))
-                f = KX0HrYNeb(20250);
-            else if (fonts == KX0HrYNeb(18964))
-                f = KX0HrYNeb(20284);
-            else if (fonts == KX0HrYNeb(18980))
-                f = KX0HrYNeb(20308);
-            else if (fonts == KX0HrYNeb(19006))
-                f = KX0HrYNeb(20340);
-            else if (fonts == KX0HrYNeb(19026))
-                f = KX0HrYNeb(20366);
-            else if (fonts == KX0HrYNeb(19044))
-                f = KX0HrYNeb(20392);
-            else if (fonts == KX0HrYNeb(19084))
-                f = KX0HrYNeb(20416);
-            else if (fonts == KX0HrYNeb(19096))
-                f = KX0HrYNeb(20452);
-            else if (fonts == KX0HrYNeb(19108))
-                f = KX0HrYNeb(20480);
-            else if (fonts == KX0HrYNeb(19126))
-                f = KX0HrYNeb(20506);
-            else if (fonts == KX0HrYNeb(19138))
-                f = KX0HrYNeb(20534);
-            else if (fonts == KX0HrYNeb(19150))
-                f = KX0HrYNeb(20562);
-            else if (fonts == KX0HrYNeb(19160))
-                f = KX0HrYNeb(20590);
-            else if (fonts == KX0HrYNeb(19170))
-                f = KX0HrYNeb(20618);
-            else if (fonts == KX0HrYNeb(19178))
-                f = KX0HrYNeb(20646);
+            string tsplFont = "";
+            if (fontName == KX0HrYNeb(18304))
+                tsplFont = KX0HrYNeb(19194);
+            else if (fontName == KX0HrYNeb(18312))
+                tsplFont = KX0HrYNeb(19218);
+            else if (fontName == KX0HrYNeb(18320))
+                tsplFont = KX0HrYNeb(19242);
+            else if (fontName == KX0HrYNeb(18332))
+                tsplFont = KX0HrYNeb(19266);
+            else if (fontName == KX0HrYNeb(18340))
+                tsplFont = KX0HrYNeb(19290);
+            else if (fontName == KX0HrYNeb(18348))
+                tsplFont = KX0HrYNeb(19312);
+            else if (fontName == KX0HrYNeb(18360))
+                tsplFont = KX0HrYNeb(19336);
+            else if (fontName == KX0HrYNeb(18372))
+                tsplFont = KX0HrYNeb(19362);
+            else if (fontName == KX0HrYNeb(18384))
+                tsplFont = KX0HrYNeb(19386);
+            else if (fontName == KX0HrYNeb(18396))
+                tsplFont = KX0HrYNeb(19414);
+            else if (fontName == KX0HrYNeb(18408))
+                tsplFont = KX0HrYNeb(19442);
+            else if (fontName == KX0HrYNeb(18420))
+                tsplFont = KX0HrYNeb(19470);
+            else if (fontName == KX0HrYNeb(18432))
+                tsplFont = KX0HrYNeb(19496);
+            else if (fontName == KX0HrYNeb(18444))
+                tsplFont = KX0HrYNeb(19524);
+            else if (fontName == KX0HrYNeb(18456))
+                tsplFont = KX0HrYNeb(19552);
+            else if (fontName == KX0HrYNeb(18464))
+                tsplFont = KX0HrYNeb(19576);
+            else if (fontName == KX0HrYNeb(18472))
+                tsplFont = KX0HrYNeb(19602);
+            else if (fontName == KX0HrYNeb(18484))
+                tsplFont = KX0HrYNeb(19624);
+            else if (fontName == KX0HrYNeb(18496))
+                tsplFont = KX0HrYNeb(19646);
+            else if (fontName == KX0HrYNeb(18522))
+                tsplFont = KX0HrYNeb(19674);
+            else if (fontName == KX0HrYNeb(18548))
+                tsplFont = KX0HrYNeb(19702);
+            else if (fontName == KX0HrYNeb(18574))
+                tsplFont = KX0HrYNeb(19730);
+            else if (fontName == KX0HrYNeb(18594))
+                tsplFont = KX0HrYNeb(19758);
+            else if (fontName == KX0HrYNeb(18602))
+                tsplFont = KX0HrYNeb(19778);
+            else if (fontName == KX0HrYNeb(18618))
+                tsplFont = KX0HrYNeb(19802);
+            else if (fontName == KX0HrYNeb(18644))
+                tsplFont = KX0HrYNeb(19828);
+            else if (fontName == KX0HrYNeb(18678))
+                tsplFont = KX0HrYNeb(19856);
+            else if (fontName == KX0HrYNeb(18694))
+                tsplFont = KX0HrYNeb(19898);
+            else if (fontName == KX0HrYNeb(18720))
+                tsplFont = KX0HrYNeb(19946);
+            else if (fontName == KX0HrYNeb(18740))
+                tsplFont = KX0HrYNeb(19972);
+            else if (fontName == KX0HrYNeb(18764))
+                tsplFont = KX0HrYNeb(20018);
+            else if (fontName == KX0HrYNeb(18788))
+                tsplFont = KX0HrYNeb(20044);
+            else if (fontName == KX0HrYNeb(18836))
+                tsplFont = KX0HrYNeb(20070);
+            else if (fontName == KX0HrYNeb(18858))
+                tsplFont = KX0HrYNeb(20114);
+            else if (fontName == KX0HrYNeb(18882))
+                tsplFont = KX0HrYNeb(20140);
+            else if (fontName == KX0HrYNeb(18900))
+                tsplFont = KX0HrYNeb(20182);
+            else if (fontName == KX0HrYNeb(18918))
+                tsplFont = KX0HrYNeb(20224);
+            else if (fontName == KX0HrYNeb(18936))
+                tsplFont = KX0HrYNeb(20250);
+            else if (fontName == KX0HrYNeb(18964))
+                tsplFont = KX0HrYNeb(20284);
+            else if (fontName == KX0HrYNeb(18980))
+                tsplFont = KX0HrYNeb(20308);
+            else if (fontName == KX0HrYNeb(19006))
+                tsplFont = KX0HrYNeb(20340);
+            else if (fontName == KX0HrYNeb(19026))
+                tsplFont = KX0HrYNeb(20366);
+            else if (fontName == KX0HrYNeb(19044))
+                tsplFont = KX0HrYNeb(20392);
+            else if (fontName == KX0HrYNeb(19084))
+                tsplFont = KX0HrYNeb(20416);
+            else if (fontName == KX0HrYNeb(19096))
+                tsplFont = KX0HrYNeb(20452);
+            else if (fontName == KX0HrYNeb(19108))
+                tsplFont = KX0HrYNeb(20480);
+            else if (fontName == KX0HrYNeb(19126))
+                tsplFont = KX0HrYNeb(20506);
+            else if (fontName == KX0HrYNeb(19138))
+                tsplFont = KX0HrYNeb(20534);
+            else if (fontName == KX0HrYNeb(19150))
+                tsplFont = KX0HrYNeb(20562);
+            else if (fontName == KX0HrYNeb(19160))
+                tsplFont = KX0HrYNeb(20590);
+            else if (fontName == KX0HrYNeb(19170))
+                tsplFont = KX0HrYNeb(20618);
+            else if (fontName == KX0HrYNeb(19178))
+                tsplFont = KX0HrYNeb(20646);
             else
-                f = fonts + KX0HrYNeb(20690);
+                tsplFont = fontName + KX0HrYNeb(20690);
 
-            return f;
+            return tsplFont;
         }
 
         /// <summary>
