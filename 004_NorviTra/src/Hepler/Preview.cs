@@ -58,8 +58,7 @@ namespace NorviTra.Hepler
                 filename = filename.Replace(System.AppDomain.CurrentDomain.BaseDirectory + ConstDefine.RunningTmpDir + @"\", System.AppDomain.CurrentDomain.BaseDirectory + ConstDefine.TmpDir);
             }
             _filename = filename;
-            bool b = docManager.SaveDocument(SaveType.SaveNew, ref filename, opentfilepath, "");
-            if (b)
+            if (docManager.SaveDocument(SaveType.SaveNew, ref filename, opentfilepath, ""))
             {
                 try
                 {
@@ -255,35 +254,35 @@ namespace NorviTra.Hepler
         /// <returns></returns>
         public static List<DrawToolLib.Hepler.AllData> GetPrintData(DrawToolLib.GraphicsList graphicsList, ref int printPagination)
         {
-            List<DrawToolLib.Hepler.AllData> dr = new List<DrawToolLib.Hepler.AllData>();
+            List<DrawToolLib.Hepler.AllData> printData = new List<DrawToolLib.Hepler.AllData>();
 
             try
             {
                 printPagination = 1;
                 for (int i = 0; i < graphicsList.Count; i++)
                 {
-                    DrawToolLib.Hepler.AllData a = new DrawToolLib.Hepler.AllData();
-                    List<List<string>> d = new List<List<string>>();
-                    List<string> c = new List<string>();
+                    DrawToolLib.Hepler.AllData objectData = new DrawToolLib.Hepler.AllData();
+                    List<List<string>> datalist = new List<List<string>>();
+                    List<string> columnNames = new List<string>();
                     if (graphicsList[i].KeyName == "Table")
                     {
-                        Dictionary<List<Point>, DrawToolLib.Hepler.TableInfo> d1 = ((DrawToolLib.DrawTable)graphicsList[i]).dicTabInfo;
-                        foreach (KeyValuePair<List<Point>, DrawToolLib.Hepler.TableInfo> dp in d1)
+                        Dictionary<List<Point>, DrawToolLib.Hepler.TableInfo> tableCells = ((DrawToolLib.DrawTable)graphicsList[i]).dicTabInfo;
+                        foreach (KeyValuePair<List<Point>, DrawToolLib.Hepler.TableInfo> cell in tableCells)
                         {
-                            List<Dictionary<string, string>> d2 = dp.Value.DataSourceList;
-                            if (d2.Count == 0)
+                            List<Dictionary<string, string>> cellSources = cell.Value.DataSourceList;
+                            if (cellSources.Count == 0)
                             {
                                 continue;
                             }
                             List<string> row = new List<string>();
                             string ColumnName;
-                            ParseDataSourceList(d2[0], ref row, out ColumnName, ref printPagination, graphicsList);
+                            ParseDataSourceList(cellSources[0], ref row, out ColumnName, ref printPagination, graphicsList);
                             if (row.Count == 0)
                             {
                                 continue;
                             }
-                            d.Add(row);
-                            c.Add(ColumnName);
+                            datalist.Add(row);
+                            columnNames.Add(ColumnName);
                         }
                     }
                     else
@@ -296,19 +295,19 @@ namespace NorviTra.Hepler
                             ParseDataSourceList(data[j], ref row, out ColumnName, ref printPagination, graphicsList);
                             if (row.Count == 0)
                             { continue; }
-                            d.Add(row);
-                            c.Add(ColumnName);
+                            datalist.Add(row);
+                            columnNames.Add(ColumnName);
                         }
                     }
-                    if (c.Count == 0)
+                    if (columnNames.Count == 0)
                     {
                         continue;
                     }
-                    a.Id = graphicsList[i].ID;
-                    a.ColumnNamelist = c;
-                    a.Datalist = d;
+                    objectData.Id = graphicsList[i].ID;
+                    objectData.ColumnNamelist = columnNames;
+                    objectData.Datalist = datalist;
 
-                    dr.Add(a);
+                    printData.Add(objectData);
 
                 }
             }
@@ -317,7 +316,7 @@ namespace NorviTra.Hepler
                 LogHelper.eventErrorLogUpdata("Preview", ex.Message);
                 return null;
             }
-            return dr;
+            return printData;
         }
         //0 单条数据 2 数据集  3 自由数据  13 数据源关联
         private static void ParseDataSourceList(Dictionary<string, string> DataSource, ref List<string> singleQuantity, out string columnName,ref int printPagination, DrawToolLib.GraphicsList graphicsList = null)
@@ -412,13 +411,13 @@ namespace NorviTra.Hepler
                     break;
                 case "3"://自由数据
                     {
-                        string count = DataSource["2"];
-                        long start = long.Parse(count);
-                        long end = long.Parse(DataSource["6"]);
+                        string startText = DataSource["2"];
+                        long start = long.Parse(startText);
+                        long step = long.Parse(DataSource["6"]);
                         long totle = long.Parse(DataSource["7"]);
                         for (int j = 0; j < totle; j++)
                         {
-                            singleQuantity.Add((j * end + start).ToString().PadLeft(count.Length, '0'));
+                            singleQuantity.Add((j * step + start).ToString().PadLeft(startText.Length, '0'));
                         }
                         if (printPagination > 1)
                             printPagination = printPagination > singleQuantity.Count ? singleQuantity.Count : printPagination;
@@ -463,13 +462,13 @@ namespace NorviTra.Hepler
         {
             if (!File.Exists(xlsxFile))
                 throw new FileNotFoundException(MultiLingual.PublicLanguage._FileDoesNotExist);
-            Stream xssb = new MemoryStream(File.ReadAllBytes(xlsxFile));
+            Stream stream = new MemoryStream(File.ReadAllBytes(xlsxFile));
 
             IWorkbook Workbook = null;
             if (xlsxFile.ToLower().IndexOf(".xlsx") > 0)
-                Workbook = new XSSFWorkbook(xssb);
+                Workbook = new XSSFWorkbook(stream);
             else
-                Workbook = new HSSFWorkbook(xssb);
+                Workbook = new HSSFWorkbook(stream);
             DataTable dt = new DataTable();
             ISheet sheet = null;
             if (sheetname.Length == 0)
@@ -496,8 +495,8 @@ namespace NorviTra.Hepler
                 }
 
             }
-            int cells = sheet.LastRowNum;
-            for (int i = (sheet.FirstRowNum + 1); i <= cells; i++)
+            int lastRowNum = sheet.LastRowNum;
+            for (int i = (sheet.FirstRowNum + 1); i <= lastRowNum; i++)
             {
                 IRow row = sheet.GetRow(i);
                 if (row == null)
@@ -577,7 +576,7 @@ namespace NorviTra.Hepler
                 dt.Rows.Add(dataRow);
             }
 
-            xssb.Close();
+            stream.Close();
             return dt;
         }
         /// <summary>
@@ -588,12 +587,12 @@ namespace NorviTra.Hepler
         /// <returns>DataTable</returns>
         public static DataTable GetData(string fileName, string sheetname)
         {
-            string strCom = " Provider = Microsoft.Jet.OLEDB.4.0 ; Data Source = " + fileName + ";" + "Extended Properties = 'Excel 8.0;HDR=False;IMEX=1';";
+            string connectionString = " Provider = Microsoft.Jet.OLEDB.4.0 ; Data Source = " + fileName + ";" + "Extended Properties = 'Excel 8.0;HDR=False;IMEX=1';";
             DataTable data = new DataTable();
-            using (OleDbConnection conn = new OleDbConnection(strCom))
+            using (OleDbConnection conn = new OleDbConnection(connectionString))
             {
-                string strCom1 = " SELECT * FROM [" + sheetname + "]";
-                OleDbDataAdapter da = new OleDbDataAdapter(strCom1, conn);
+                string sql = " SELECT * FROM [" + sheetname + "]";
+                OleDbDataAdapter da = new OleDbDataAdapter(sql, conn);
                 da.Fill(data);
             }
             return data;
