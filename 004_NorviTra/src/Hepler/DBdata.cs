@@ -42,10 +42,10 @@ namespace NorviTra.Hepler
             xmlDoc.Load(path);
             XmlElement root = xmlDoc.DocumentElement;
             XmlNodeList allNodes = root.SelectNodes("/Setting/Row");
-            int ltree = 0;
+            int rowNumber = 0;
             foreach (XmlNode item in allNodes)
             {
-                ltree++;
+                rowNumber++;
                 listxml = new Dictionary<string, string>();
                 for (int i = 0; i < item.ChildNodes.Count; i++)
                 {
@@ -59,7 +59,7 @@ namespace NorviTra.Hepler
                     }
                 }
               
-                dicxml.Add(ltree, listxml);
+                dicxml.Add(rowNumber, listxml);
             }
         }
         /// <summary>
@@ -81,7 +81,7 @@ namespace NorviTra.Hepler
             }
             XmlElement root = xmlDoc.DocumentElement;
             XmlNodeList allNodes = root.SelectNodes("/MaterialLabel/PrintLabel");
-            int ltree = 0; 
+            int objectNumber = 0; 
             foreach (XmlNode item in allNodes)
             {
                 bool Valid = false;
@@ -124,8 +124,8 @@ namespace NorviTra.Hepler
                 }
                 if (Valid)
                 {
-                    ltree++;
-                    dicprt.Add(ltree, listprt);
+                    objectNumber++;
+                    dicprt.Add(objectNumber, listprt);
                 }
                 
                 
@@ -169,13 +169,13 @@ namespace NorviTra.Hepler
           
             try
             {
-                byte[] card = new byte[2];
-                card[1] = (byte)(((buff.Length) >> 8) & 0xFF);
-                card[0] = (byte)(buff.Length & 0xFF);
-                byte[] card2 = new byte[buff.Length + 2];
-                card.CopyTo(card2, 0);
-                buff.CopyTo(card2, 2);
-                int rst = WindowsAPI.WriteDataToPrinter(PrinterName, card2, card2.Length);
+                byte[] lengthPrefix = new byte[2];
+                lengthPrefix[1] = (byte)(((buff.Length) >> 8) & 0xFF);
+                lengthPrefix[0] = (byte)(buff.Length & 0xFF);
+                byte[] packet = new byte[buff.Length + 2];
+                lengthPrefix.CopyTo(packet, 0);
+                buff.CopyTo(packet, 2);
+                WindowsAPI.WriteDataToPrinter(PrinterName, packet, packet.Length);
                 return true;
             }
             catch(Exception ex)
