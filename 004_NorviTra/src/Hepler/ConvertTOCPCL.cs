@@ -26,8 +26,8 @@ namespace NorviTra.Hepler
         public static void TOTxt(string fileName)
         {
             string source = AppDomain.CurrentDomain.BaseDirectory + DocManager.SnapShotDir + Path.GetFileNameWithoutExtension(fileName) + MultiLingual.Default.Suffix;
-            bool record = File.Exists(source);
-            if (!record)
+            bool hasSnapshot = File.Exists(source);
+            if (!hasSnapshot)
             {
                 source = fileName;
             }
@@ -47,7 +47,7 @@ namespace NorviTra.Hepler
             Directory.CreateDirectory(directory);
             string target = Path.Combine(directory, Path.GetFileNameWithoutExtension(fileName) + ".txt");
             File.WriteAllText(target, Convert(xd.DocumentElement), new UTF8Encoding(false));
-            if (record)
+            if (hasSnapshot)
             {
                 File.Copy(target, fileName, true);
             }
