@@ -19,7 +19,7 @@ namespace NorviTra.AidForm
         List<DrawToolLib.Hepler.AllData> AllDatas;
         public int DataVolume;
 
-        List<int []> Record = new List<int[]>();
+        List<int []> columnSources = new List<int[]>();
         public bool[] CheckList;
         public List<DrawToolLib.Hepler.AllData> tmpAllDatas;
         public List<int> RepeatCopies;
@@ -92,7 +92,7 @@ namespace NorviTra.AidForm
                         if (!dataSourceTable.Columns.Contains(colname))
                         {
                             dataSourceTable.Columns.Add(this.AllDatas[i].ColumnNamelist[j], typeof(string));
-                            Record.Add(new int[] { i, j });
+                            columnSources.Add(new int[] { i, j });
                         }
                     }
                 }
@@ -100,10 +100,10 @@ namespace NorviTra.AidForm
 
             for (int i = 0; i < CheckList.Length; i++)
             {
-                object[] data = new object[Record.Count];
-                for (int j = 0; j < Record.Count; j++)
+                object[] data = new object[columnSources.Count];
+                for (int j = 0; j < columnSources.Count; j++)
                 {
-                    data[j] = this.AllDatas[Record[j][0]].Datalist[Record[j][1]][i];
+                    data[j] = this.AllDatas[columnSources[j][0]].Datalist[columnSources[j][1]][i];
                 }
                 dataSourceTable.Rows.Add(data);
             }
@@ -112,7 +112,7 @@ namespace NorviTra.AidForm
             {
                 dataSourceTable.Columns.Add(new DataColumn("重复拷贝", typeof(string)));
                 dataSourceTable.Columns["重复拷贝"].SetOrdinal(0);
-                decimal dataInterval = Math.Ceiling((decimal)DataVolume / (decimal)tmpRepeatCopies.Count);
+                decimal dataInterval = Math.Ceiling((decimal)DataVolume / tmpRepeatCopies.Count);
                 for (int i = 0; i < dataSourceTable.Rows.Count; i++)
                     dataSourceTable.Rows[i]["重复拷贝"] = tmpRepeatCopies[(int)Math.Floor(i / dataInterval)];
 
@@ -277,11 +277,11 @@ namespace NorviTra.AidForm
                 }          
                 for (int i = 0; i < result.Count; i++)
                 {
-                    int tcpy = 1;
+                    int copies = 1;
                     try{
-                        int.TryParse(result[i], out tcpy);
-                        tcpy = tcpy >= 1 ? tcpy : 1;
-                        dt.Rows[i]["重复拷贝"] = tcpy;
+                        int.TryParse(result[i], out copies);
+                        copies = copies >= 1 ? copies : 1;
+                        dt.Rows[i]["重复拷贝"] = copies;
                     }
                     catch{ }
 
