@@ -27,7 +27,7 @@ namespace NorviTra.Hepler
         /// <param name="language">当前语言</param>
         /// <param name="userId">云平台用户ID</param>
         /// <param name="fileName">标签文档的文件名（云端显示的名称）</param>
-        /// <param name="pictureSize">标签大小（云端替身不保存模板尺寸，未用）</param>
+        /// <param name="pictureSize">标签大小（未用）</param>
         /// <param name="path">已保存的标签文件；预览图在同一目录、同名、后缀为 Default.Identification</param>
         /// <returns>标签文件和预览图都上传成功</returns>
         public static bool Upload(IWin32Window owner, string language, string userId, string fileName, Size pictureSize, string path)
