@@ -279,16 +279,16 @@ namespace NorviTra.SignIn
                 wc.Headers.Add("language", "en_US");
                 wc.Headers.Add("content-type", "application/x-www-form-urlencoded");
                 wc.Headers.Add("Authorization", token);
-                NameValueCollection wdP = new NameValueCollection();
-                wdP["timestamp"] = SignInHelper.Public.GettimeStamp(DateTime.Now);
-                wdP["fun"] = "material.synchronous";
-                wdP["appId"] = SignInHelper.Struct.appId;
-                wdP["userid"] = userId;
-                byte[] rb = wc.UploadValues(MultiLingual.Default.FirstTime, "POST", wdP);
+                NameValueCollection parameters = new NameValueCollection();
+                parameters["timestamp"] = SignInHelper.Public.GettimeStamp(DateTime.Now);
+                parameters["fun"] = "material.synchronous";
+                parameters["appId"] = SignInHelper.Struct.appId;
+                parameters["userid"] = userId;
+                byte[] rb = wc.UploadValues(MultiLingual.Default.FirstTime, "POST", parameters);
                 string resultStr = Encoding.UTF8.GetString(rb);
                 resultStr = resultStr.Replace("\\\"", "\""); ;
-                StructFirstTime mode = JsonConvert.DeserializeObject<StructFirstTime>(resultStr);
-                if (mode.code == 200 && mode.data.code == "synchronous")
+                StructFirstTime response = JsonConvert.DeserializeObject<StructFirstTime>(resultStr);
+                if (response.code == 200 && response.data.code == "synchronous")
                 {
                     return Synchronous(token, userId);
                 }
@@ -309,16 +309,16 @@ namespace NorviTra.SignIn
                 wc.Headers.Add("language", "en_US");
                 wc.Headers.Add("content-type", "application/x-www-form-urlencoded");
                 wc.Headers.Add("Authorization", token);
-                NameValueCollection wdP = new NameValueCollection();
-                wdP["timestamp"] = SignInHelper.Public.GettimeStamp(DateTime.Now);
-                wdP["fun"] = "material.synchronous";
-                wdP["appId"] = SignInHelper.Struct.appId;
-                wdP["userid"] = userId;
-                byte[] rb = wc.UploadValues(MultiLingual.Default.Synchronous, "POST", wdP);
+                NameValueCollection parameters = new NameValueCollection();
+                parameters["timestamp"] = SignInHelper.Public.GettimeStamp(DateTime.Now);
+                parameters["fun"] = "material.synchronous";
+                parameters["appId"] = SignInHelper.Struct.appId;
+                parameters["userid"] = userId;
+                byte[] rb = wc.UploadValues(MultiLingual.Default.Synchronous, "POST", parameters);
                 string resultStr = Encoding.UTF8.GetString(rb);
                 resultStr = resultStr.Replace("\\\"", "\""); ;
-                StructFirstTime mode = JsonConvert.DeserializeObject<StructFirstTime>(resultStr);
-                if (mode.code == 200 && mode.data.code == "success")
+                StructFirstTime response = JsonConvert.DeserializeObject<StructFirstTime>(resultStr);
+                if (response.code == 200 && response.data.code == "success")
                 {
                     return 0;
                 }
@@ -344,13 +344,13 @@ namespace NorviTra.SignIn
                 {
                     return;
                 }
-                SignInHelper.Struct.DailyActivityReceiver parer = new SignInHelper.Struct.DailyActivityReceiver();
-                parer.device_id = LogHelper.sn;
-                parer.genre = "yd";
+                SignInHelper.Struct.DailyActivityReceiver activity = new SignInHelper.Struct.DailyActivityReceiver();
+                activity.device_id = LogHelper.sn;
+                activity.genre = "yd";
                 NameValueCollection nvp = new NameValueCollection();
-                foreach (FieldInfo fieldInfo in parer.GetType().GetFields())
+                foreach (FieldInfo fieldInfo in activity.GetType().GetFields())
                 {
-                    nvp.Add(fieldInfo.Name, fieldInfo.GetValue(parer).ToString());
+                    nvp.Add(fieldInfo.Name, fieldInfo.GetValue(activity).ToString());
                 }
                 using WebClient wc = new WebClient();
                 wc.UploadValues(PublicTool.HeplerClass.Post.urlDailyActivityReceiver, "POST", nvp);
